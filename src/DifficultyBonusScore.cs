@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class DifficultyBonusScore : StateMachineBehaviour {
+	[SerializeField]private ResultScreenController resultScreen;
+
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+	 	if(!resultScreen)
+		 	resultScreen = FindObjectOfType<ResultScreenController>();
+    }
+
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) 
+	{
+		if(!resultScreen) { return; }
+		
+		resultScreen.StartFinalScoreAnimation();
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class FindAllVehicles : MonoBehaviour {
+
+    public static FindAllVehicles instance;
+    public List<GameObject> vehicles;
+
+	void Awake ()
+    {
+        instance = this;
+        vehicles = new List<GameObject>();
+        foreach (Transform child in transform)
+        {
+            if (child.gameObject.name != "WayPoints")
+                vehicles.Add(child.gameObject);
+        }
+    }
+}

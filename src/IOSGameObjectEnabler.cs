@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class iOSGameObjectEnabler : MonoBehaviour 
+{
+    void OnEnable()
+    {
+        gameObject.SetActive(false);
+    }
+}

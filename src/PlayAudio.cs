@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class PlayAudio : MonoBehaviour
+{
+    //Audio - this is for alert pop up or opening chest
+    public PlayAudio()
+    {
+
+    }
+
+    public void OnEnable()
+    {
+        AudioSource aSource = GetComponent<AudioSource>();
+        aSource.Play();
+    }
+}

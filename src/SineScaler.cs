@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public class SineScaler : MonoBehaviour
+{
+    public float rate;
+    public float midScale;
+    // The amount that the midScale is scaled by Sin(x)
+    public float ratio;
+
+    private RectTransform tr;
+    private Vector2 scale;
+
+    void Start()
+    {
+        tr = this.GetComponent<RectTransform>();
+    }
+
+    void Update()
+    {
+        float temp = midScale * Mathf.Pow(ratio, Mathf.Sin(Time.time * rate));
+
+        scale = temp * Vector2.one;
+
+        tr.localScale = scale;
+    }
+
+    void PingPong()
+    {
+        this.transform.localScale = Mathf.PingPong(Time.time * rate, ratio) * Vector3.one;
+    }
+}

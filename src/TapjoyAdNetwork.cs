@@ -1,0 +1,79 @@
+/*
+ * Hooks Tapjoy connection and video events and, once the SDK reports a successful connection,
+ * creates a single placement and requests its content. Initialization waits for the connection
+ * checker's start event when a checker exists. PlayAd shows that placement's content when it is
+ * ready, whatever placement name or incentive flag is passed, and grants the reward immediately.
+ */
+using TapjoyUnity;
+using UnityEngine;
+
+public class TapjoyAdNetwork : MonoBehaviour
+{
+    static TJPlacement p;
+
+    void Awake()
+    {
+        AddToEvent();
+    }
+
+    static void AddToEvent()
+    {
+        if (InternetConnectionChecker.instance != null)
+        {
+            InternetConnectionChecker.instance.StartAdNetworksEvent += Initialize;
+        }
+        else
+        {
+            Initialize();
+        }
+    }
+
+    static void Initialize()
+    {
+        Tapjoy.OnConnectSuccess += HandleConnectSuccess;
+        Tapjoy.OnConnectFailure += HandleConnectFailure;
+        Tapjoy.OnVideoComplete += Tapjoy_OnVideoComplete;
+    }
+
+    static void Tapjoy_OnVideoComplete()
+    {
+    }
+
+    static void HandleConnectSuccess()
+    {
+        Debug.Log("TAPJOY CONNECT SUCCESS");
+        // The placement is created only here, so PlayAd depends on a successful connection having
+        // happened first.
+        p = TJPlacement.CreatePlacement("ad5Death");
+        p.RequestContent();
+        TJPlacement.OnRequestSuccess += HandlePlacementRequestSuccess;
+        TJPlacement.OnRequestFailure += HandlePlacementRequestFailure;
+    }
+
+    static void HandleConnectFailure()
+    {
+        Debug.Log("TAPJOY CONNECT FAILURE");
+    }
+
+    static void HandlePlacementRequestSuccess(TJPlacement placement)
+    {
+        Debug.Log("PLACEMENT SUCCESS " + placement.GetName());
+        Debug.Log(p.IsContentReady());
+    }
+
+    static void HandlePlacementRequestFailure(TJPlacement placement, string error)
+    {
+        Debug.Log("PLACEMENT FAILURE " + error);
+    }
+
+    public static bool PlayAd(string placementName, bool isIncentivized)
+    {
+        if (p.IsContentReady())
+        {
+            p.ShowContent();
+            LoadCascadeSettings.instance.ReceiveReward();
+            return true;
+        }
+        else return false;
+    }
+}
