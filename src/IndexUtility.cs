@@ -6,7 +6,7 @@ public static class IndexUtility
 {
     public static int Clamp(this Array arr, int value)
     {
-        return Mathf.Clamp(value, 0, arr.Length);
+        return Mathf.Clamp(value, 0, Last(arr));
     }
 
     public static bool OutOfBounds(this Array arr, int index)
@@ -74,12 +74,12 @@ public static class IndexUtility
         return index + 1 <= Last(arr);
     }
 
-    public static bool Left(this Array arr, int index, int spaces)
+    public static bool Left(this Array arr, int index, int spaces = 1)
     {
         return index - spaces >= 0;
     }
 
-    public static bool Right(this Array arr, int index, int spaces)
+    public static bool Right(this Array arr, int index, int spaces = 1)
     {
         return index + spaces <= Last(arr);
     }

@@ -13,6 +13,7 @@ public class InternetPing : MonoBehaviour //https://docs.unity3d.com/ScriptRefer
     public static InternetPing Instance;
 
     public bool m_InternetAvailable = false;
+    public string m_PingAddress = "http://www.baidu.com";
 
     private const float m_WaitingTime = 3f;
     private float m_PingStartTime = 0.0f;
@@ -27,7 +28,7 @@ public class InternetPing : MonoBehaviour //https://docs.unity3d.com/ScriptRefer
     {
         System.Net.WebClient client = new System.Net.WebClient();
         client.OpenReadCompleted += new System.Net.OpenReadCompletedEventHandler(OnComplete);
-        client.OpenReadAsync(new Uri("http://www.baidu.com"));
+        client.OpenReadAsync(new Uri(m_PingAddress));
         this.m_InternetAvailable = true;
         this.m_InternetAvailable = false;
     }

@@ -134,7 +134,7 @@ public class ResultScreenController : MonoBehaviour, IPopup
     void OnEnable(){
         BackButton.AddPopup(this);
         if (parentCanvas != null){
-            LoadCascadeSettings.ShowGift(parentCanvas.transform);
+            LoadCascadeSettings.ShowGift(parentCanvas.transform, null, null);
         }
     }
 

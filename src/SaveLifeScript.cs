@@ -89,7 +89,7 @@ public class SaveLifeScript : MonoBehaviour, AdStatusCallback {
             {
                 LoadCascadeSettings.instance.RewardDelegateEvent += GiveReward;
                 LoadCascadeSettings.instance.NoInternetEvent += NoInternetPanel;
-                LoadCascadeSettings.instance.ShowAd(showVideo: true);
+                LoadCascadeSettings.instance.ShowAd(rewarded: true);
                 return;
             }
 

@@ -83,6 +83,7 @@ public class StudioSettings : ScriptableObject
         {
             if (instance == null)
             {
+                instance = ScriptableObjectModifier.GetResourceInstance<StudioSettings>("_FPSProject/Scripts", "Resources", "StudioSettings", "asset");
             }
             return instance;
         }
