@@ -158,6 +158,7 @@ public class DynamicDifficultyManager : MonoBehaviour
     //effects: When the player dies by enough times, drops the setting.
     public void IncrementDeath()
     {
+        int previousIndex = m_DifficultyIndex;
         switch (m_DifficultySetting)
         {
             case DifficultyRange.easy:
@@ -198,8 +199,9 @@ public class DynamicDifficultyManager : MonoBehaviour
                 break;
         }
 
-        // It makes every enemy aware of updating its difficulty level
-        SendMessage();
+        // It makes every enemy aware of updating its difficulty level, when it dropped
+        if (m_DifficultyIndex != previousIndex)
+            SendMessage();
     }
 
     //requires: -

@@ -222,7 +222,7 @@ public class NewLevelSelectManager : MonoBehaviour
         for (int i = 1; i < 7; i++)
         {
             levelUnlockKey = string.Format("levelUnlocked{0}", i);
-            if (PlayerPrefs.GetInt(levelUnlockKey) == 1 || i == 0)
+            if (PlayerPrefs.GetInt(levelUnlockKey) == 1 || i == 1)
             {
                 unlockedLevels++;
                 lastUnlockedLevel = i;
@@ -241,20 +241,20 @@ public class NewLevelSelectManager : MonoBehaviour
 
     private void CreatePrefsForUnlockedLevels()
     {
-        if (!PlayerPrefs.HasKey("UnlockedLevel2"))
-            PlayerPrefs.SetInt("UnlockedLevel2", 0);
+        if (!PlayerPrefs.HasKey("levelUnlocked2"))
+            PlayerPrefs.SetInt("levelUnlocked2", 0);
 
-        if (!PlayerPrefs.HasKey("UnlockedLevel3"))
-            PlayerPrefs.SetInt("UnlockedLevel3", 0);
+        if (!PlayerPrefs.HasKey("levelUnlocked3"))
+            PlayerPrefs.SetInt("levelUnlocked3", 0);
 
-        if (!PlayerPrefs.HasKey("UnlockedLevel4"))
-            PlayerPrefs.SetInt("UnlockedLevel4", 0);
+        if (!PlayerPrefs.HasKey("levelUnlocked4"))
+            PlayerPrefs.SetInt("levelUnlocked4", 0);
 
-        if (!PlayerPrefs.HasKey("UnlockedLevel5"))
-            PlayerPrefs.SetInt("UnlockedLevel5", 0);
+        if (!PlayerPrefs.HasKey("levelUnlocked5"))
+            PlayerPrefs.SetInt("levelUnlocked5", 0);
 
-        if (!PlayerPrefs.HasKey("UnlockedLevel6"))
-            PlayerPrefs.SetInt("UnlockedLevel6", 0);
+        if (!PlayerPrefs.HasKey("levelUnlocked6"))
+            PlayerPrefs.SetInt("levelUnlocked6", 0);
 
         if (!PlayerPrefs.HasKey("GameFinished"))
             PlayerPrefs.SetInt("GameFinished", 0);
