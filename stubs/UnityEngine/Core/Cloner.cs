@@ -85,6 +85,35 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// As the engine's serializer does for a new component: serialized strings, arrays, lists and
+        /// [Serializable] class fields are never null.
+        /// </summary>
+        internal static void FillSerialized(object target, int depth = 0)
+        {
+            if (depth > 7) return;
+            for (Type t = target.GetType(); t != null && t != typeof(object) && !IsEngineCore(t); t = t.BaseType)
+            {
+                if (t.Assembly == typeof(Object).Assembly) continue;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Serialized(f) || f.GetValue(target) != null) continue;
+                    Type ft = f.FieldType;
+                    object value = null;
+                    if (ft == typeof(string)) value = "";
+                    else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+                    else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+                        && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                    {
+                        value = Activator.CreateInstance(ft, true);
+                        FillSerialized(value, depth + 1);
+                    }
+                    if (value != null) f.SetValue(target, value);
+                }
+            }
+        }
+
         /// <summary>The engine copies what it serializes: all of its own components' state, and the public or [SerializeField] fields of scripts.</summary>
         static bool Serialized(FieldInfo f)
         {

@@ -79,6 +79,7 @@ namespace UnityEngine
                 return transform is RectTransform ? transform : transform.ConvertToRect();
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
+            Cloner.FillSerialized(c);
             m_Components.Add(c);
             if (activeInHierarchy) EngineHost.AwakeAndEnable(c);
             return c;
