@@ -1,0 +1,59 @@
+// Stand-in for the Heyzap ads SDK (Heyzap.HeyzapAds, HZInterstitialAd, HZIncentivizedAd).
+using UnityEngine;
+
+namespace Heyzap
+{
+    public static class HeyzapAds
+    {
+        internal static bool Started { get; private set; }
+
+        public static void Start(string publisherID, int options)
+        {
+            Started = true;
+            Debug.Log("Heyzap: started " + publisherID + " with options " + options);
+        }
+    }
+
+    // A fetch after the SDK has started loads an ad; showing it uses it up.
+    public static class HZInterstitialAd
+    {
+        private static bool s_Available;
+
+        public static void Fetch()
+        {
+            s_Available = s_Available || HeyzapAds.Started;
+        }
+
+        public static bool IsAvailable()
+        {
+            return s_Available;
+        }
+
+        public static void Show()
+        {
+            Debug.Log("Heyzap: interstitial " + (s_Available ? "watched" : "not available"));
+            s_Available = false;
+        }
+    }
+
+    public static class HZIncentivizedAd
+    {
+        private static bool s_Available;
+
+        public static void Fetch()
+        {
+            s_Available = s_Available || HeyzapAds.Started;
+        }
+
+        public static bool IsAvailable()
+        {
+            return s_Available;
+        }
+
+        public static void Show()
+        {
+            Debug.Log("Heyzap: incentivized ad " + (s_Available ? "watched" : "not available"));
+            s_Available = false;
+        }
+    }
+}
