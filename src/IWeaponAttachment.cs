@@ -1,0 +1,6 @@
+/*
+ * Marks an object that carries weapon attachments.
+ */
+public interface IWeaponAttachment
+{
+}

@@ -1,0 +1,9 @@
+/*
+ * The slot a weapon attachment occupies.
+ */
+public enum WeaponAttachType
+{
+    Clip,
+    Muzzle,
+    Scope
+}
