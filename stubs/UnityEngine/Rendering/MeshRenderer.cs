@@ -1,0 +1,7 @@
+// Stand-in for the engine's MeshRenderer component (UnityEngine.MeshRenderer).
+namespace UnityEngine
+{
+    public class MeshRenderer : Renderer
+    {
+    }
+}
