@@ -16,6 +16,7 @@ public static class Program
 
     public static int Main()
     {
+        EngineHost.RealTime = true;
         Start();
         bool menu = EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Menu", 10f);
         EngineHost.Run(3f);

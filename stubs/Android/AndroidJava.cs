@@ -23,7 +23,7 @@ namespace UnityEngine
     {
         readonly string m_ClassName;
 
-        public AndroidJavaClass(string className) : base(null) { m_ClassName = className; }
+        public AndroidJavaClass(string className) : base((object)null) { m_ClassName = className; }
 
         public T GetStatic<T>(string fieldName) { return Device.Convert<T>(Device.Static(m_ClassName, fieldName)); }
         public void CallStatic(string methodName, params object[] args) { Device.Invoke(Device.Static(m_ClassName, null), methodName, args); }
