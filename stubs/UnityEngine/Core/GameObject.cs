@@ -129,8 +129,10 @@ namespace UnityEngine
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
-            var list = new List<Component>();
-            Collect(this, type, includeInactive, list);
+            // As the engine: the object called on is always searched, its children only when active (or includeInactive).
+            var list = new List<Component>(GetComponents(type));
+            foreach (Transform child in transform.m_Children.ToArray())
+                Collect(child.gameObject, type, includeInactive, list);
             return list.ToArray();
         }
 
