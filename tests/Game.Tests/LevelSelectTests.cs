@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 using Xunit;
 
 // J14 the level map, J15 the difficulty choice, J16 starting a level.
@@ -95,5 +96,85 @@ public class LevelSelectTests : LevelTest
         Assert.Equal("关卡选择", GameObject.Find("LevelSelectCanvas/LSPanel/LSTitle/LSTitleTxt").GetComponent<Text>().text);
         Assert.Equal(2, Get<Animator>(map, "cameraAnimator").GetInteger("selectedLevel"));
         Assert.Equal("关卡2 - 未解锁", Info(map, "Name"));
+    }
+
+    static void Tap(UIButton button)
+    {
+        button.OnPointerDown(new PointerEventData(null));
+        button.OnPointerUp(new PointerEventData(null));
+    }
+
+    static UIDifficultySelection DifficultyPopup()
+    {
+        return Create<UIDifficultySelection>("DifficultyPopup", c =>
+        {
+            foreach (string f in new[] { "title", "content1", "content2" }) EngineHost.Serialize(c, f, Ui<Text>(c, f));
+            EngineHost.Serialize(c, "imageWeapon", Ui<Image>(c, "Weapon"));
+            EngineHost.Serialize(c, "playButton", Ui<UIButton>(c, "Play"));
+            EngineHost.Serialize(c, "closeButton", Ui<UIButton>(c, "Close"));
+            UIDifficultyButton[] buttons = Many<UIDifficultyButton>(c, "Mode", 3);
+            Sprite[] sprites = Sprites(2);
+            foreach (UIDifficultyButton b in buttons)
+            {
+                EngineHost.Serialize(b, "image", Ui<Image>(b, "Image"));
+                EngineHost.Serialize(b, "toggle", Ui<Toggle>(b, "Toggle"));
+                EngineHost.Serialize(b, "unselected", sprites[0]);
+                EngineHost.Serialize(b, "selected", sprites[1]);
+            }
+            EngineHost.Serialize(c, "difficultyButton", buttons);
+            object reward = Get<UIWeaponReward>(c, "weaponReward");
+            EngineHost.Serialize(reward, "settings", WeaponSettings());
+            EngineHost.Serialize(reward, "element", Rewards.Select(id => new UIWeaponReward.Element { id = id, sprUnlock = Sprites(1)[0], sprLock = Sprites(1)[0] }).ToArray());
+            EngineHost.Serialize(c, "weaponReward", reward);
+        });
+    }
+
+    static StarHandleScript[] Stars()
+    {
+        Sprite[] sprites = Sprites(2);
+        return Enumerable.Range(0, 3).Select(i => Create<StarHandleScript>("Star" + i, s =>
+        {
+            s.gameObject.AddComponent<Image>();
+            s.m_StarIndex = i;
+            s.m_GreyStar = sprites[0];
+            s.m_GoldStar = sprites[1];
+        })).ToArray();
+    }
+
+    [Fact]
+    public void DifficultyChoiceReachesTheManagerTheSaveAndTheStars()
+    {
+        NewLevelSelectManager map = OpenMap();
+        GameObject[] modes = Get<GameObject[]>(map, "difficultyButtons");
+        Assert.Equal(1.3f, modes[1].transform.localScale.x);
+
+        map.SelectHardMode();
+        Assert.Equal(new[] { 1f, 1f, 1.3f }, modes.Select(m => m.transform.localScale.x));
+        map.StartLevel();
+        Assert.Equal(2, Difficulty.GetDifficultyHighlight());
+        Assert.Equal(1.3f, Difficulty.GetDifficulty(), 3);
+        Assert.All(Stars(), s => Assert.Same(s.m_GoldStar, s.GetComponent<Image>().sprite));
+
+        LoadScene("Level1");
+        UIDifficultySelection popup = DifficultyPopup();
+        EngineHost.Step();
+        UIDifficultyButton[] buttons = Get<UIDifficultyButton[]>(popup, "difficultyButton");
+        Assert.True(Get<Toggle>(buttons[1], "toggle").isOn);
+        Assert.Equal(1, Difficulty.GetDifficultyHighlight());
+
+        popup.Open();
+        Assert.Equal("Level 2", Get<Text>(popup, "title").text);
+        Assert.Equal("Mission: Defeat 5  enemies", Get<Text>(popup, "content1").text);
+        Assert.Equal("Finish mission within 3:00 and get this permanent weapon", Get<Text>(popup, "content2").text);
+        Tap(buttons[0]);
+        Assert.Equal(0, Data.DifficultySelected());
+        Assert.Equal(0.7f, Difficulty.GetDifficulty(), 3);
+        Assert.Same(Get<Sprite>(buttons[0], "selected"), Get<Image>(buttons[0], "image").sprite);
+        Assert.Equal(new[] { true, false, false }, Stars().Select(s => s.GetComponent<Image>().sprite == s.m_GoldStar));
+
+        Tap(Get<UIButton>(popup, "playButton"));
+        EngineHost.Run(0.5f);
+        Assert.Equal("Level2", ActiveScene);
+        Assert.Empty(EngineHost.Exceptions);
     }
 }
