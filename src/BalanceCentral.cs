@@ -25,6 +25,8 @@ public class BalanceCentral : MonoBehaviour
         }
     }
 
+    public static string BalanceHost = "http://balance-host.example/";   //Server of the dynamic balance settings
+
     private const string balanceSettingsFileName = "DynamicBalanceSettings";
 
     private string jsonToRead;
@@ -139,7 +141,7 @@ public class BalanceCentral : MonoBehaviour
 
         string result = date.Replace("/", string.Empty).Replace(":", string.Empty).Replace(" ", string.Empty).Replace("PM", string.Empty);
 
-        dynamicBalanceURL = string.Format("http://balance-host.example/DynamicVariables/{0}/balance-settings.json?q={1}", bundleId, result);
+        dynamicBalanceURL = string.Format(BalanceHost + "DynamicVariables/{0}/balance-settings.json?q={1}", bundleId, result);
     }
 
 

@@ -29,6 +29,7 @@ public class LoadCascadeSettings : MonoBehaviour
 
     [SerializeField]
     private string herbyURL = "http://203.0.113.10/api/cascade/com.elveno.americanblocksnipersurvival";
+    public static string CascadeHost = "http://203.0.113.10/";
 
     #endregion
 
@@ -70,7 +71,7 @@ public class LoadCascadeSettings : MonoBehaviour
     private IEnumerator DownloadData()
     {
         dataPath = Application.persistentDataPath + "/" + NewAdSettingsFileName + ".json";
-        herbyURL = string.Format("http://203.0.113.10/api/cascade/{0}", currentBundleId);
+        herbyURL = string.Format(CascadeHost + "api/cascade/{0}", currentBundleId);
 
         WWW wwwDataFromURL = new WWW(herbyURL);
         yield return wwwDataFromURL;

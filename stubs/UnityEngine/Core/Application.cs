@@ -13,10 +13,10 @@ namespace UnityEngine
         static string dataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH")
             ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-data");
 
-        /// <summary>The folder for saved data; the start program or a test may point it elsewhere.</summary>
+        /// <summary>The folder for saved data (made when first asked for, as the engine does); the start program or a test may point it elsewhere.</summary>
         public static string persistentDataPath
         {
-            get { return dataPath; }
+            get { Directory.CreateDirectory(dataPath); return dataPath; }
             set { dataPath = value; }
         }
 
