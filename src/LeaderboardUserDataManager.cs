@@ -29,8 +29,14 @@ public class LeaderboardUserDataManager : MonoBehaviour
 
     #region Log In & Log Out
 
+    void Start()
+    {
+        LogIn();
+    }
+
     public void LogIn()
     {
+        Social.localUser.Authenticate(OnAuthenticated);
     }
     
     /// <summary>

@@ -1,0 +1,189 @@
+using System;
+using GooglePlayGames;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LeaderboardTests : EngineTest
+{
+    static T[] Many<T>(int n, string name) where T : Component
+    {
+        var items = new T[n];
+        for (int i = 0; i < n; i++) items[i] = new GameObject(name + i).AddComponent<T>();
+        return items;
+    }
+
+    static LaunchController SignIn()
+    {
+        new GameObject("Locator").AddComponent<Locator>();
+        Create<InternetPing>("InternetPing", c => c.m_PingAddress = SettingsServer.Down);
+        LaunchController launch = Create<LaunchController>("LaunchController");
+        launch.GooglePlayLogIn();
+        return launch;
+    }
+
+    /// <summary>The result screen's leaderboard panel: four rows, the last one for the player.</summary>
+    static LeaderboardManager ResultLeaderboard(string board)
+    {
+        Text[] ranks = Many<Text>(4, "Rank"), names = Many<Text>(4, "Name"), scores = Many<Text>(4, "Score");
+        Image[] buttons = Many<Image>(3, "Button");
+        return Create<LeaderboardManager>("Leaderboard", c =>
+        {
+            c.leaderboardID = board;
+            c.leaderboardRanks = ranks;
+            c.leaderboardNames = names;
+            c.leaderboardScores = scores;
+            c.buttonStatesColors = new[] { Color.yellow, Color.white };
+            EngineHost.Serialize(c, "allTimeButtonImage", buttons[0]);
+            EngineHost.Serialize(c, "weekButtonImage", buttons[1]);
+            EngineHost.Serialize(c, "todayButtonImage", buttons[2]);
+            EngineHost.Serialize(c, "leaderboardPathForAmazon", new GameObject("Amazon"));
+        });
+    }
+
+    // J49: sign in, report a score, load it back ranked in each view, show the player's rank.
+    [Fact]
+    public void ReportedScoreIsLoadedBackRankedWithThePlayersRow()
+    {
+        LaunchController launch = SignIn();
+        Assert.True(Social.localUser.authenticated);
+        LeaderboardManager board = ResultLeaderboard("LEADERBOARD_ID_LEVEL_2");
+
+        board.AddScore(900, "LEADERBOARD_ID_LEVEL_2");
+        board.AddScore(1500, "LEADERBOARD_ID_LEVEL_2");
+        foreach (Action view in new Action[] { board.ShowTodayResults, board.ShowWeekResults, board.ShowAllTimeResults })
+        {
+            board.ClearLeaderboard();
+            view();
+            Assert.Equal("1°", board.leaderboardRanks[0].text);
+            Assert.Equal("1500", board.leaderboardScores[0].text);
+            Assert.Equal(Social.localUser.userName, board.leaderboardNames[0].text);
+            Assert.Equal("", board.leaderboardRanks[1].text);
+            Assert.Equal("1°", board.leaderboardRanks[3].text);
+            Assert.Equal(PlayGamesPlatform.Instance.GetUserDisplayName(), board.leaderboardNames[3].text);
+        }
+        Assert.Equal(Color.yellow, Get<Image>(board, "allTimeButtonImage").color);
+        Assert.Equal(Color.white, Get<Image>(board, "todayButtonImage").color);
+
+        launch.GooglePlayLogout();
+        Assert.False(Social.localUser.authenticated);
+        board.AddScore(5000, "LEADERBOARD_ID_LEVEL_2");
+        launch.GooglePlayLogIn();
+        board.ShowAllTimeResults();
+        Assert.Equal("1500", board.leaderboardScores[0].text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // J49: the level map signs in through LeaderboardUserDataManager and shows the player's rank per level.
+    [Fact]
+    public void LevelMapShowsThePlayersRanks()
+    {
+        SignIn();
+        Social.ReportScore(300, "LEADERBOARD_ID_LEVEL_1", null);
+        LoadScene("LevelSelect");
+        Text[] uiScores = Many<Text>(6, "UIScore"), uiRanks = Many<Text>(6, "UIRank");
+        Image[] trophies = Many<Image>(6, "Trophy");
+        GameObject[] medals = Array.ConvertAll(Many<Transform>(6, "Medal"), t => t.gameObject);
+        Array.ForEach(trophies, t => t.gameObject.SetActive(false));
+        var data = Create<LeaderboardUserDataManager>("LeaderboardData", c => EngineHost.Serialize(c, "timeToRefresh", 5f));
+        Create<NewLevelSelectManager>("LevelSelectManager", c =>
+        {
+            EngineHost.Serialize(c, "leaderboardData", data);
+            EngineHost.Serialize(c, "UIScores", uiScores);
+            EngineHost.Serialize(c, "UIRanks", uiRanks);
+            EngineHost.Serialize(c, "rankTrophyImgs", trophies);
+            EngineHost.Serialize(c, "standardMedal", medals);
+            EngineHost.Serialize(c, "goldenTrophy", Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero));
+            EngineHost.Serialize(c, "sceneLight", new GameObject("Light").AddComponent<Light>());
+            EngineHost.Serialize(c, "layerMasks", new LayerMask[7]);
+            EngineHost.Serialize(c, "levelsInScene", Many<LevelSelected>(6, "Level"));
+            EngineHost.Serialize(c, "unlockedAnimations", Array.ConvertAll(Many<Transform>(6, "Unlocked"), t => t.gameObject));
+            foreach (string stars in new[] { "starsLevel1", "starsLevel2", "starsLevel3", "starsLevel4", "starsLevel5", "starsLevel6" })
+                EngineHost.Serialize(c, stars, Many<Image>(3, stars));
+            EngineHost.Serialize(c, "starsSprites", new Sprite[2]);
+            EngineHost.Serialize(c, "difficultyButtons", Array.ConvertAll(Many<Image>(3, "Difficulty"), i => i.gameObject));
+            EngineHost.Serialize(c, "earnedCubes", new GameObject("Cubes").AddComponent<Text>());
+        });
+        EngineHost.Step();
+
+        Assert.Equal("1", uiRanks[0].text);
+        Assert.Equal("300", uiScores[0].text);
+        Assert.True(trophies[0].gameObject.activeSelf);
+        Assert.False(medals[0].activeSelf);
+        Assert.Equal("0", uiRanks[5].text);
+        Assert.False(trophies[5].gameObject.activeSelf);
+
+        Social.ReportScore(700, "LEADERBOARD_ID_LEVEL_6", null);
+        data.LoadScores("LEADERBOARD_ID_LEVEL_6", 5);
+        EngineHost.Run(5.1f);
+        Assert.Equal("1", uiRanks[5].text);
+        Assert.Equal("700", uiScores[5].text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    static GameObject Node(string name, Transform parent)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent);
+        return go;
+    }
+
+    /// <summary>The six-level leaderboard popup: a grid of 100 rows (rank, name, score, the player's own row).</summary>
+    static AllLeaderboardsManager AllLeaderboards(out Transform grid)
+    {
+        Transform rows = new GameObject("Grid").transform;
+        for (int i = 0; i < 100; i++)
+        {
+            Transform row = Node("Row" + i, rows).transform;
+            Node("Text", Node("RankBg", row).transform).AddComponent<Text>();
+            Node("Name", row).AddComponent<Text>();
+            Node("Score", row).AddComponent<Text>();
+            Transform own = Node("Player", row).transform;
+            Node("Text", Node("RankBg", own).transform).AddComponent<Text>();
+            Node("Name", own).AddComponent<Text>();
+            Node("Score", own).AddComponent<Text>();
+        }
+        grid = rows;
+        return Create<AllLeaderboardsManager>("AllLeaderboards", c =>
+        {
+            foreach (string f in new[] { "leaderboardRanks", "leaderboardNames", "leaderboardScores" }) EngineHost.Serialize(c, f, new Text[100]);
+            foreach (string f in new[] { "cubesLabel", "messageLog", "info" }) EngineHost.Serialize(c, f, new GameObject(f).AddComponent<Text>());
+            EngineHost.Serialize(c, "weaponUpgradesButton", new GameObject("Upgrades").AddComponent<UIButton>());
+            EngineHost.Serialize(c, "plusCubesButtons", new GameObject("PlusCubes").AddComponent<UIButton>());
+            EngineHost.Serialize(c, "grid", rows);
+            EngineHost.Serialize(c, "buttonSelected", Array.ConvertAll(Many<Toggle>(6, "Lvl"), t => t.gameObject));
+            EngineHost.Serialize(c, "buttonModeSelected", Array.ConvertAll(Many<Transform>(3, "Mode"), t => t.gameObject));
+        });
+    }
+
+    [Fact]
+    public void AllLeaderboardsPopupRanksEachLevelAndMarksThePlayer()
+    {
+        SignIn();
+        Social.ReportScore(800, "YOUR_LEADERBOARD_ID_LEVEL_1", null);
+        Social.ReportScore(450, "YOUR_LEADERBOARD_ID_LEVEL_3", null);
+        AllLeaderboardsManager popup = AllLeaderboards(out Transform grid);
+        EngineHost.Run(1.1f);
+
+        Text Cell(int row, params int[] path)
+        {
+            Transform t = grid.GetChild(row);
+            foreach (int i in path) t = t.GetChild(i);
+            return t.GetComponent<Text>();
+        }
+        Assert.Equal("1°", Cell(0, 0, 0).text);
+        Assert.Equal("800", Cell(0, 2).text);
+        Assert.Equal(Social.localUser.userName, Cell(0, 1).text);
+        Assert.True(grid.GetChild(0).GetChild(3).gameObject.activeSelf);
+        Assert.Equal("1°", Cell(0, 3, 0, 0).text);
+        Assert.False(grid.GetChild(1).gameObject.activeSelf);
+
+        popup.OnClick(new GameObject("Lvl3Btn"));
+        popup.OnClick(new GameObject("LdrBrdAllTimeBtn"));
+        EngineHost.Run(1.1f);
+        Assert.Equal("450", Cell(0, 2).text);
+        Assert.Equal("Level 3", Get<Text>(popup, "info").text);
+        Assert.True(Get<GameObject[]>(popup, "buttonSelected")[2].GetComponent<Toggle>().isOn);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
