@@ -39,7 +39,7 @@ public class TransitionSaveSystem : MonoBehaviour
         string[] parametro = { Application.identifier };
         gameSaved = false;
         Debug.Log("INSERTING GAME?");
-        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.example.hunter2transition.TransitionProvider"))
+        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
             if (classPlayer != null)
             {
