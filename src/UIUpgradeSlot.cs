@@ -144,12 +144,12 @@ public class UIUpgradeSlot : MonoBehaviour, IPointerUpHandler
       break;
       case WeaponAttachType.Muzzle:
         {
-          titleLabel.text = "倍镜";
+          titleLabel.text = "枪口";
         }
       break;
       case WeaponAttachType.Scope:
         {
-          titleLabel.text = "枪口";
+          titleLabel.text = "倍镜";
         }
       break;
     }

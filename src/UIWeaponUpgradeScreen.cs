@@ -151,6 +151,7 @@ public class UIWeaponUpgradeScreen : MonoBehaviour, AdStatusCallback
         closeButton.up -= Close;
         freeCubesButton.up -= FreeCubesAd;
         magicButton.up -= AddCubes;
+        buyWeaponButton.up -= BuyWeapon;
 
         page.onWeaponSelected -= OnWeaponSelected;
     }

@@ -130,13 +130,14 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             var list = new List<Component>();
-            Collect(this, type, includeInactive, list);
+            Collect(this, type, includeInactive, list, true);
             return list.ToArray();
         }
 
-        static void Collect(GameObject go, Type type, bool includeInactive, List<Component> list)
+        // As the engine: the object asked is always searched; includeInactive decides which children are.
+        static void Collect(GameObject go, Type type, bool includeInactive, List<Component> list, bool asked = false)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!asked && !includeInactive && !go.activeInHierarchy) return;
             list.AddRange(go.GetComponents(type));
             foreach (Transform child in go.transform.m_Children.ToArray())
                 Collect(child.gameObject, type, includeInactive, list);

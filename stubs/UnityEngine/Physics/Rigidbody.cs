@@ -1,4 +1,4 @@
-// Stand-in for the engine's Rigidbody component (UnityEngine.Rigidbody): velocities changed by forces as the engine computes them; nothing is simulated.
+// Stand-in for the engine's Rigidbody component (UnityEngine.Rigidbody): velocities changed by forces as the engine computes them; each physics step moves the body by its velocity (no gravity or collisions).
 namespace UnityEngine
 {
     public enum ForceMode
@@ -31,6 +31,12 @@ namespace UnityEngine
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
         {
             if (!isKinematic) angularVelocity += Change(transform.TransformDirection(torque), mode);
+        }
+
+        // The physics step: a body that is not kinematic moves by its velocity.
+        internal void Move(float dt)
+        {
+            if (!isKinematic) transform.position += velocity * dt;
         }
 
         public void MovePosition(Vector3 position)
