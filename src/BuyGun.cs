@@ -65,6 +65,7 @@ public class BuyGun : MonoBehaviour
 
         if (!isPurchased)
         {
+            goldAmount = PlayerPrefs.GetInt("Currency");
             if (goldAmount >= gunCost)
             {
                 PlayerPrefs.SetInt(gunName, 1);
