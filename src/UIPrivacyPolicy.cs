@@ -15,7 +15,7 @@ By accessing our App or placing your order with us you are agreeing to the follo
 
 1. Introduction
 
-(1) Example Games Studio Inc., doing business as Example Studio (“Company” or “We”) respects your privacy and are committed to protecting it through our compliance with this policy. We are also committed to protecting your privacy in accordance with the principles laid out in the applicable legislation. This policy describes the types of information we may collect from you or that you may provide when you use or play our games (our “Service” or “App”) and our practices for collecting, using, maintaining, protecting, and disclosing that information. This policy applies to information we collect: (a) on this App; and (b) in email, text, and other electronic messages between you and this App. This policy does not apply to any information collected by: (a) us offline or through any other means, including on any other website or application operated by Company or any third party (including our affiliates or subsidiaries); and (b) any third party, including through any application or content that may link to or be accessible from or in the App.
+(1) {0} (“Company” or “We”) respects your privacy and are committed to protecting it through our compliance with this policy. We are also committed to protecting your privacy in accordance with the principles laid out in the applicable legislation. This policy describes the types of information we may collect from you or that you may provide when you use or play our games (our “Service” or “App”) and our practices for collecting, using, maintaining, protecting, and disclosing that information. This policy applies to information we collect: (a) on this App; and (b) in email, text, and other electronic messages between you and this App. This policy does not apply to any information collected by: (a) us offline or through any other means, including on any other website or application operated by Company or any third party (including our affiliates or subsidiaries); and (b) any third party, including through any application or content that may link to or be accessible from or in the App.
 
 (2) Please read this policy carefully to understand our policies and practices regarding your information and how we will treat it. If you do not agree with our policies and practices, your choice is not to use our Service. By accessing or using this Service, you agree to this privacy policy. This policy may change from time to time. Your continued use of this Service after we make changes is deemed to be acceptance of those changes, so please check the policy periodically for updates.
 
@@ -103,7 +103,7 @@ It is our policy to post any changes we make to our privacy policy on this page.
 
 13. Contact Information
 
-To ask questions or comment about this privacy policy and our privacy practices, contact us at: Example Games Studio Inc., doing business as Example Studio privacy@studio.example
+To ask questions or comment about this privacy policy and our privacy practices, contact us at: {0} {1}
 
  ";
 

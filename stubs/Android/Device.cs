@@ -93,8 +93,12 @@ namespace AndroidDevice
             Device.Answer(rewardListener, "Success");
         }
 
-        public bool ShowLoginGift() { return true; }
-        public bool isBlack() { return false; }
+        /// <summary>Whether today's login gift is offered, and whether the device is on the list that gets no ads (set by a run or test).</summary>
+        public bool LoginGift { get; set; } = true;
+        public bool Black { get; set; }
+
+        public bool ShowLoginGift() { return LoginGift; }
+        public bool isBlack() { return Black; }
         public void OnGamePause() { Debug.Log("Device: OnGamePause"); }
         public void OnLevelFailed() { Debug.Log("Device: OnLevelFailed"); }
         public void OnLevelComplete() { Debug.Log("Device: OnLevelComplete"); }

@@ -43,11 +43,15 @@ public sealed class RootUi
     /// <summary>Starts the program (Logo scene), whose load of "Menu" creates the menu scene's objects, and runs until the menu is up.</summary>
     public static RootUi StartGame(Action<RootUi> before = null)
     {
+        // A new start of the program: the gift's per-process "shown" flag begins cleared.
+        typeof(LoadCascadeSettings).GetField("isShow", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         Action<string> previous = EngineHost.SceneContent;
         EngineHost.SceneContent = scene =>
         {
             previous?.Invoke(scene);
-            if (scene == "Menu") Current = Build(before);
+            if (scene != "Menu") return;
+            RootUi built = Build(before);
+            if (built.Manager) Current = built;
         };
         Program.Start();
         EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Menu", 2f);
@@ -58,8 +62,6 @@ public sealed class RootUi
     /// <summary>Creates the root UI inactive, lets <paramref name="before"/> change it, then activates it as a scene load does.</summary>
     public static RootUi Build(Action<RootUi> before = null)
     {
-        // A new start of the program: the game's per-process flags begin cleared.
-        typeof(LoadCascadeSettings).GetField("isShow", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         if (!Locator.Exists) new GameObject("Locator").AddComponent<Locator>();
         // The ad cascade's download is another issue's; the component stays disabled so that no request goes out.
         if (!LoadCascadeSettings.instance) Program.Create<LoadCascadeSettings>("LoadCascadeSettings", c => c.enabled = false);
@@ -89,7 +91,7 @@ public sealed class RootUi
         ui.Purchases.ToDisappear = new[] { removeAds };
 
         // Gameplay canvas (HUD).
-        GameObject play = ui.GamePlayCanvas = Node(root, "gameplay", false);
+        GameObject play = ui.GamePlayCanvas = Node(root, "gameplay");
         ui.Health = Add<Slider>(play, "gameplay_bars/health_bar");
         Add<Text>(play, "gameplay_bars/health_bar/healht_bar_text");
         ui.Ammo = Add<Slider>(play, "gameplay_bars/ammo_bar");
