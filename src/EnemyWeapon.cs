@@ -83,7 +83,7 @@ public class EnemyWeapon : BaseEnemyWeapon
 		// While shooting, each call only clears the flag once fireRate has passed, so shots are at
 		// least fireRate apart.
 		if (shooting)
-			shooting = fireTimer >= fireRate;
+			shooting = fireTimer < fireRate;
 		else
 		{
 			FireOneShot();

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A small level as its scene holds it, for the enemies: the objects kept from the first scenes (launch controller,
+/// root UI), a floor, the player's rig ("FPS Player" under a root both tagged Player), the enemy manager, the cube pool,
+/// the point system and the help text. The tests add their enemies as the scene would and advance frames.
+/// </summary>
+public abstract class EnemyTest : EngineTest
+{
+    protected FPSPlayer player;
+    protected EnemyManager enemies;
+    protected CubePickupManager cubes;
+
+    /// <summary>An object under parent at local position at; a root is made inactive so that its fields are set before
+    /// Awake, as a scene load does (Activate brings it to life).</summary>
+    protected static GameObject Node(string name, Transform parent = null, Vector3 at = default(Vector3), string tag = null, int layer = 0)
+    {
+        var go = new GameObject(name);
+        if (parent) go.transform.SetParent(parent, false);
+        else go.SetActive(false);
+        go.transform.localPosition = at;
+        if (tag != null) go.tag = tag;
+        go.layer = layer;
+        return go;
+    }
+
+    protected static T Add<T>(GameObject go, Action<T> set = null) where T : Component
+    {
+        T c = go.AddComponent<T>();
+        set?.Invoke(c);
+        return c;
+    }
+
+    protected static BoxCollider Box(GameObject go, Vector3 size, Vector3 center = default(Vector3))
+    {
+        return Add<BoxCollider>(go, b => { b.size = size; b.center = center; });
+    }
+
+    /// <summary>A material with a readable texture, which the cubes take their colours from.</summary>
+    protected static Material Skin()
+    {
+        var texture = new Texture2D(64, 64);
+        for (int x = 0; x < 64; x++)
+            for (int y = 0; y < 64; y++) texture.SetPixel(x, y, Color.green);
+        return new Material((Shader)null) { mainTexture = texture };
+    }
+
+    protected static GameObject Activate(GameObject root, Transform parent = null)
+    {
+        if (parent) root.transform.SetParent(parent, true);
+        root.SetActive(true);
+        return root;
+    }
+
+    /// <summary>An enemy of the level's count: a child of the enemy manager.</summary>
+    protected GameObject Spawn(GameObject enemy) { return Activate(enemy, enemies.transform); }
+
+    protected int ActiveCubes { get { return cubes.pool.Count(c => c.gameObject.activeSelf); } }
+
+    protected float Health { get { return player.hitPoints; } }
+
+    /// <summary>Moves the player, as walking there would.</summary>
+    protected void PlayerAt(float x, float z) { player.transform.position = new Vector3(x, 1f, z); }
+
+    /// <summary>Runs frames for the time given and returns each distinct value read after a frame, in order.</summary>
+    protected static List<T> Watch<T>(Func<T> read, float seconds, Func<bool> until = null)
+    {
+        var seen = new List<T> { read() };
+        for (float t = 0f; t < seconds && (until == null || !until()); t += EngineHost.FrameTime)
+        {
+            EngineHost.Step();
+            T value = read();
+            if (!EqualityComparer<T>.Default.Equals(value, seen[seen.Count - 1])) seen.Add(value);
+        }
+        return seen;
+    }
+
+    /// <summary>Runs frames until body's collider, swept over the frame, meets what's collider; then sends the message the
+    /// engine sends to body (OnTriggerEnter for a trigger, else OnCollisionEnter) and returns true.</summary>
+    protected static bool Strike(Component body, Component what, float seconds = 3f)
+    {
+        Collider own = body.GetComponent<Collider>(), other = what.GetComponent<Collider>();
+        for (float t = 0f; t < seconds; t += EngineHost.FrameTime)
+        {
+            Bounds swept = own.bounds;
+            EngineHost.Step();
+            if (!body || !own.enabled) return false;
+            swept.Encapsulate(own.bounds.min);
+            swept.Encapsulate(own.bounds.max);
+            Bounds b = other.bounds;
+            if (swept.min.x <= b.max.x && swept.max.x >= b.min.x && swept.min.y <= b.max.y && swept.max.y >= b.min.y
+                && swept.min.z <= b.max.z && swept.max.z >= b.min.z)
+            {
+                if (own.isTrigger) body.SendMessage("OnTriggerEnter", other);
+                else body.SendMessage("OnCollisionEnter", new Collision(other));
+                return true;
+            }
+        }
+        return false;
+    }
+
+    protected void Level()
+    {
+        UnityEngine.Random.InitState(7);
+        new GameObject("Locator").AddComponent<Locator>();
+        Create<InternetPing>("InternetPing", c => c.m_PingAddress = Program.ServerUrl);
+        Create<LaunchController>("LaunchController", c => EngineHost.Serialize(c, "_levels", 6));
+        RootUi.Build();
+        LoadScene("Level1");
+
+        GameObject level = Node("Level");
+        Box(Node("Floor", level.transform), new Vector3(400f, 1f, 400f), new Vector3(0f, -0.5f, 0f));
+        Add<HelpText>(Node("HelpText", level.transform));
+        Add<UIInformationManager>(Node("UIInformationManager", level.transform), u => u.m_HealthText = Add<Text>(Node("Health", u.transform)));
+        Add<PointSystemManager>(Node("PointSystemManager", level.transform));
+
+        GameObject rig = Node("Player Main", level.transform, tag: "Player");
+        GameObject body = Node("FPS Player", rig.transform, new Vector3(0f, 1f, 0f), "Player", 11);
+        Add<CapsuleCollider>(body);
+        // Kinematic: the walker moves the player, and the stand-in has no friction to stop a body that shots push.
+        Add<Rigidbody>(body).isKinematic = true;
+        Add<AudioSource>(body);
+        Add<InputControl>(body);
+        Add<Ironsights>(body);
+        Add<FPSRigidBodyWalker>(body);
+        Add<Camera>(Node("Main Camera", body.transform, new Vector3(0f, 0.6f, 0f), "MainCamera"));
+        // The weapons are J31's: they stay holstered here.
+        GameObject weapons = Node("Weapons", body.transform);
+        weapons.SetActive(false);
+        Add<PlayerWeapons>(weapons).activeWeapon = Add<Weapon>(Node("Unarmed", weapons.transform));
+        GameObject fade = Node("LevelLoadFade");
+        Add<Image>(fade);
+        Add<LevelLoadFade>(fade);
+        GameObject pain = Node("Pain", level.transform);
+        pain.SetActive(false);
+        player = Add<FPSPlayer>(body, p =>
+        {
+            p.weaponObj = weapons;
+            p.levelLoadFadeObj = EngineHost.Prefab(fade);
+            p.painFadeObj = Add<Image>(pain);
+            Add<BloodController>(pain);
+        });
+
+        cubes = Add<CubePickupManager>(Node("CubePickupManager", level.transform), m =>
+        {
+            Add<AudioSource>(m.gameObject);
+            m.poolTransform = Node("Pool", m.transform).transform;
+            GameObject cube = Node("Cube");
+            Add<MeshRenderer>(cube).sharedMaterial = new Material((Shader)null);
+            Add<Rigidbody>(cube);
+            Add<BoxCollider>(cube);
+            Add<CubePickup>(cube);
+            m.CubePrefab = cube;
+        });
+        enemies = Add<EnemyManager>(Node("Enemies", level.transform));
+        Activate(level);
+        EngineHost.Step();
+    }
+}
