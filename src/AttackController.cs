@@ -59,7 +59,7 @@ public class AttackController : MonoBehaviour {
         shootSound.loop = false;
     }
 
-    void Update()
+    void Start()
     {
         Time.timeScale = timeSpeed;
     }

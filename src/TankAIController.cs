@@ -90,6 +90,7 @@ public class TankAIController : MonoBehaviour
             case TankStateController.AIStates._Death:
                 {
                     CubeManager.SpawnBlocks(transform.position + Vector3.up * 1, meshRenderer.material);
+                    enabled = false;
                 }
                 break;
         }

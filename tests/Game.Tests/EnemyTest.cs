@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Object = UnityEngine.Object;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -79,33 +80,39 @@ public abstract class EnemyTest : EngineTest
         return seen;
     }
 
-    /// <summary>Runs frames until body's collider, swept over the frame, meets what's collider; then sends the message the
-    /// engine sends to body (OnTriggerEnter for a trigger, else OnCollisionEnter) and returns true.</summary>
-    protected static bool Strike(Component body, Component what, float seconds = 3f)
+    /// <summary>Runs frames (for seconds, or until until holds) playing the engine's contacts: a moving body whose collider,
+    /// swept over the frame, meets one of the targets' colliders is sent OnTriggerEnter (a trigger) or OnCollisionEnter,
+    /// once. Returns the number of contacts.</summary>
+    protected static int Collide(float seconds, Func<bool> until, params Component[] targets)
     {
-        Collider own = body.GetComponent<Collider>(), other = what.GetComponent<Collider>();
-        for (float t = 0f; t < seconds; t += EngineHost.FrameTime)
+        var met = new HashSet<(Collider, Collider)>();
+        for (float t = 0f; t < seconds && (until == null || !until()); t += EngineHost.FrameTime)
         {
-            Bounds swept = own.bounds;
+            var before = Object.FindObjectsOfType<Rigidbody>().Where(b => !b.isKinematic && b.GetComponent<Collider>())
+                .Select(b => (collider: b.GetComponent<Collider>(), bounds: b.GetComponent<Collider>().bounds)).ToList();
             EngineHost.Step();
-            if (!body || !own.enabled) return false;
-            swept.Encapsulate(own.bounds.min);
-            swept.Encapsulate(own.bounds.max);
-            Bounds b = other.bounds;
-            if (swept.min.x <= b.max.x && swept.max.x >= b.min.x && swept.min.y <= b.max.y && swept.max.y >= b.min.y
-                && swept.min.z <= b.max.z && swept.max.z >= b.min.z)
+            foreach (var (own, was) in before)
             {
-                if (own.isTrigger) body.SendMessage("OnTriggerEnter", other);
-                else body.SendMessage("OnCollisionEnter", new Collision(other));
-                return true;
+                if (!own || !own.enabled) continue;
+                Bounds swept = was;
+                swept.Encapsulate(own.bounds.min);
+                swept.Encapsulate(own.bounds.max);
+                foreach (Collider other in targets.Where(c => c).Select(c => c.GetComponent<Collider>()))
+                {
+                    Bounds b = other.bounds;
+                    if (swept.min.x > b.max.x || swept.max.x < b.min.x || swept.min.y > b.max.y || swept.max.y < b.min.y
+                        || swept.min.z > b.max.z || swept.max.z < b.min.z || !met.Add((own, other))) continue;
+                    if (own.isTrigger) own.SendMessage("OnTriggerEnter", other);
+                    else own.SendMessage("OnCollisionEnter", new Collision(other));
+                }
             }
         }
-        return false;
+        return met.Count;
     }
 
     protected void Level()
     {
-        UnityEngine.Random.InitState(7);
+        UnityEngine.Random.InitState(int.Parse(System.Environment.GetEnvironmentVariable("SEED") ?? "7"));
         new GameObject("Locator").AddComponent<Locator>();
         Create<InternetPing>("InternetPing", c => c.m_PingAddress = Program.ServerUrl);
         Create<LaunchController>("LaunchController", c => EngineHost.Serialize(c, "_levels", 6));

@@ -76,6 +76,7 @@ public class EnemyTests : EnemyTest
         // The player comes back and shoots crossbow bolts (as Weapon.Launch does) into the soldier.
         PlayerAt(machine.transform.position.x, machine.transform.position.z - 12f);
         GameObject bolt = PlayerArrow();
+        Stats stats = machine.GetComponent<Stats>();
         Transform eye = Camera.main.transform;
         for (int i = 0; i < 2; i++)
         {
@@ -83,7 +84,7 @@ public class EnemyTests : EnemyTest
             var shot = Object.Instantiate(bolt, eye.position, eye.rotation).GetComponent<ArrowController>();
             shot.mainCamTransform = eye;
             shot.GetComponent<Rigidbody>().velocity = eye.forward * 40f;
-            Assert.True(Strike(shot, machine));
+            Assert.Equal(1, Collide(1f, () => machine.enemy.Dead || stats.Health < 100f - 60f * i, machine));
         }
         EngineHost.Step();
         Assert.Equal(Enemy.State.Dead, machine.state);
@@ -92,6 +93,112 @@ public class EnemyTests : EnemyTest
         Assert.Equal(10, ActiveCubes);
         EngineHost.Run(3.1f);
         Assert.True(machine == null);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    static readonly AudioClip[] TankSounds = Enumerable.Range(0, 4).Select(i => AudioClip.Create("tank" + i, 4410, 1, 44100, false)).ToArray();
+
+    /// <summary>The level's vehicles as its scene holds them: NPCVehicles (FindAllVehicles) with a Tank (references,
+    /// velocity; its body the second child, with hull, turret head, cannon, barrel and muzzle) and its WayPoints.</summary>
+    static GameObject Vehicles(out GameObject tank)
+    {
+        GameObject vehicles = Node("NPCVehicles");
+        Add<FindAllVehicles>(vehicles);
+        Transform points = Node("WayPoints", vehicles.transform).transform;
+        Transform[] wayPoints = { Node("Point1", points, new Vector3(30f, 0f, 80f)).transform, Node("Point2", points, new Vector3(-30f, 0f, 80f)).transform };
+
+        tank = Node("Tank", vehicles.transform, new Vector3(0f, 0f, 80f));
+        Add<GetTankReferences>(tank);
+        Add<GetVelocity>(tank);
+        GameObject ghosts = Node("Ghosts", tank.transform);
+        GameObject body = Node("TankBody", tank.transform, default(Vector3), "Enemy", 13);
+        Box(body, new Vector3(3f, 2f, 5f), new Vector3(0f, 1f, 0f));
+        Add<NavMeshAgent>(body);
+        Add<AudioSource>(body);
+        GameObject hull = Node("Hull", body.transform, new Vector3(0f, 0.5f, 0f));
+        Add<MeshRenderer>(hull).sharedMaterial = Skin();
+        Add<Animator>(hull);
+        GameObject head = Node("Head", hull.transform, new Vector3(0f, 0.5f, 0f));
+        Add<AudioSource>(head);
+        GameObject cannon = Node("Cannon", head.transform);
+        Add<MeshRenderer>(cannon).sharedMaterial = new Material((Shader)null);
+        GameObject barrel = Node("Barrel", cannon.transform, new Vector3(0f, 0f, 1f));
+        Add<Animator>(barrel);
+        Add<MeshRenderer>(Node("BarrelMesh", barrel.transform)).sharedMaterial = new Material((Shader)null);
+        GameObject muzzle = Node("SpawnPoint", barrel.transform, new Vector3(0f, 0f, 2f));
+        Add<AudioSource>(muzzle);
+
+        GameObject shell = Node("Shell");
+        Add<Rigidbody>(shell);
+        Box(shell, new Vector3(0.3f, 0.3f, 0.6f));
+        Add<AudioSource>(shell);
+        Add<proyectileController>(shell, p => EngineHost.Serialize(p, "explosionPrefab", EngineHost.Prefab(Node("Explosion"))));
+
+        Add<TankAIController>(body, c => c.audioFX = TankSounds);
+        Add<TankStateController>(body);
+        Add<TankIdle>(body, c => EngineHost.Serialize(c, "wayPoints", wayPoints));
+        Add<TankMovement>(body);
+        Add<TankDamaged>(body, c => { EngineHost.Serialize(c, "health", 100f); EngineHost.Serialize(c, "damageDealt", 2); });
+        Add<AttackController>(body, c =>
+        {
+            var fields = new (string, object)[] { ("fireRate", 2f), ("aiming", 2f), ("damage", 10), ("fireRange", 20f), ("attackRange", 60f),
+                ("proyectile", EngineHost.Prefab(shell)), ("spawnPoint", muzzle.transform), ("barrel", barrel.transform),
+                ("fireParticle", Node("Fire", muzzle.transform)), ("dustParticle", Node("Dust", hull.transform)), ("playerHeightOffset", 1f),
+                ("inaccuracyXYDegree", 1f) };
+            foreach (var (name, value) in fields) EngineHost.Serialize(c, name, value);
+            c.head = head;
+            c.GhostObject = Node("GhostObject", ghosts.transform).transform;
+            c.GhostObject2 = Node("GhostObject2", ghosts.transform).transform;
+        });
+        return vehicles;
+    }
+
+    // J39: a tank set up by the level's vehicles patrols its waypoints, comes for the player in range, fires shells
+    // at the player in firing range, searches where it lost the player, and dies of the player's shots into cubes.
+    [Fact]
+    public void TankPatrolsAttacksFiresShellsSearchesAndDies()
+    {
+        Level();
+        Activate(Vehicles(out GameObject tank));
+        GameObject body = tank.transform.GetChild(1).gameObject;
+        var state = body.GetComponent<TankStateController>();
+        Assert.Same(player.gameObject, state.player);
+        Assert.Same(cubes, body.GetComponent<TankAIController>().CubeManager);
+
+        PlayerAt(0f, -30f);
+        Vector3 start = body.transform.position;
+        Assert.Equal(new[] { TankStateController.AIStates._Initialized, TankStateController.AIStates._Idle }, Watch(() => state.myAIState, 5f));
+        Assert.True(Vector3.Distance(start, body.transform.position) > 5f);
+
+        PlayerAt(0f, 40f);
+        Assert.Equal(TankStateController.AIStates._Attacking, Enumerable.Last(Watch(() => state.myAIState, 2f)));
+
+        PlayerAt(body.transform.position.x, body.transform.position.z - 15f);
+        Assert.True(Collide(8f, () => Health < 100f, player) > 0);
+        Assert.Equal(TankStateController.AIStates._Firing, state.myAIState);
+        Assert.Equal(90f, Health, 3);
+
+        // The pause menu stops the game's time; the tank does not start it again.
+        Time.timeScale = 0f;
+        EngineHost.Step();
+        Assert.Equal(0f, Time.timeScale);
+        Time.timeScale = 1f;
+
+        // Behind a wall the tank loses the player, and after isLostTime searches where it last saw the player.
+        Vector3 spotted = player.transform.position;
+        Box(Activate(Node("Wall", null, (spotted + body.transform.position) * 0.5f)), new Vector3(6f, 4f, 1f));
+        Assert.Equal(new[] { TankStateController.AIStates._Firing, TankStateController.AIStates._Searching },
+            Watch(() => state.myAIState, 12f, () => state.myAIState == TankStateController.AIStates._Searching));
+        Assert.Equal(spotted, body.GetComponent<AttackController>().GhostObject2.position);
+        float away = Vector3.Distance(body.transform.position, spotted);
+        EngineHost.Run(0.5f);
+        Assert.True(Vector3.Distance(body.transform.position, spotted) < away - 1f);
+
+        // The player's shots (Weapon.ApplyDamage) take damageDealt times their points each.
+        for (int i = 0; i < 5; i++) body.GetComponent<TankDamaged>().ApplyDamage(10);
+        Watch(() => state.myAIState, 0.5f);
+        Assert.True(body == null);
+        Assert.Equal(10, ActiveCubes);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
