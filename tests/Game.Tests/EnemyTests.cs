@@ -201,4 +201,104 @@ public class EnemyTests : EnemyTest
         Assert.Equal(10, ActiveCubes);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    /// <summary>The helicopter's flight points as the level holds them (HelicopterAuxObjects: the route first, the search
+    /// points, the figure-eight points under AuxiliarParentObject), the aiming ghost, and NPCVehicles with the
+    /// NPC-Helicopter and its parts, pools of bullets and bombs, renderers and sounds.</summary>
+    static HelicopterStatesController Helicopter(Vector3 at)
+    {
+        GameObject aux = Node("HelicopterAuxObjects");
+        GameObject route = Node("FlyingWaypoints", aux.transform);
+        GameObject search = Node("SearchingWaypointsParent", aux.transform);
+        GameObject eight = Node("AuxiliarParentObject", aux.transform);
+        for (int i = 0; i < 3; i++)
+        {
+            Node("Waypoint" + i, route.transform, at + new Vector3(30f * (i - 1), 0f, 30f * (i % 2)));
+            Node("SearchingWaypoint" + i, search.transform, at + new Vector3(20f * (i - 1), 0f, -40f));
+        }
+        for (int i = 0; i < 4; i++) Node("EightAttackPoint" + i, eight.transform, new Vector3(i < 2 ? 15f : -15f, 0f, i % 2 == 0 ? 10f : -10f));
+        Activate(aux);
+        Activate(Node("GhostObject"));
+
+        GameObject bullet = Node("HelicopterBullet");
+        Add<Rigidbody>(bullet);
+        Box(bullet, new Vector3(0.2f, 0.2f, 0.5f));
+        Add<HelicopterBullet>(bullet, b => { EngineHost.Serialize(b, "damage", 4); EngineHost.Serialize(b, "speed", 3000f); EngineHost.Serialize(b, "secondsForDestroy", 3f); });
+        GameObject bomb = Object.Instantiate(bullet);
+        EngineHost.Serialize(bomb.GetComponent<HelicopterBullet>(), "isBomb", true);
+
+        GameObject vehicles = Node("NPCVehicles");
+        Add<FindAllVehicles>(vehicles);
+        GameObject heli = Node("NPC-Helicopter", vehicles.transform, at, "Enemy", 13);
+        Box(heli, new Vector3(4f, 3f, 8f), new Vector3(0f, 1.5f, 0f));
+        Add<NavMeshAgent>(heli);
+        Add<AudioSource>(heli);
+        var skin = Add<SkinnedMeshRenderer>(Node("Helicopter_obj", heli.transform));
+        skin.sharedMaterials = new[] { Skin() };
+        var turret = Add<SkinnedMeshRenderer>(Node("Turret_gun", heli.transform));
+        turret.sharedMaterial = new Material((Shader)null);
+        Transform point = Node("TurretPoint", heli.transform, new Vector3(0f, -0.5f, 3f)).transform;
+        Transform gun = Node("TurretGun", point).transform;
+        Node("BombInstantiator1", heli.transform, new Vector3(1f, -0.5f, 0f)).transform.Rotate(90f, 0f, 0f);
+        Node("BombInstantiator2", heli.transform, new Vector3(-1f, -0.5f, 0f)).transform.Rotate(90f, 0f, 0f);
+        Add<HelicopterStatesController>(heli);
+        Add<HelicopterMovement>(heli);
+        Add<HelicopterChase>(heli, c => EngineHost.Serialize(c, "layerMask", (LayerMask)~0));
+        Add<HelicopterAttack>(heli, c =>
+        {
+            EngineHost.Serialize(c, "layerMask", (LayerMask)~0);
+            EngineHost.Serialize(c, "turretPointTransform", point);
+            EngineHost.Serialize(c, "turretGunTransform", gun);
+            EngineHost.Serialize(c, "bulletInstantiationTransform", Node("Muzzle", gun, new Vector3(0f, 0f, 0.5f)).transform);
+        });
+        Add<HelicopterSecondaryAttack>(heli);
+        Add<HelicopterSearch>(heli, c => EngineHost.Serialize(c, "layerMask", (LayerMask)~0));
+        Add<HelicopterAnimations>(heli, c => EngineHost.Serialize(c, "helicopterTransform", Node("Helicopter_anim", heli.transform).transform));
+        Add<HelicopterDamage>(heli, c => { EngineHost.Serialize(c, "helicopterSkinnedRenderer", skin); EngineHost.Serialize(c, "turretSkinnedRenderer", turret); });
+        Add<HelicopterSoundManager>(heli, c => EngineHost.Serialize(c, "fxAudioSource", Add<AudioSource>(Node("Fx", heli.transform))));
+        Add<BulletPooling>(heli, c =>
+        {
+            var fields = new (string, object)[] { ("helicopterBullet", EngineHost.Prefab(bullet)), ("bulletPoolNumber", 20),
+                ("helicopterBomb", EngineHost.Prefab(bomb)), ("bombPoolNumber", 4), ("explosionPrefab", EngineHost.Prefab(Node("Explosion"))), ("explosionPoolNumber", 4) };
+            foreach (var (name, value) in fields) EngineHost.Serialize(c, name, value);
+        });
+        Activate(vehicles);
+        return heli.GetComponent<HelicopterStatesController>();
+    }
+
+    // J40: a helicopter set up by the level's vehicles takes off and flies its route, chases the player in range, comes
+    // down and fires bursts at the player, searches after losing sight of the player, and bursts into cubes when shot down.
+    [Fact]
+    public void HelicopterTakesOffChasesAttacksSearchesAndIsShotDown()
+    {
+        Level();
+        HelicopterStatesController heli = Helicopter(new Vector3(0f, 0f, 100f));
+        NavMeshAgent agent = heli.GetComponent<NavMeshAgent>();
+        Assert.Equal(60f, heli.GetChasingDistance());
+        Assert.Same(player.transform, heli.HelicopterChaseI.GetPlayerTransform());
+
+        Assert.True(EngineHost.RunUntil(() => agent.baseOffset >= 24f, 3f));
+        Assert.Equal(new[] { 0, 1, 2, 0 }, Watch(() => Get<int>(heli.HelicopterMovementI, "waypointsCounter"), 20f).Take(4));
+        Assert.Equal("FLYING", Get<object>(heli, "currentState").ToString());
+
+        PlayerAt(heli.transform.position.x, heli.transform.position.z - 50f);
+        EngineHost.Step();
+        Assert.Equal("CHASING", Get<object>(heli, "currentState").ToString());
+        Assert.True(Collide(10f, () => Health < 100f, player) > 0);
+        Assert.Equal("ATTACKING", Get<object>(heli, "currentState").ToString());
+        Assert.Equal(96f, Health, 3);
+
+        // In a hut the player is out of sight: after secondsToStartSearching the helicopter searches, then flies on.
+        Box(Activate(Node("Hut", null, player.transform.position)), new Vector3(4f, 4f, 4f));
+        var states = Watch(() => Get<object>(heli, "currentState").ToString(), 25f);
+        Assert.Equal(new[] { "ATTACKING", "SEARCHING", "FLYING" }, states);
+
+        heli.HelicopterDamageI.ApplyDamage(600);
+        Assert.Equal(0, ActiveCubes);
+        heli.HelicopterDamageI.ApplyDamage(600);
+        Assert.Equal(10, ActiveCubes);
+        EngineHost.Step();
+        Assert.True(heli == null);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
