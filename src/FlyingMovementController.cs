@@ -45,7 +45,7 @@ public class FlyingMovementController : MonoBehaviour {
 
     [Tooltip("When the helicopter is going to start shooting while flying in eight movement (normaly the values are between 0.25 and 0.5")]
     [SerializeField] private float minorXValueForShoot = default;
-    private float maximumXValueForShoot;
+    private float maximumXValueForShoot = 0.5f;
 
     private float distanceToWaypoint = 10f;
     

@@ -202,6 +202,34 @@ public class EnemyTests : EnemyTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // The vehicles' bullets have a layer of their own, which the vehicles' sight lines leave out.
+    const int Bullets = 12;
+    static readonly LayerMask Sight = ~(1 << Bullets);
+
+    static GameObject Bullet()
+    {
+        GameObject bullet = Node("HelicopterBullet", layer: Bullets);
+        Add<Rigidbody>(bullet);
+        Box(bullet, new Vector3(0.2f, 0.2f, 0.5f));
+        Add<HelicopterBullet>(bullet, b => { EngineHost.Serialize(b, "damage", 4); EngineHost.Serialize(b, "speed", 3000f); EngineHost.Serialize(b, "secondsForDestroy", 3f); });
+        return EngineHost.Prefab(bullet);
+    }
+
+    static void Pools(GameObject vehicle, GameObject bullet, GameObject bomb)
+    {
+        Add<BulletPooling>(vehicle, c =>
+        {
+            var fields = new (string, object)[] { ("helicopterBullet", bullet), ("bulletPoolNumber", 20), ("helicopterBomb", bomb), ("bombPoolNumber", 4),
+                ("explosionPrefab", EngineHost.Prefab(Node("Explosion"))), ("explosionPoolNumber", 4) };
+            foreach (var (name, value) in fields) EngineHost.Serialize(c, name, value);
+        });
+    }
+
+    static void Serialize(object target, params (string, object)[] fields)
+    {
+        foreach (var (name, value) in fields) EngineHost.Serialize(target, name, value);
+    }
+
     /// <summary>The helicopter's flight points as the level holds them (HelicopterAuxObjects: the route first, the search
     /// points, the figure-eight points under AuxiliarParentObject), the aiming ghost, and NPCVehicles with the
     /// NPC-Helicopter and its parts, pools of bullets and bombs, renderers and sounds.</summary>
@@ -220,11 +248,7 @@ public class EnemyTests : EnemyTest
         Activate(aux);
         Activate(Node("GhostObject"));
 
-        GameObject bullet = Node("HelicopterBullet");
-        Add<Rigidbody>(bullet);
-        Box(bullet, new Vector3(0.2f, 0.2f, 0.5f));
-        Add<HelicopterBullet>(bullet, b => { EngineHost.Serialize(b, "damage", 4); EngineHost.Serialize(b, "speed", 3000f); EngineHost.Serialize(b, "secondsForDestroy", 3f); });
-        GameObject bomb = Object.Instantiate(bullet);
+        GameObject bullet = Bullet(), bomb = Bullet();
         EngineHost.Serialize(bomb.GetComponent<HelicopterBullet>(), "isBomb", true);
 
         GameObject vehicles = Node("NPCVehicles");
@@ -243,25 +267,20 @@ public class EnemyTests : EnemyTest
         Node("BombInstantiator2", heli.transform, new Vector3(-1f, -0.5f, 0f)).transform.Rotate(90f, 0f, 0f);
         Add<HelicopterStatesController>(heli);
         Add<HelicopterMovement>(heli);
-        Add<HelicopterChase>(heli, c => EngineHost.Serialize(c, "layerMask", (LayerMask)~0));
+        Add<HelicopterChase>(heli, c => EngineHost.Serialize(c, "layerMask", Sight));
         Add<HelicopterAttack>(heli, c =>
         {
-            EngineHost.Serialize(c, "layerMask", (LayerMask)~0);
+            EngineHost.Serialize(c, "layerMask", Sight);
             EngineHost.Serialize(c, "turretPointTransform", point);
             EngineHost.Serialize(c, "turretGunTransform", gun);
             EngineHost.Serialize(c, "bulletInstantiationTransform", Node("Muzzle", gun, new Vector3(0f, 0f, 0.5f)).transform);
         });
         Add<HelicopterSecondaryAttack>(heli);
-        Add<HelicopterSearch>(heli, c => EngineHost.Serialize(c, "layerMask", (LayerMask)~0));
+        Add<HelicopterSearch>(heli, c => EngineHost.Serialize(c, "layerMask", Sight));
         Add<HelicopterAnimations>(heli, c => EngineHost.Serialize(c, "helicopterTransform", Node("Helicopter_anim", heli.transform).transform));
         Add<HelicopterDamage>(heli, c => { EngineHost.Serialize(c, "helicopterSkinnedRenderer", skin); EngineHost.Serialize(c, "turretSkinnedRenderer", turret); });
         Add<HelicopterSoundManager>(heli, c => EngineHost.Serialize(c, "fxAudioSource", Add<AudioSource>(Node("Fx", heli.transform))));
-        Add<BulletPooling>(heli, c =>
-        {
-            var fields = new (string, object)[] { ("helicopterBullet", EngineHost.Prefab(bullet)), ("bulletPoolNumber", 20),
-                ("helicopterBomb", EngineHost.Prefab(bomb)), ("bombPoolNumber", 4), ("explosionPrefab", EngineHost.Prefab(Node("Explosion"))), ("explosionPoolNumber", 4) };
-            foreach (var (name, value) in fields) EngineHost.Serialize(c, name, value);
-        });
+        Pools(heli, bullet, bomb);
         Activate(vehicles);
         return heli.GetComponent<HelicopterStatesController>();
     }
@@ -299,6 +318,87 @@ public class EnemyTests : EnemyTest
         Assert.Equal(10, ActiveCubes);
         EngineHost.Step();
         Assert.True(heli == null);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    /// <summary>A flying drone as the level holds it: its route, its search points (its children, with their parent for a
+    /// search), the aiming ghost, and the drone (named as the helicopter, whose bullets it shares) with its parts.</summary>
+    FlyingObjectStatesController Drone(Vector3 at)
+    {
+        GameObject route = Node("DroneRoute");
+        var waypoints = Enumerable.Range(0, 3).Select(i => Node("Waypoint" + i, route.transform, at + new Vector3(40f * (i - 1), 15f, 40f * (i % 2)))).ToList();
+        Activate(route);
+        Transform searchParent = Activate(Node("SearchingWaypointsParent")).transform;
+        Transform ghost = Activate(Node("GhostObject")).transform;
+
+        GameObject drone = Node("NPC-Helicopter", null, at, "Enemy", 13);
+        Box(drone, new Vector3(3f, 1f, 3f));
+        Add<AudioSource>(drone);
+        var searching = Enumerable.Range(0, 2).Select(i => Node("SearchingWaypoint" + i, drone.transform, new Vector3(30f * (i * 2 - 1), 0f, 20f))).ToList();
+        Transform gun = Node("Turret", drone.transform, new Vector3(0f, -0.6f, 1f)).transform;
+        Add<FlyingMovementController>(drone, c => Serialize(c, ("takeOffSpeed", 6f), ("takeOffDistanceLimit", 15f), ("landingSpeed", 6f),
+            ("movementSpeed", 10f), ("rotationSpeed", 5f), ("waypointsList", waypoints), ("searchingWaypointsList", searching),
+            ("searchingWaypointsParent", searchParent), ("pointToStartDetection", Node("Nose", drone.transform, new Vector3(0f, 0f, 1.6f)).transform),
+            ("rangeToDetect", 10f), ("obstaclesLayerMask", (LayerMask)(1 << 15)), ("playerTransform", player.transform),
+            ("followObject", Node("Follow", drone.transform).transform), ("minorXValueForShoot", 0.3f)));
+        Add<FlyingObjectAttack>(drone, c => Serialize(c, ("listenerRange", 50f), ("attackRange", 30f), ("rangeToSearch", 5f),
+            ("turrenGunTransform", gun), ("bulletInstantiationTransform", Node("Muzzle", gun, new Vector3(0f, 0f, 0.5f)).transform),
+            ("layerMask", Sight), ("minmumTurretRotation", -90f), ("maximumTurretRotation", 90f), ("numberOfBulletsPerFire", 3f),
+            ("fireRate", 1f), ("bulletRate", 0.2f), ("ghostObject", ghost), ("numberOfBulletsPerFireForEight", 2f), ("fireRateForEight", 0.5f),
+            ("bulletRateForEight", 0.1f), ("turretAngles", 30f)));
+        Add<FlyingObjectAnimations>(drone, c => Serialize(c, ("helicopterTransform", Node("Body", drone.transform).transform),
+            ("frontTiltDegrees", 10f), ("backTiltDegrees", 10f), ("sidesTiltDegrees", 10f)));
+        Add<FlyingObjectDamaged>(drone, c => Serialize(c, ("health", 100f), ("damageValue", 2),
+            ("vehicleRenderers", new List<MeshRenderer> { Add<MeshRenderer>(Node("Mesh", drone.transform), r => r.sharedMaterial = Skin()) }),
+            ("vehicleSkinRenderers", new List<SkinnedMeshRenderer>())));
+        Add<FlyingObjectStatesController>(drone, c => Serialize(c, ("cubeManager", cubes), ("numberOfCubes", 1), ("secondsToWaitForChase", 2f),
+            ("secondsToWaitForSearching", 2f), ("secondsToStopSearching", 5f), ("secondsToChangeAttack", 8f)));
+        Add<HelicopterSoundManager>(drone, c => EngineHost.Serialize(c, "fxAudioSource", Add<AudioSource>(Node("Fx", drone.transform))));
+        Pools(drone, Bullet(), Bullet());
+        Activate(drone);
+        return drone.GetComponent<FlyingObjectStatesController>();
+    }
+
+    static string State(FlyingObjectStatesController drone) { return Get<object>(drone, "controllerStates").ToString(); }
+
+    // J41: a flying drone takes off and flies its route, chases the player it sees, attacks in range (facing the player,
+    // then flying a figure eight around the player), searches for a player who hides, and bursts into cubes when shot down.
+    [Fact]
+    public void DroneFliesChasesAttacksInTwoWaysSearchesAndIsShotDown()
+    {
+        Level();
+        FlyingObjectStatesController drone = Drone(new Vector3(0f, 0f, 120f));
+        Assert.True(EngineHost.RunUntil(() => drone.transform.position.y >= 15f, 4f));
+        Assert.Equal(new[] { 0, 1, 2, 0 }, Watch(() => Get<int>(drone.GetComponent<FlyingMovementController>(), "waypointCounter"), 60f).Take(4));
+        Assert.Equal("FLIGHT", State(drone));
+
+        PlayerAt(drone.transform.position.x, drone.transform.position.z - 40f);
+        Assert.Equal(new[] { "CHASE", "ATTACK" }, Watch(() => State(drone), 10f, () => State(drone) == "ATTACK").Skip(3));
+        Assert.True(Collide(3f, () => Health < 100f, player) > 0);
+
+        // The second attack: a figure eight around the player, firing a burst each time it swings out.
+        var bullets = Get<List<GameObject>>(drone.GetComponent<BulletPooling>(), "bulletList");
+        int fired = 0;
+        Watch(() => Get<int>(drone, "attackType"), 10f, () => Get<int>(drone, "attackType") == 1);
+        var flying = new HashSet<GameObject>(bullets.Where(b => b.activeSelf));
+        Watch(() =>
+        {
+            fired += bullets.Count(b => b.activeSelf && flying.Add(b));
+            flying.RemoveWhere(b => !b.activeSelf);
+            return Get<int>(drone, "attackType");
+        }, 10f, () => Get<int>(drone, "attackType") == 0);
+        Assert.Equal(6, fired);
+
+        // The player hides in a hut: the drone cannot aim and searches.
+        Box(Activate(Node("Hut", null, player.transform.position)), new Vector3(4f, 4f, 4f));
+        Assert.Equal("SEARCH", Enumerable.Last(Watch(() => State(drone), 5f, () => State(drone) == "SEARCH")));
+
+        drone.GetComponent<FlyingObjectDamaged>().ApplyDamage(30);
+        Assert.Equal(0, ActiveCubes);
+        drone.GetComponent<FlyingObjectDamaged>().ApplyDamage(30);
+        Assert.Equal(10, ActiveCubes);
+        EngineHost.Step();
+        Assert.True(drone == null);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
