@@ -2,9 +2,9 @@
  * Something that blows up: a barrel, a mine, a spider bot. Damage takes hit points off it and the
  * hit that brings them to zero sets it off; Explode sets it off at once. It explodes once: the
  * effect prefab appears where it stands, its AudioSource plays, it leaves the EnemyManager's
- * live enemies if it was one, and everything within radius is hurt by damage at the centre,
- * falling off to nothing at the edge (AreaDamage). The object is removed removeDelay seconds
- * later.
+ * live enemies and bursts into cubes if it was one, and everything within radius is hurt by
+ * damage at the centre, falling off to nothing at the edge (AreaDamage). The object is removed
+ * removeDelay seconds later.
  */
 using UnityEngine;
 
@@ -53,9 +53,9 @@ public class ExplosiveObject : MonoBehaviour
         }
 
         EnemyManager manager = Locator.Get<EnemyManager>();
-        if (manager)
+        if (manager && manager.Remove(transform))
         {
-            manager.Remove(transform);
+            Enemy.DropCubes(gameObject);
         }
 
         AreaDamage(transform.position, radius, damage);

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A small level as its scene holds it, for the enemies: the objects kept from the first scenes (launch controller,
-/// root UI), a floor, the player's rig ("FPS Player" under a root both tagged Player), the enemy manager, the cube pool,
+/// root UI), a floor, the player's rig ("FPS Player" and its lean collider, both tagged Player), the enemy manager, the cube pool,
 /// the point system and the help text. The tests add their enemies as the scene would and advance frames.
 /// </summary>
 public abstract class EnemyTest : EngineTest
@@ -125,11 +125,14 @@ public abstract class EnemyTest : EngineTest
         Add<UIInformationManager>(Node("UIInformationManager", level.transform), u => u.m_HealthText = Add<Text>(Node("Health", u.transform)));
         Add<PointSystemManager>(Node("PointSystemManager", level.transform));
 
-        GameObject rig = Node("Player Main", level.transform, tag: "Player");
-        GameObject body = Node("FPS Player", rig.transform, new Vector3(0f, 1f, 0f), "Player", 11);
+        GameObject body = Node("FPS Player", level.transform, new Vector3(0f, 1f, 0f), "Player", 11);
         Add<CapsuleCollider>(body);
         // Kinematic: the walker moves the player, and the stand-in has no friction to stop a body that shots push.
         Add<Rigidbody>(body).isKinematic = true;
+        GameObject lean = Node("LeanCollider", body.transform, default(Vector3), "Player", 20);
+        Add<CapsuleCollider>(lean).radius = 0.3f;
+        Add<Rigidbody>(lean).isKinematic = true;
+        Add<LeanColliderDamage>(lean);
         Add<AudioSource>(body);
         Add<InputControl>(body);
         Add<Ironsights>(body);

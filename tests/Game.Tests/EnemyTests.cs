@@ -162,7 +162,7 @@ public class EnemyTests : EnemyTest
         Activate(Vehicles(out GameObject tank));
         GameObject body = tank.transform.GetChild(1).gameObject;
         var state = body.GetComponent<TankStateController>();
-        Assert.Same(player.gameObject, state.player);
+        Assert.Same(player.transform, state.player.transform.parent);
         Assert.Same(cubes, body.GetComponent<TankAIController>().CubeManager);
 
         PlayerAt(0f, -30f);
@@ -399,6 +399,54 @@ public class EnemyTests : EnemyTest
         Assert.Equal(10, ActiveCubes);
         EngineHost.Step();
         Assert.True(drone == null);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    /// <summary>A spider bot as the level holds it: an enemy with agent, animator, health whose running out sets off its
+    /// charge (the scene's persistent listener), the charge, and its model as first child.</summary>
+    static SpiderbotController Spider(Vector3 at)
+    {
+        GameObject spider = Node("Spiderbot", null, at, "Enemy", 13);
+        Box(spider, new Vector3(1f, 0.6f, 1f), new Vector3(0f, 0.3f, 0f));
+        Add<SkinnedMeshRenderer>(Node("Model", spider.transform)).sharedMaterial = Skin();
+        Add<NavMeshAgent>(spider);
+        Add<Animator>(spider);
+        Add<AudioSource>(spider);
+        ExplosiveObject charge = Add<ExplosiveObject>(spider, e => { e.damage = 40f; e.explosionEffect = EngineHost.Prefab(Node("Blast")); });
+        var noHealth = new UnityEngine.Events.UnityEvent();
+        noHealth.AddListener(charge.Explode);
+        Add<Stats>(spider, s => { s.MaxHealth = 50f; EngineHost.Serialize(s, "events", new Stats.Events { onDamageTaken = new UnityEngine.Events.UnityEvent(), onNoMoreHealth = noHealth }); });
+        return Add<SpiderbotController>(spider, c => EngineHost.Serialize(c, "listenRange", 12f));
+    }
+
+    // J42: a spider bot idles, chases the player who comes near and blows up by the player, hurting the player; another,
+    // shot dead, blows up where it is. Each leaves the enemy count and bursts into cubes.
+    [Fact]
+    public void SpiderbotChasesAndBlowsUpByThePlayerOrWhenShot()
+    {
+        Level();
+        SpiderbotController spider = Spider(new Vector3(0f, 0f, 20f)), shot = Spider(new Vector3(40f, 0f, 20f));
+        Spawn(spider.gameObject);
+        Spawn(shot.gameObject);
+        EngineHost.Run(1f);
+        Assert.Equal("Idle", Get<object>(spider, "spiderState").ToString());
+        Assert.Equal(2, enemies.Children);
+
+        PlayerAt(0f, 10f);
+        Assert.Equal(new[] { "Idle", "Chase", "Attack" }, Watch(() => Get<object>(spider, "spiderState").ToString(), 6f, () => Get<object>(spider, "spiderState").ToString() == "Attack"));
+        Assert.True(spider.GetComponent<Animator>().GetBool("Jump"));
+        Assert.True(EngineHost.RunUntil(() => enemies.Children == 1, 1f));
+        Assert.InRange(Health, 60f, 99f);
+        Assert.Equal(10, ActiveCubes);
+        EngineHost.Run(1f);
+        Assert.True(spider == null);
+
+        int flying = ActiveCubes;
+        shot.GetComponent<Stats>().Damage(50f, Vector3.forward, player.transform.position);
+        Assert.Equal(0, enemies.Children);
+        Assert.Equal(flying + 10, ActiveCubes);
+        EngineHost.Run(1f);
+        Assert.True(shot == null);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
