@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Object = UnityEngine.Object;
 using UnityEngine;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// A small level as its scene holds it, for the enemies: the objects kept from the first scenes (launch controller,
-/// root UI), a floor, the player's rig ("FPS Player" and its lean collider, both tagged Player), the enemy manager, the cube pool,
-/// the point system and the help text. The tests add their enemies as the scene would and advance frames.
+/// root UI), a floor, the player's rig ("FPS Player" and its lean collider, both tagged Player), the point system, the
+/// cube pool and the enemy manager. The tests add their enemies as the scene would and advance frames.
 /// </summary>
 public abstract class EnemyTest : EngineTest
 {
@@ -29,16 +29,28 @@ public abstract class EnemyTest : EngineTest
         return go;
     }
 
-    protected static T Add<T>(GameObject go, Action<T> set = null) where T : Component
+    protected static GameObject Has(GameObject go, params Type[] parts)
+    {
+        foreach (Type part in parts) go.AddComponent(part);
+        return go;
+    }
+
+    /// <summary>Adds a T with its serialized fields (or the engine's properties) set as the scene saved them.</summary>
+    protected static T Add<T>(GameObject go, params (string, object)[] fields) where T : Component
     {
         T c = go.AddComponent<T>();
-        set?.Invoke(c);
+        foreach (var (name, value) in fields)
+        {
+            var property = typeof(T).GetProperty(name);
+            if (property != null) property.SetValue(c, value);
+            else EngineHost.Serialize(c, name, value);
+        }
         return c;
     }
 
     protected static BoxCollider Box(GameObject go, Vector3 size, Vector3 center = default(Vector3))
     {
-        return Add<BoxCollider>(go, b => { b.size = size; b.center = center; });
+        return Add<BoxCollider>(go, ("size", size), ("center", center));
     }
 
     /// <summary>A material with a readable texture, which the cubes take their colours from.</summary>
@@ -67,7 +79,12 @@ public abstract class EnemyTest : EngineTest
     /// <summary>Moves the player, as walking there would.</summary>
     protected void PlayerAt(float x, float z) { player.transform.position = new Vector3(x, 1f, z); }
 
-    /// <summary>Runs frames for the time given and returns each distinct value read after a frame, in order.</summary>
+    /// <summary>A hut around the player, which hides the player from the enemies.</summary>
+    protected BoxCollider Hut() { return Box(Activate(Node("Hut", null, player.transform.position)), new Vector3(4f, 4f, 4f)); }
+
+    protected static string Field(object o, string name) { return Get<object>(o, name).ToString(); }
+
+    /// <summary>Runs frames for the time given (or until until holds) and returns each distinct value read after a frame.</summary>
     protected static List<T> Watch<T>(Func<T> read, float seconds, Func<bool> until = null)
     {
         var seen = new List<T> { read() };
@@ -112,60 +129,38 @@ public abstract class EnemyTest : EngineTest
 
     protected void Level()
     {
-        UnityEngine.Random.InitState(int.Parse(System.Environment.GetEnvironmentVariable("SEED") ?? "7"));
+        UnityEngine.Random.InitState(7);
         new GameObject("Locator").AddComponent<Locator>();
-        Create<InternetPing>("InternetPing", c => c.m_PingAddress = Program.ServerUrl);
-        Create<LaunchController>("LaunchController", c => EngineHost.Serialize(c, "_levels", 6));
+        Program.Create<InternetPing>("InternetPing", c => c.m_PingAddress = Program.ServerUrl);
+        Program.Create<LaunchController>("LaunchController", c => EngineHost.Serialize(c, "_levels", 6));
         RootUi.Build();
         LoadScene("Level1");
 
         GameObject level = Node("Level");
         Box(Node("Floor", level.transform), new Vector3(400f, 1f, 400f), new Vector3(0f, -0.5f, 0f));
-        Add<HelpText>(Node("HelpText", level.transform));
-        Add<UIInformationManager>(Node("UIInformationManager", level.transform), u => u.m_HealthText = Add<Text>(Node("Health", u.transform)));
-        Add<PointSystemManager>(Node("PointSystemManager", level.transform));
+        Has(Node("HelpText", level.transform), typeof(HelpText), typeof(PointSystemManager));
+        Add<UIInformationManager>(Node("UIInformationManager", level.transform), ("m_HealthText", Add<Text>(Node("Health", level.transform))));
 
-        GameObject body = Node("FPS Player", level.transform, new Vector3(0f, 1f, 0f), "Player", 11);
-        Add<CapsuleCollider>(body);
+        GameObject body = Has(Node("FPS Player", level.transform, new Vector3(0f, 1f, 0f), "Player", 11),
+            typeof(CapsuleCollider), typeof(AudioSource), typeof(InputControl), typeof(Ironsights), typeof(FPSRigidBodyWalker));
         // Kinematic: the walker moves the player, and the stand-in has no friction to stop a body that shots push.
-        Add<Rigidbody>(body).isKinematic = true;
-        GameObject lean = Node("LeanCollider", body.transform, default(Vector3), "Player", 20);
-        Add<CapsuleCollider>(lean).radius = 0.3f;
-        Add<Rigidbody>(lean).isKinematic = true;
-        Add<LeanColliderDamage>(lean);
-        Add<AudioSource>(body);
-        Add<InputControl>(body);
-        Add<Ironsights>(body);
-        Add<FPSRigidBodyWalker>(body);
+        Add<Rigidbody>(body, ("isKinematic", true));
+        Has(Node("LeanCollider", body.transform, default(Vector3), "Player", 20), typeof(CapsuleCollider), typeof(LeanColliderDamage));
+        Add<Rigidbody>(body.transform.Find("LeanCollider").gameObject, ("isKinematic", true));
         Add<Camera>(Node("Main Camera", body.transform, new Vector3(0f, 0.6f, 0f), "MainCamera"));
         // The weapons are J31's: they stay holstered here.
         GameObject weapons = Node("Weapons", body.transform);
         weapons.SetActive(false);
-        Add<PlayerWeapons>(weapons).activeWeapon = Add<Weapon>(Node("Unarmed", weapons.transform));
-        GameObject fade = Node("LevelLoadFade");
-        Add<Image>(fade);
-        Add<LevelLoadFade>(fade);
-        GameObject pain = Node("Pain", level.transform);
+        Add<PlayerWeapons>(weapons, ("activeWeapon", Add<Weapon>(Node("Unarmed", weapons.transform))));
+        GameObject pain = Has(Node("Pain", level.transform), typeof(Image), typeof(BloodController));
         pain.SetActive(false);
-        player = Add<FPSPlayer>(body, p =>
-        {
-            p.weaponObj = weapons;
-            p.levelLoadFadeObj = EngineHost.Prefab(fade);
-            p.painFadeObj = Add<Image>(pain);
-            Add<BloodController>(pain);
-        });
+        player = Add<FPSPlayer>(body, ("weaponObj", weapons), ("painFadeObj", pain.GetComponent<Image>()),
+            ("levelLoadFadeObj", EngineHost.Prefab(Has(Node("LevelLoadFade"), typeof(Image), typeof(LevelLoadFade)))));
 
-        cubes = Add<CubePickupManager>(Node("CubePickupManager", level.transform), m =>
-        {
-            Add<AudioSource>(m.gameObject);
-            m.poolTransform = Node("Pool", m.transform).transform;
-            GameObject cube = Node("Cube");
-            Add<MeshRenderer>(cube).sharedMaterial = new Material((Shader)null);
-            Add<Rigidbody>(cube);
-            Add<BoxCollider>(cube);
-            Add<CubePickup>(cube);
-            m.CubePrefab = cube;
-        });
+        GameObject cube = Has(Node("Cube"), typeof(Rigidbody), typeof(BoxCollider), typeof(CubePickup));
+        Add<MeshRenderer>(cube, ("sharedMaterial", new Material((Shader)null)));
+        cubes = Add<CubePickupManager>(Has(Node("CubePickupManager", level.transform), typeof(AudioSource)),
+            ("poolTransform", Node("Pool", level.transform).transform), ("CubePrefab", cube));
         enemies = Add<EnemyManager>(Node("Enemies", level.transform));
         Activate(level);
         EngineHost.Step();

@@ -2,56 +2,42 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.Events;
 using Xunit;
+using AI = TankStateController.AIStates;
 
 // J38-J42: the enemies in a level, against the player's rig.
 public class EnemyTests : EnemyTest
 {
-    static readonly AudioClip Shot = AudioClip.Create("shot", 4410, 1, 44100, false);
-
-    /// <summary>A soldier as a level holds it: collider on the enemy layer, agent, health, state machine, and the gun
-    /// on a child with its flash and sound.</summary>
+    /// <summary>A soldier: collider on the enemy layer, agent, health, state machine, and its gun on a child.</summary>
     static EnemyStateMachine Soldier(Vector3 at, GameObject arrow = null)
     {
-        GameObject soldier = Node("Soldier", null, at, "Enemy", 13);
+        GameObject soldier = Has(Node("Soldier", null, at, "Enemy", 13), typeof(NavMeshAgent), typeof(Enemy));
         Box(soldier, new Vector3(1f, 2f, 1f), new Vector3(0f, 1f, 0f));
-        Add<SkinnedMeshRenderer>(soldier).sharedMaterial = Skin();
-        Add<NavMeshAgent>(soldier);
-        Add<Enemy>(soldier);
-        Add<Stats>(soldier).MaxHealth = 100f;
+        Add<SkinnedMeshRenderer>(soldier, ("sharedMaterial", Skin()));
+        Add<Stats>(soldier, ("MaxHealth", 100f));
         GameObject gun = Node("Gun", soldier.transform, new Vector3(0.3f, 1.4f, 0.5f));
-        Add<EnemyWeapon>(gun, w =>
-        {
-            w.randomShots = 1;
-            w.arrow = arrow;
-            w.muzzleFlash = Add<Light>(Node("Flash", gun.transform));
-            w.audio.source = Add<AudioSource>(gun);
-            w.audio.fireSound = Shot;
-        });
+        Add<EnemyWeapon>(gun, ("randomShots", 1), ("arrow", arrow), ("muzzleFlash", Add<Light>(Node("Flash", gun.transform)))).audio.source = Add<AudioSource>(gun);
         return Add<EnemyStateMachine>(soldier);
     }
 
-    static GameObject PlayerArrow()
+    static GameObject Arrow<T>(params (string, object)[] fields) where T : Component
     {
         GameObject arrow = Node("Arrow");
-        Add<Rigidbody>(arrow);
-        Add<BoxCollider>(arrow).isTrigger = true;
-        Add<ArrowController>(arrow, a => a.damage = 60f);
+        Box(arrow, new Vector3(0.1f, 0.1f, 0.6f)).isTrigger = typeof(T) == typeof(ArrowController);
+        Add<T>(arrow, fields.Append(("Body", Add<Rigidbody>(arrow))).Where(f => typeof(T).GetField(f.Item1) != null).ToArray());
         return EngineHost.Prefab(arrow);
     }
 
     // J38: a soldier idles and roams, follows the player who comes near, fires bursts, loses a player who runs off,
-    // and dies of the player's arrows into cubes, leaving the enemy count.
+    // and dies of the player's crossbow bolts into cubes, leaving the enemy count.
     [Fact]
-    public void SoldierRoamsFollowsFiresInBurstsAndDiesOfArrows()
+    public void SoldierRoamsFollowsFiresInBurstsAndDiesOfBolts()
     {
         Level();
         EnemyStateMachine machine = Soldier(new Vector3(0f, 0f, 40f));
         Spawn(machine.gameObject);
-        EnemyWeapon gun = machine.GetComponentInChildren<EnemyWeapon>();
-
-        Assert.Equal(new[] { Enemy.State.Init, Enemy.State.Idle, Enemy.State.Roam, Enemy.State.Idle },
-            Watch(() => machine.state, 12f).Take(4));
+        Assert.Equal(new[] { Enemy.State.Init, Enemy.State.Idle, Enemy.State.Roam, Enemy.State.Idle }, Watch(() => machine.state, 12f).Take(4));
 
         PlayerAt(0f, 18f);
         var shots = new List<float>();
@@ -63,20 +49,19 @@ public class EnemyTests : EnemyTest
             return machine.state;
         }, 30f, () => shots.Count == 9);
         Assert.Equal(new[] { Enemy.State.Follow, Enemy.State.Attack }, states.Skip(states.Count - 2));
-        // Three bursts of three shots, the shots at least fireRate apart, the bursts burstInterval apart.
+        // Three bursts of three hits, the shots at least fireRate apart, the bursts burstInterval apart.
         float[] gaps = shots.Zip(shots.Skip(1), (a, b) => b - a).ToArray();
         Assert.Equal(new[] { 0, 0, 1, 0, 0, 1, 0, 0 }, gaps.Select(g => g > 1f ? 1 : 0));
         Assert.All(gaps, g => Assert.True(g >= 0.15f && (g < 0.2f || Mathf.Abs(g + 0.33f - 1.5f) < 0.05f), "gap " + g));
         Assert.InRange(Health, 10f, 55f);
-        Assert.False(gun.muzzleFlash.enabled);
+        Assert.False(machine.GetComponentInChildren<EnemyWeapon>().muzzleFlash.enabled);
 
         PlayerAt(0f, -60f);
         Assert.Equal(new[] { Enemy.State.Attack, Enemy.State.Follow, Enemy.State.Idle }, Watch(() => machine.state, 1f));
 
-        // The player comes back and shoots crossbow bolts (as Weapon.Launch does) into the soldier.
+        // The player comes back and shoots bolts (as Weapon.Launch does) into the soldier.
         PlayerAt(machine.transform.position.x, machine.transform.position.z - 12f);
-        GameObject bolt = PlayerArrow();
-        Stats stats = machine.GetComponent<Stats>();
+        GameObject bolt = Arrow<ArrowController>(("damage", 60f));
         Transform eye = Camera.main.transform;
         for (int i = 0; i < 2; i++)
         {
@@ -84,7 +69,7 @@ public class EnemyTests : EnemyTest
             var shot = Object.Instantiate(bolt, eye.position, eye.rotation).GetComponent<ArrowController>();
             shot.mainCamTransform = eye;
             shot.GetComponent<Rigidbody>().velocity = eye.forward * 40f;
-            Assert.Equal(1, Collide(1f, () => machine.enemy.Dead || stats.Health < 100f - 60f * i, machine));
+            Assert.Equal(1, Collide(1f, () => machine.GetComponent<Stats>().Health < 100f - 60f * i, machine));
         }
         EngineHost.Step();
         Assert.Equal(Enemy.State.Dead, machine.state);
@@ -96,86 +81,96 @@ public class EnemyTests : EnemyTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    static readonly AudioClip[] TankSounds = Enumerable.Range(0, 4).Select(i => AudioClip.Create("tank" + i, 4410, 1, 44100, false)).ToArray();
-
-    /// <summary>The level's vehicles as its scene holds them: NPCVehicles (FindAllVehicles) with a Tank (references,
-    /// velocity; its body the second child, with hull, turret head, cannon, barrel and muzzle) and its WayPoints.</summary>
-    static GameObject Vehicles(out GameObject tank)
+    // J38's branches: a wall in the sight line takes a soldier's shots; an archer's arrows hurt the player they reach,
+    // and stick in anything else, then go.
+    [Fact]
+    public void WallsStopShotsAndArrowsHurtThePlayerOrStick()
     {
-        GameObject vehicles = Node("NPCVehicles");
-        Add<FindAllVehicles>(vehicles);
-        Transform points = Node("WayPoints", vehicles.transform).transform;
-        Transform[] wayPoints = { Node("Point1", points, new Vector3(30f, 0f, 80f)).transform, Node("Point2", points, new Vector3(-30f, 0f, 80f)).transform };
+        Level();
+        GameObject wall = Activate(Node("Wall", null, new Vector3(0f, 1f, 5f)));
+        Box(wall, new Vector3(4f, 4f, 1f));
+        EnemyStateMachine rifle = Soldier(new Vector3(0f, 0f, 12f));
+        Spawn(rifle.gameObject);
+        EngineHost.Run(4f);
+        Assert.Equal(Enemy.State.Attack, rifle.state);
+        Assert.Equal(100f, Health);
 
-        tank = Node("Tank", vehicles.transform, new Vector3(0f, 0f, 80f));
-        Add<GetTankReferences>(tank);
-        Add<GetVelocity>(tank);
-        GameObject ghosts = Node("Ghosts", tank.transform);
-        GameObject body = Node("TankBody", tank.transform, default(Vector3), "Enemy", 13);
-        Box(body, new Vector3(3f, 2f, 5f), new Vector3(0f, 1f, 0f));
-        Add<NavMeshAgent>(body);
-        Add<AudioSource>(body);
-        GameObject hull = Node("Hull", body.transform, new Vector3(0f, 0.5f, 0f));
-        Add<MeshRenderer>(hull).sharedMaterial = Skin();
-        Add<Animator>(hull);
-        GameObject head = Node("Head", hull.transform, new Vector3(0f, 0.5f, 0f));
-        Add<AudioSource>(head);
-        GameObject cannon = Node("Cannon", head.transform);
-        Add<MeshRenderer>(cannon).sharedMaterial = new Material((Shader)null);
-        GameObject barrel = Node("Barrel", cannon.transform, new Vector3(0f, 0f, 1f));
-        Add<Animator>(barrel);
-        Add<MeshRenderer>(Node("BarrelMesh", barrel.transform)).sharedMaterial = new Material((Shader)null);
-        GameObject muzzle = Node("SpawnPoint", barrel.transform, new Vector3(0f, 0f, 2f));
-        Add<AudioSource>(muzzle);
+        EnemyStateMachine archer = Soldier(new Vector3(12f, 0f, 0f), Arrow<ArrowProjectile>(("StickTime", 0.75f)));
+        Spawn(archer.gameObject);
+        Assert.True(Collide(4f, () => Health < 100f, player) > 0);
+        Assert.InRange(Health, 90f, 95f);
+        Assert.True(FindArrows().All(a => a.GetComponent<Rigidbody>().velocity != Vector3.zero));
 
-        GameObject shell = Node("Shell");
-        Add<Rigidbody>(shell);
-        Box(shell, new Vector3(0.3f, 0.3f, 0.6f));
-        Add<AudioSource>(shell);
-        Add<proyectileController>(shell, p => EngineHost.Serialize(p, "explosionPrefab", EngineHost.Prefab(Node("Explosion"))));
-
-        Add<TankAIController>(body, c => c.audioFX = TankSounds);
-        Add<TankStateController>(body);
-        Add<TankIdle>(body, c => EngineHost.Serialize(c, "wayPoints", wayPoints));
-        Add<TankMovement>(body);
-        Add<TankDamaged>(body, c => { EngineHost.Serialize(c, "health", 100f); EngineHost.Serialize(c, "damageDealt", 2); });
-        Add<AttackController>(body, c =>
-        {
-            var fields = new (string, object)[] { ("fireRate", 2f), ("aiming", 2f), ("damage", 10), ("fireRange", 20f), ("attackRange", 60f),
-                ("proyectile", EngineHost.Prefab(shell)), ("spawnPoint", muzzle.transform), ("barrel", barrel.transform),
-                ("fireParticle", Node("Fire", muzzle.transform)), ("dustParticle", Node("Dust", hull.transform)), ("playerHeightOffset", 1f),
-                ("inaccuracyXYDegree", 1f) };
-            foreach (var (name, value) in fields) EngineHost.Serialize(c, name, value);
-            c.head = head;
-            c.GhostObject = Node("GhostObject", ghosts.transform).transform;
-            c.GhostObject2 = Node("GhostObject2", ghosts.transform).transform;
-        });
-        return vehicles;
+        float health = Health;
+        Collide(1.5f, () => FindArrows().Any(a => a.GetComponent<Rigidbody>().isKinematic), Hut(), player);
+        ArrowProjectile stuck = FindArrows().First(a => a.GetComponent<Rigidbody>().isKinematic);
+        Assert.Equal(health, Health);
+        EngineHost.Run(0.8f);
+        Assert.True(stuck == null);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J39: a tank set up by the level's vehicles patrols its waypoints, comes for the player in range, fires shells
-    // at the player in firing range, searches where it lost the player, and dies of the player's shots into cubes.
+    static ArrowProjectile[] FindArrows() { return Object.FindObjectsOfType<ArrowProjectile>(); }
+
+    static GameObject Shell()
+    {
+        GameObject shell = Has(Node("Shell"), typeof(Rigidbody), typeof(AudioSource));
+        Box(shell, new Vector3(0.3f, 0.3f, 0.6f));
+        Add<proyectileController>(shell, ("explosionPrefab", EngineHost.Prefab(Node("Explosion"))));
+        return EngineHost.Prefab(shell);
+    }
+
+    /// <summary>NPCVehicles (FindAllVehicles) with a Tank (references, velocity; its body the second child, with hull,
+    /// turret head, cannon, barrel and muzzle) and its WayPoints.</summary>
+    static GameObject Tank()
+    {
+        GameObject vehicles = Has(Node("NPCVehicles"), typeof(FindAllVehicles));
+        Transform points = Node("WayPoints", vehicles.transform).transform;
+        Transform[] wayPoints = { Node("Point1", points, new Vector3(30f, 0f, 80f)).transform, Node("Point2", points, new Vector3(-30f, 0f, 80f)).transform };
+        GameObject tank = Has(Node("Tank", vehicles.transform, new Vector3(0f, 0f, 80f)), typeof(GetTankReferences), typeof(GetVelocity));
+        GameObject ghosts = Node("Ghosts", tank.transform);
+        GameObject body = Has(Node("TankBody", tank.transform, default(Vector3), "Enemy", 13), typeof(NavMeshAgent), typeof(AudioSource));
+        Box(body, new Vector3(3f, 2f, 5f), new Vector3(0f, 1f, 0f));
+        GameObject hull = Has(Node("Hull", body.transform, new Vector3(0f, 0.5f, 0f)), typeof(Animator));
+        Add<MeshRenderer>(hull, ("sharedMaterial", Skin()));
+        GameObject head = Has(Node("Head", hull.transform, new Vector3(0f, 0.5f, 0f)), typeof(AudioSource));
+        GameObject cannon = Node("Cannon", head.transform), barrel = Has(Node("Barrel", cannon.transform, new Vector3(0f, 0f, 1f)), typeof(Animator));
+        foreach (GameObject mesh in new[] { cannon, Node("BarrelMesh", barrel.transform) }) Add<MeshRenderer>(mesh, ("sharedMaterial", Skin()));
+        GameObject muzzle = Has(Node("SpawnPoint", barrel.transform, new Vector3(0f, 0f, 2f)), typeof(AudioSource));
+
+        Add<TankAIController>(body, ("audioFX", Enumerable.Range(0, 4).Select(i => AudioClip.Create("tank" + i, 4410, 1, 44100, false)).ToArray()));
+        Has(body, typeof(TankStateController), typeof(TankMovement));
+        Add<TankIdle>(body, ("wayPoints", wayPoints));
+        Add<TankDamaged>(body, ("health", 100f), ("damageDealt", 2));
+        Add<AttackController>(body, ("fireRate", 2f), ("aiming", 2f), ("damage", 10), ("fireRange", 20f), ("attackRange", 60f),
+            ("proyectile", Shell()), ("spawnPoint", muzzle.transform), ("barrel", barrel.transform), ("head", head),
+            ("fireParticle", Node("Fire", muzzle.transform)), ("dustParticle", Node("Dust", hull.transform)), ("playerHeightOffset", 1f),
+            ("inaccuracyXYDegree", 1f), ("GhostObject", Node("GhostObject", ghosts.transform).transform),
+            ("GhostObject2", Node("GhostObject2", ghosts.transform).transform));
+        return Activate(vehicles).transform.Find("Tank/TankBody").gameObject;
+    }
+
+    // J39: a tank set up by the level's vehicles patrols its waypoints, comes for the player in range, fires shells at
+    // the player in firing range, leaves a pause alone, searches where it lost the player, and dies of shots into cubes.
     [Fact]
     public void TankPatrolsAttacksFiresShellsSearchesAndDies()
     {
         Level();
-        Activate(Vehicles(out GameObject tank));
-        GameObject body = tank.transform.GetChild(1).gameObject;
+        GameObject body = Tank();
         var state = body.GetComponent<TankStateController>();
         Assert.Same(player.transform, state.player.transform.parent);
         Assert.Same(cubes, body.GetComponent<TankAIController>().CubeManager);
 
         PlayerAt(0f, -30f);
         Vector3 start = body.transform.position;
-        Assert.Equal(new[] { TankStateController.AIStates._Initialized, TankStateController.AIStates._Idle }, Watch(() => state.myAIState, 5f));
+        Assert.Equal(new[] { AI._Initialized, AI._Idle }, Watch(() => state.myAIState, 5f));
         Assert.True(Vector3.Distance(start, body.transform.position) > 5f);
-
         PlayerAt(0f, 40f);
-        Assert.Equal(TankStateController.AIStates._Attacking, Enumerable.Last(Watch(() => state.myAIState, 2f)));
+        Assert.Equal(AI._Attacking, Enumerable.Last(Watch(() => state.myAIState, 2f)));
 
         PlayerAt(body.transform.position.x, body.transform.position.z - 15f);
         Assert.True(Collide(8f, () => Health < 100f, player) > 0);
-        Assert.Equal(TankStateController.AIStates._Firing, state.myAIState);
+        Assert.Equal(AI._Firing, state.myAIState);
         Assert.Equal(90f, Health, 3);
 
         // The pause menu stops the game's time; the tank does not start it again.
@@ -184,11 +179,10 @@ public class EnemyTests : EnemyTest
         Assert.Equal(0f, Time.timeScale);
         Time.timeScale = 1f;
 
-        // Behind a wall the tank loses the player, and after isLostTime searches where it last saw the player.
+        // Behind a wall the tank loses the player, and after isLostTime drives to where it last saw the player.
         Vector3 spotted = player.transform.position;
         Box(Activate(Node("Wall", null, (spotted + body.transform.position) * 0.5f)), new Vector3(6f, 4f, 1f));
-        Assert.Equal(new[] { TankStateController.AIStates._Firing, TankStateController.AIStates._Searching },
-            Watch(() => state.myAIState, 12f, () => state.myAIState == TankStateController.AIStates._Searching));
+        Assert.Equal(new[] { AI._Firing, AI._Searching }, Watch(() => state.myAIState, 12f, () => state.myAIState == AI._Searching));
         Assert.Equal(spotted, body.GetComponent<AttackController>().GhostObject2.position);
         float away = Vector3.Distance(body.transform.position, spotted);
         EngineHost.Run(0.5f);
@@ -196,7 +190,7 @@ public class EnemyTests : EnemyTest
 
         // The player's shots (Weapon.ApplyDamage) take damageDealt times their points each.
         for (int i = 0; i < 5; i++) body.GetComponent<TankDamaged>().ApplyDamage(10);
-        Watch(() => state.myAIState, 0.5f);
+        EngineHost.Run(0.5f);
         Assert.True(body == null);
         Assert.Equal(10, ActiveCubes);
         Assert.Empty(EngineHost.Exceptions);
@@ -206,111 +200,80 @@ public class EnemyTests : EnemyTest
     const int Bullets = 12;
     static readonly LayerMask Sight = ~(1 << Bullets);
 
-    static GameObject Bullet()
+    static GameObject Bullet(bool bomb = false)
     {
-        GameObject bullet = Node("HelicopterBullet", layer: Bullets);
-        Add<Rigidbody>(bullet);
+        GameObject bullet = Has(Node("HelicopterBullet", null, default(Vector3), null, Bullets), typeof(Rigidbody));
         Box(bullet, new Vector3(0.2f, 0.2f, 0.5f));
-        Add<HelicopterBullet>(bullet, b => { EngineHost.Serialize(b, "damage", 4); EngineHost.Serialize(b, "speed", 3000f); EngineHost.Serialize(b, "secondsForDestroy", 3f); });
+        Add<HelicopterBullet>(bullet, ("damage", 4), ("speed", 3000f), ("secondsForDestroy", 3f), ("isBomb", bomb), ("radiusForAreaDamage", bomb ? 25f : 1f), ("areaDamage", 10f));
         return EngineHost.Prefab(bullet);
     }
 
-    static void Pools(GameObject vehicle, GameObject bullet, GameObject bomb)
+    /// <summary>What a flying vehicle shares: its pools, its sounds, and the aiming ghost in the level.</summary>
+    static void Parts(GameObject vehicle)
     {
-        Add<BulletPooling>(vehicle, c =>
-        {
-            var fields = new (string, object)[] { ("helicopterBullet", bullet), ("bulletPoolNumber", 20), ("helicopterBomb", bomb), ("bombPoolNumber", 4),
-                ("explosionPrefab", EngineHost.Prefab(Node("Explosion"))), ("explosionPoolNumber", 4) };
-            foreach (var (name, value) in fields) EngineHost.Serialize(c, name, value);
-        });
+        Add<BulletPooling>(vehicle, ("helicopterBullet", Bullet()), ("bulletPoolNumber", 20), ("helicopterBomb", Bullet(true)), ("bombPoolNumber", 4),
+            ("explosionPrefab", EngineHost.Prefab(Node("Explosion"))), ("explosionPoolNumber", 4));
+        Add<HelicopterSoundManager>(vehicle, ("fxAudioSource", Add<AudioSource>(Node("Fx", vehicle.transform))));
+        Activate(Node("GhostObject"));
     }
 
-    static void Serialize(object target, params (string, object)[] fields)
-    {
-        foreach (var (name, value) in fields) EngineHost.Serialize(target, name, value);
-    }
-
-    /// <summary>The helicopter's flight points as the level holds them (HelicopterAuxObjects: the route first, the search
-    /// points, the figure-eight points under AuxiliarParentObject), the aiming ghost, and NPCVehicles with the
-    /// NPC-Helicopter and its parts, pools of bullets and bombs, renderers and sounds.</summary>
+    /// <summary>HelicopterAuxObjects (its route first, the search points, the figure-eight points under
+    /// AuxiliarParentObject) and NPCVehicles with the NPC-Helicopter and its parts.</summary>
     static HelicopterStatesController Helicopter(Vector3 at)
     {
         GameObject aux = Node("HelicopterAuxObjects");
-        GameObject route = Node("FlyingWaypoints", aux.transform);
-        GameObject search = Node("SearchingWaypointsParent", aux.transform);
-        GameObject eight = Node("AuxiliarParentObject", aux.transform);
+        Transform route = Node("FlyingWaypoints", aux.transform).transform, search = Node("SearchingWaypointsParent", aux.transform).transform;
         for (int i = 0; i < 3; i++)
         {
-            Node("Waypoint" + i, route.transform, at + new Vector3(30f * (i - 1), 0f, 30f * (i % 2)));
-            Node("SearchingWaypoint" + i, search.transform, at + new Vector3(20f * (i - 1), 0f, -40f));
+            Node("Waypoint" + i, route, at + new Vector3(30f * (i - 1), 0f, 30f * (i % 2)));
+            Node("SearchingWaypoint" + i, search, at + new Vector3(20f * (i - 1), 0f, -40f));
         }
-        for (int i = 0; i < 4; i++) Node("EightAttackPoint" + i, eight.transform, new Vector3(i < 2 ? 15f : -15f, 0f, i % 2 == 0 ? 10f : -10f));
+        Transform eight = Node("AuxiliarParentObject", aux.transform).transform;
+        for (int i = 0; i < 4; i++) Node("EightAttackPoint" + i, eight, new Vector3(i < 2 ? 15f : -15f, 0f, i % 2 == 0 ? 10f : -10f));
         Activate(aux);
-        Activate(Node("GhostObject"));
 
-        GameObject bullet = Bullet(), bomb = Bullet();
-        EngineHost.Serialize(bomb.GetComponent<HelicopterBullet>(), "isBomb", true);
-
-        GameObject vehicles = Node("NPCVehicles");
-        Add<FindAllVehicles>(vehicles);
-        GameObject heli = Node("NPC-Helicopter", vehicles.transform, at, "Enemy", 13);
+        GameObject vehicles = Has(Node("NPCVehicles"), typeof(FindAllVehicles));
+        GameObject heli = Has(Node("NPC-Helicopter", vehicles.transform, at, "Enemy", 13), typeof(NavMeshAgent), typeof(AudioSource));
         Box(heli, new Vector3(4f, 3f, 8f), new Vector3(0f, 1.5f, 0f));
-        Add<NavMeshAgent>(heli);
-        Add<AudioSource>(heli);
-        var skin = Add<SkinnedMeshRenderer>(Node("Helicopter_obj", heli.transform));
-        skin.sharedMaterials = new[] { Skin() };
-        var turret = Add<SkinnedMeshRenderer>(Node("Turret_gun", heli.transform));
-        turret.sharedMaterial = new Material((Shader)null);
-        Transform point = Node("TurretPoint", heli.transform, new Vector3(0f, -0.5f, 3f)).transform;
-        Transform gun = Node("TurretGun", point).transform;
-        Node("BombInstantiator1", heli.transform, new Vector3(1f, -0.5f, 0f)).transform.Rotate(90f, 0f, 0f);
-        Node("BombInstantiator2", heli.transform, new Vector3(-1f, -0.5f, 0f)).transform.Rotate(90f, 0f, 0f);
-        Add<HelicopterStatesController>(heli);
-        Add<HelicopterMovement>(heli);
-        Add<HelicopterChase>(heli, c => EngineHost.Serialize(c, "layerMask", Sight));
-        Add<HelicopterAttack>(heli, c =>
-        {
-            EngineHost.Serialize(c, "layerMask", Sight);
-            EngineHost.Serialize(c, "turretPointTransform", point);
-            EngineHost.Serialize(c, "turretGunTransform", gun);
-            EngineHost.Serialize(c, "bulletInstantiationTransform", Node("Muzzle", gun, new Vector3(0f, 0f, 0.5f)).transform);
-        });
-        Add<HelicopterSecondaryAttack>(heli);
-        Add<HelicopterSearch>(heli, c => EngineHost.Serialize(c, "layerMask", Sight));
-        Add<HelicopterAnimations>(heli, c => EngineHost.Serialize(c, "helicopterTransform", Node("Helicopter_anim", heli.transform).transform));
-        Add<HelicopterDamage>(heli, c => { EngineHost.Serialize(c, "helicopterSkinnedRenderer", skin); EngineHost.Serialize(c, "turretSkinnedRenderer", turret); });
-        Add<HelicopterSoundManager>(heli, c => EngineHost.Serialize(c, "fxAudioSource", Add<AudioSource>(Node("Fx", heli.transform))));
-        Pools(heli, bullet, bomb);
+        var skin = Add<SkinnedMeshRenderer>(Node("Helicopter_obj", heli.transform), ("sharedMaterials", new[] { Skin() }));
+        var turret = Add<SkinnedMeshRenderer>(Node("Turret_gun", heli.transform), ("sharedMaterial", new Material((Shader)null)));
+        Transform point = Node("TurretPoint", heli.transform, new Vector3(0f, -0.5f, 3f)).transform, gun = Node("TurretGun", point).transform;
+        for (int i = 1; i <= 2; i++) Node("BombInstantiator" + i, heli.transform, new Vector3(3f - 2f * i, -0.5f, 0f)).transform.Rotate(90f, 0f, 0f);
+        Has(heli, typeof(HelicopterStatesController), typeof(HelicopterMovement), typeof(HelicopterSecondaryAttack));
+        Add<HelicopterChase>(heli, ("layerMask", Sight));
+        Add<HelicopterAttack>(heli, ("layerMask", Sight), ("turretPointTransform", point), ("turretGunTransform", gun),
+            ("bulletInstantiationTransform", Node("Muzzle", gun, new Vector3(0f, 0f, 0.5f)).transform));
+        Add<HelicopterSearch>(heli, ("layerMask", Sight));
+        Add<HelicopterAnimations>(heli, ("helicopterTransform", Node("Helicopter_anim", heli.transform).transform));
+        Add<HelicopterDamage>(heli, ("helicopterSkinnedRenderer", skin), ("turretSkinnedRenderer", turret));
+        Parts(heli);
         Activate(vehicles);
         return heli.GetComponent<HelicopterStatesController>();
     }
 
     // J40: a helicopter set up by the level's vehicles takes off and flies its route, chases the player in range, comes
-    // down and fires bursts at the player, searches after losing sight of the player, and bursts into cubes when shot down.
+    // down and fires at the player, searches after losing sight of the player, and bursts into cubes when shot down.
     [Fact]
     public void HelicopterTakesOffChasesAttacksSearchesAndIsShotDown()
     {
         Level();
         HelicopterStatesController heli = Helicopter(new Vector3(0f, 0f, 100f));
-        NavMeshAgent agent = heli.GetComponent<NavMeshAgent>();
         Assert.Equal(60f, heli.GetChasingDistance());
         Assert.Same(player.transform, heli.HelicopterChaseI.GetPlayerTransform());
-
-        Assert.True(EngineHost.RunUntil(() => agent.baseOffset >= 24f, 3f));
+        Assert.True(EngineHost.RunUntil(() => heli.GetComponent<NavMeshAgent>().baseOffset >= 24f, 3f));
         Assert.Equal(new[] { 0, 1, 2, 0 }, Watch(() => Get<int>(heli.HelicopterMovementI, "waypointsCounter"), 20f).Take(4));
-        Assert.Equal("FLYING", Get<object>(heli, "currentState").ToString());
+        Assert.Equal("FLYING", Field(heli, "currentState"));
 
         PlayerAt(heli.transform.position.x, heli.transform.position.z - 50f);
         EngineHost.Step();
-        Assert.Equal("CHASING", Get<object>(heli, "currentState").ToString());
+        Assert.Equal("CHASING", Field(heli, "currentState"));
         Assert.True(Collide(10f, () => Health < 100f, player) > 0);
-        Assert.Equal("ATTACKING", Get<object>(heli, "currentState").ToString());
+        Assert.Equal("ATTACKING", Field(heli, "currentState"));
         Assert.Equal(96f, Health, 3);
 
         // In a hut the player is out of sight: after secondsToStartSearching the helicopter searches, then flies on.
-        Box(Activate(Node("Hut", null, player.transform.position)), new Vector3(4f, 4f, 4f));
-        var states = Watch(() => Get<object>(heli, "currentState").ToString(), 25f);
-        Assert.Equal(new[] { "ATTACKING", "SEARCHING", "FLYING" }, states);
+        Hut();
+        Assert.Equal(new[] { "ATTACKING", "SEARCHING", "FLYING" }, Watch(() => Field(heli, "currentState"), 25f));
 
         heli.HelicopterDamageI.ApplyDamage(600);
         Assert.Equal(0, ActiveCubes);
@@ -321,48 +284,67 @@ public class EnemyTests : EnemyTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    /// <summary>A flying drone as the level holds it: its route, its search points (its children, with their parent for a
-    /// search), the aiming ghost, and the drone (named as the helicopter, whose bullets it shares) with its parts.</summary>
+    // J40's second attack: after secondsToChangeAttackType the helicopter circles the player in a figure eight dropping
+    // bombs, which hurt the player within their radius where they land; bullets and shells that strike a soldier kill it.
+    [Fact]
+    public void HelicopterBombsAroundThePlayerAndVehicleFireKillsSoldiers()
+    {
+        Level();
+        HelicopterStatesController heli = Helicopter(new Vector3(0f, 0f, 40f));
+        PlayerAt(0f, 20f);
+        var attack = Get<HelicopterSecondaryAttack>(heli, "helicopterSecondaryAttack");
+        Assert.True(EngineHost.RunUntil(() => Get<bool>(attack, "startSecondaryAttack"), 14f));
+        Transform floor = GameObject.Find("Floor").transform;
+        float health = Health;
+        Assert.True(Collide(6f, () => Health < health, floor) > 0);
+        Assert.Contains(health - Health, new[] { 10f, 20f });
+
+        EnemyStateMachine soldier = Soldier(new Vector3(50f, 0f, 0f));
+        Spawn(soldier.gameObject);
+        EngineHost.Step();
+        GameObject shell = Object.Instantiate(Shell(), new Vector3(50f, 1f, -5f), Quaternion.identity);
+        shell.GetComponent<Rigidbody>().velocity = Vector3.forward * 20f;
+        Assert.Equal(1, Collide(1f, () => soldier.enemy.Dead, soldier));
+        EngineHost.Step();
+        EngineHost.Step();
+        Assert.Equal(Enemy.State.Dead, soldier.state);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    /// <summary>A drone: its route, its search points (its children, and their parent for a search), and the drone (named
+    /// as the helicopter, whose bullets it shares) with its parts.</summary>
     FlyingObjectStatesController Drone(Vector3 at)
     {
         GameObject route = Node("DroneRoute");
         var waypoints = Enumerable.Range(0, 3).Select(i => Node("Waypoint" + i, route.transform, at + new Vector3(40f * (i - 1), 15f, 40f * (i % 2)))).ToList();
         Activate(route);
-        Transform searchParent = Activate(Node("SearchingWaypointsParent")).transform;
-        Transform ghost = Activate(Node("GhostObject")).transform;
-
-        GameObject drone = Node("NPC-Helicopter", null, at, "Enemy", 13);
+        GameObject drone = Has(Node("NPC-Helicopter", null, at, "Enemy", 13), typeof(AudioSource));
         Box(drone, new Vector3(3f, 1f, 3f));
-        Add<AudioSource>(drone);
-        var searching = Enumerable.Range(0, 2).Select(i => Node("SearchingWaypoint" + i, drone.transform, new Vector3(30f * (i * 2 - 1), 0f, 20f))).ToList();
         Transform gun = Node("Turret", drone.transform, new Vector3(0f, -0.6f, 1f)).transform;
-        Add<FlyingMovementController>(drone, c => Serialize(c, ("takeOffSpeed", 6f), ("takeOffDistanceLimit", 15f), ("landingSpeed", 6f),
-            ("movementSpeed", 10f), ("rotationSpeed", 5f), ("waypointsList", waypoints), ("searchingWaypointsList", searching),
-            ("searchingWaypointsParent", searchParent), ("pointToStartDetection", Node("Nose", drone.transform, new Vector3(0f, 0f, 1.6f)).transform),
-            ("rangeToDetect", 10f), ("obstaclesLayerMask", (LayerMask)(1 << 15)), ("playerTransform", player.transform),
-            ("followObject", Node("Follow", drone.transform).transform), ("minorXValueForShoot", 0.3f)));
-        Add<FlyingObjectAttack>(drone, c => Serialize(c, ("listenerRange", 50f), ("attackRange", 30f), ("rangeToSearch", 5f),
-            ("turrenGunTransform", gun), ("bulletInstantiationTransform", Node("Muzzle", gun, new Vector3(0f, 0f, 0.5f)).transform),
-            ("layerMask", Sight), ("minmumTurretRotation", -90f), ("maximumTurretRotation", 90f), ("numberOfBulletsPerFire", 3f),
-            ("fireRate", 1f), ("bulletRate", 0.2f), ("ghostObject", ghost), ("numberOfBulletsPerFireForEight", 2f), ("fireRateForEight", 0.5f),
-            ("bulletRateForEight", 0.1f), ("turretAngles", 30f)));
-        Add<FlyingObjectAnimations>(drone, c => Serialize(c, ("helicopterTransform", Node("Body", drone.transform).transform),
-            ("frontTiltDegrees", 10f), ("backTiltDegrees", 10f), ("sidesTiltDegrees", 10f)));
-        Add<FlyingObjectDamaged>(drone, c => Serialize(c, ("health", 100f), ("damageValue", 2),
-            ("vehicleRenderers", new List<MeshRenderer> { Add<MeshRenderer>(Node("Mesh", drone.transform), r => r.sharedMaterial = Skin()) }),
-            ("vehicleSkinRenderers", new List<SkinnedMeshRenderer>())));
-        Add<FlyingObjectStatesController>(drone, c => Serialize(c, ("cubeManager", cubes), ("numberOfCubes", 1), ("secondsToWaitForChase", 2f),
-            ("secondsToWaitForSearching", 2f), ("secondsToStopSearching", 5f), ("secondsToChangeAttack", 8f)));
-        Add<HelicopterSoundManager>(drone, c => EngineHost.Serialize(c, "fxAudioSource", Add<AudioSource>(Node("Fx", drone.transform))));
-        Pools(drone, Bullet(), Bullet());
-        Activate(drone);
-        return drone.GetComponent<FlyingObjectStatesController>();
+        Add<FlyingMovementController>(drone, ("takeOffSpeed", 6f), ("takeOffDistanceLimit", 15f), ("landingSpeed", 6f), ("movementSpeed", 10f),
+            ("rotationSpeed", 5f), ("waypointsList", waypoints), ("searchingWaypointsParent", Activate(Node("SearchingWaypointsParent")).transform),
+            ("searchingWaypointsList", Enumerable.Range(0, 2).Select(i => Node("SearchingWaypoint" + i, drone.transform, new Vector3(60f * i - 30f, 0f, 20f))).ToList()),
+            ("pointToStartDetection", Node("Nose", drone.transform, new Vector3(0f, 0f, 1.6f)).transform), ("rangeToDetect", 10f),
+            ("obstaclesLayerMask", (LayerMask)(1 << 15)), ("playerTransform", player.transform), ("followObject", Node("Follow", drone.transform).transform),
+            ("minorXValueForShoot", 0.3f));
+        Add<FlyingObjectAttack>(drone, ("listenerRange", 50f), ("attackRange", 30f), ("rangeToSearch", 5f), ("turrenGunTransform", gun),
+            ("bulletInstantiationTransform", Node("Muzzle", gun, new Vector3(0f, 0f, 0.5f)).transform), ("layerMask", Sight),
+            ("minmumTurretRotation", -90f), ("maximumTurretRotation", 90f), ("numberOfBulletsPerFire", 3f), ("fireRate", 1f), ("bulletRate", 0.2f),
+            ("ghostObject", Node("Ghost", null).transform), ("numberOfBulletsPerFireForEight", 2f), ("fireRateForEight", 0.5f),
+            ("bulletRateForEight", 0.1f), ("turretAngles", 30f));
+        Add<FlyingObjectAnimations>(drone, ("helicopterTransform", Node("Body", drone.transform).transform), ("frontTiltDegrees", 10f),
+            ("backTiltDegrees", 10f), ("sidesTiltDegrees", 10f));
+        Add<FlyingObjectDamaged>(drone, ("health", 100f), ("damageValue", 2), ("vehicleSkinRenderers", new List<SkinnedMeshRenderer>()),
+            ("vehicleRenderers", new List<MeshRenderer> { Add<MeshRenderer>(Node("Mesh", drone.transform), ("sharedMaterial", Skin())) }));
+        Add<FlyingObjectStatesController>(drone, ("cubeManager", cubes), ("numberOfCubes", 1), ("secondsToWaitForChase", 2f),
+            ("secondsToWaitForSearching", 2f), ("secondsToStopSearching", 5f), ("secondsToChangeAttack", 8f));
+        Parts(drone);
+        return Activate(drone).GetComponent<FlyingObjectStatesController>();
     }
 
-    static string State(FlyingObjectStatesController drone) { return Get<object>(drone, "controllerStates").ToString(); }
-
     // J41: a flying drone takes off and flies its route, chases the player it sees, attacks in range (facing the player,
-    // then flying a figure eight around the player), searches for a player who hides, and bursts into cubes when shot down.
+    // then flying a figure eight around the player, firing on each swing out), searches for a player who hides, and
+    // bursts into cubes when shot down.
     [Fact]
     public void DroneFliesChasesAttacksInTwoWaysSearchesAndIsShotDown()
     {
@@ -370,17 +352,16 @@ public class EnemyTests : EnemyTest
         FlyingObjectStatesController drone = Drone(new Vector3(0f, 0f, 120f));
         Assert.True(EngineHost.RunUntil(() => drone.transform.position.y >= 15f, 4f));
         Assert.Equal(new[] { 0, 1, 2, 0 }, Watch(() => Get<int>(drone.GetComponent<FlyingMovementController>(), "waypointCounter"), 60f).Take(4));
-        Assert.Equal("FLIGHT", State(drone));
+        Assert.Equal("FLIGHT", Field(drone, "controllerStates"));
 
         PlayerAt(drone.transform.position.x, drone.transform.position.z - 40f);
-        Assert.Equal(new[] { "CHASE", "ATTACK" }, Watch(() => State(drone), 10f, () => State(drone) == "ATTACK").Skip(3));
+        Assert.Equal(new[] { "CHASE", "ATTACK" }, Watch(() => Field(drone, "controllerStates"), 10f, () => Field(drone, "controllerStates") == "ATTACK").Skip(3));
         Assert.True(Collide(3f, () => Health < 100f, player) > 0);
 
-        // The second attack: a figure eight around the player, firing a burst each time it swings out.
         var bullets = Get<List<GameObject>>(drone.GetComponent<BulletPooling>(), "bulletList");
-        int fired = 0;
         Watch(() => Get<int>(drone, "attackType"), 10f, () => Get<int>(drone, "attackType") == 1);
         var flying = new HashSet<GameObject>(bullets.Where(b => b.activeSelf));
+        int fired = 0;
         Watch(() =>
         {
             fired += bullets.Count(b => b.activeSelf && flying.Add(b));
@@ -389,9 +370,8 @@ public class EnemyTests : EnemyTest
         }, 10f, () => Get<int>(drone, "attackType") == 0);
         Assert.Equal(6, fired);
 
-        // The player hides in a hut: the drone cannot aim and searches.
-        Box(Activate(Node("Hut", null, player.transform.position)), new Vector3(4f, 4f, 4f));
-        Assert.Equal("SEARCH", Enumerable.Last(Watch(() => State(drone), 5f, () => State(drone) == "SEARCH")));
+        Hut();
+        Assert.Equal("SEARCH", Enumerable.Last(Watch(() => Field(drone, "controllerStates"), 5f, () => Field(drone, "controllerStates") == "SEARCH")));
 
         drone.GetComponent<FlyingObjectDamaged>().ApplyDamage(30);
         Assert.Equal(0, ActiveCubes);
@@ -402,40 +382,34 @@ public class EnemyTests : EnemyTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    /// <summary>A spider bot as the level holds it: an enemy with agent, animator, health whose running out sets off its
-    /// charge (the scene's persistent listener), the charge, and its model as first child.</summary>
+    /// <summary>A spider bot: an enemy with agent, animator, a charge that its health running out sets off (the scene's
+    /// persistent listener), and its model as first child.</summary>
     static SpiderbotController Spider(Vector3 at)
     {
-        GameObject spider = Node("Spiderbot", null, at, "Enemy", 13);
+        GameObject spider = Has(Node("Spiderbot", null, at, "Enemy", 13), typeof(NavMeshAgent), typeof(Animator), typeof(AudioSource));
         Box(spider, new Vector3(1f, 0.6f, 1f), new Vector3(0f, 0.3f, 0f));
-        Add<SkinnedMeshRenderer>(Node("Model", spider.transform)).sharedMaterial = Skin();
-        Add<NavMeshAgent>(spider);
-        Add<Animator>(spider);
-        Add<AudioSource>(spider);
-        ExplosiveObject charge = Add<ExplosiveObject>(spider, e => { e.damage = 40f; e.explosionEffect = EngineHost.Prefab(Node("Blast")); });
-        var noHealth = new UnityEngine.Events.UnityEvent();
-        noHealth.AddListener(charge.Explode);
-        Add<Stats>(spider, s => { s.MaxHealth = 50f; EngineHost.Serialize(s, "events", new Stats.Events { onDamageTaken = new UnityEngine.Events.UnityEvent(), onNoMoreHealth = noHealth }); });
-        return Add<SpiderbotController>(spider, c => EngineHost.Serialize(c, "listenRange", 12f));
+        Add<SkinnedMeshRenderer>(Node("Model", spider.transform), ("sharedMaterial", Skin()));
+        var noHealth = new UnityEvent();
+        noHealth.AddListener(Add<ExplosiveObject>(spider, ("damage", 40f), ("explosionEffect", EngineHost.Prefab(Node("Blast")))).Explode);
+        Add<Stats>(spider, ("MaxHealth", 50f), ("events", new Stats.Events { onDamageTaken = new UnityEvent(), onNoMoreHealth = noHealth }));
+        return Add<SpiderbotController>(spider, ("listenRange", 12f));
     }
 
-    // J42: a spider bot idles, chases the player who comes near and blows up by the player, hurting the player; another,
-    // shot dead, blows up where it is. Each leaves the enemy count and bursts into cubes.
+    // J42: a spider bot idles, chases the player who comes near and blows up by the player, hurting the player; one shot
+    // dead blows up where it is; each leaves the enemy count and bursts into cubes. Once the level has ended none blows up.
     [Fact]
     public void SpiderbotChasesAndBlowsUpByThePlayerOrWhenShot()
     {
         Level();
-        SpiderbotController spider = Spider(new Vector3(0f, 0f, 20f)), shot = Spider(new Vector3(40f, 0f, 20f));
-        Spawn(spider.gameObject);
-        Spawn(shot.gameObject);
+        SpiderbotController spider = Spider(new Vector3(0f, 0f, 20f)), shot = Spider(new Vector3(40f, 0f, 20f)), late = Spider(new Vector3(-40f, 0f, 0f));
+        foreach (var s in new[] { spider, shot, late }) Spawn(s.gameObject);
         EngineHost.Run(1f);
-        Assert.Equal("Idle", Get<object>(spider, "spiderState").ToString());
-        Assert.Equal(2, enemies.Children);
+        Assert.Equal("Idle", Field(spider, "spiderState"));
 
         PlayerAt(0f, 10f);
-        Assert.Equal(new[] { "Idle", "Chase", "Attack" }, Watch(() => Get<object>(spider, "spiderState").ToString(), 6f, () => Get<object>(spider, "spiderState").ToString() == "Attack"));
+        Assert.Equal(new[] { "Idle", "Chase", "Attack" }, Watch(() => Field(spider, "spiderState"), 6f, () => Field(spider, "spiderState") == "Attack"));
         Assert.True(spider.GetComponent<Animator>().GetBool("Jump"));
-        Assert.True(EngineHost.RunUntil(() => enemies.Children == 1, 1f));
+        Assert.True(EngineHost.RunUntil(() => enemies.Children == 2, 1f));
         Assert.InRange(Health, 60f, 99f);
         Assert.Equal(10, ActiveCubes);
         EngineHost.Run(1f);
@@ -443,9 +417,16 @@ public class EnemyTests : EnemyTest
 
         int flying = ActiveCubes;
         shot.GetComponent<Stats>().Damage(50f, Vector3.forward, player.transform.position);
-        Assert.Equal(0, enemies.Children);
+        Assert.Equal(1, enemies.Children);
         Assert.Equal(flying + 10, ActiveCubes);
-        EngineHost.Run(1f);
+
+        Locator.Get<PointSystemManager>().levelEndTriggered = true;
+        PlayerAt(-40f, 3f);
+        float health = Health;
+        EngineHost.Run(3f);
+        Assert.Equal("Attack", Field(late, "spiderState"));
+        Assert.Equal(1, enemies.Children);
+        Assert.Equal(health, Health);
         Assert.True(shot == null);
         Assert.Empty(EngineHost.Exceptions);
     }
