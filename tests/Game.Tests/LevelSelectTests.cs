@@ -70,14 +70,13 @@ public class LevelSelectTests : LevelTest
     }
 
     [Fact]
-    public void LevelOneIsOpenOnAFreshSaveAndLevelsFourOnNeedThePack()
+    public void LevelOneIsOpenOnAFreshSave()
     {
         NewLevelSelectManager map = OpenMap();
 
         Assert.Equal(new[] { false, true }, Get<LevelSelected[]>(map, "levelsInScene").Take(2).Select(l => l.GetState()));
-        map.SetLevel(4);
-        Assert.Equal("解锁", Info(map, "LSNextBtn/NextTxt"));
-        Assert.Equal(0, PlayerPrefs.GetInt("levelUnlocked2"));
+        Assert.Equal(1 << 1, Get<Light>(map, "sceneLight").cullingMask);
+        Assert.True(PlayerPrefs.HasKey("levelUnlocked6"));
     }
 
     [Fact]
@@ -176,5 +175,52 @@ public class LevelSelectTests : LevelTest
         EngineHost.Run(0.5f);
         Assert.Equal("Level2", ActiveScene);
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void StartLevelLoadsItThroughTheLoaderWithTheChosenDifficulty()
+    {
+        PlayerPrefs.SetInt("levelUnlocked2", 1);
+        Game();
+        RootUi ui = RootUi.Build();
+        LoadScene("LevelSelect");
+        NewLevelSelectManager map = LevelMap();
+        EngineHost.Step();
+
+        map.SetLevel(2);
+        map.SelectEasyMode();
+        map.StartLevel();
+        Assert.Equal(0, Difficulty.GetDifficultyHighlight());
+        EngineHost.Run(1.1f);
+        Assert.True(ui.Loader.gameObject.activeSelf);
+        Assert.True(EngineHost.RunUntil(() => ActiveScene == "Level2", 3f));
+        Assert.True(ui.GamePlayCanvas.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void LevelsFromFourAskForTheUnlockPackAndStayLockedUnpaid()
+    {
+        LaunchController launch = Game();
+        RootUi.Build();
+        LoadScene("LevelSelect");
+        NewLevelSelectManager map = LevelMap();
+        EngineHost.Step();
+
+        map.SetLevel(4);
+        Assert.Equal("解锁", Info(map, "LSNextBtn/NextTxt"));
+        map.StartLevel();
+        EngineHost.Run(2f);
+        Assert.Contains("Device: BuyProduct 解锁所有关卡 (1000) -> failed", Log);
+        Assert.Equal("LevelSelect", ActiveScene);
+        Assert.False(launch.GetABI(LInfo.SPater.OPEN_ABI_LEVELS));
+        Assert.True(Get<LevelSelected[]>(map, "levelsInScene")[3].GetState());
+
+        launch.SaveABI(LInfo.SPater.OPEN_ABI_LEVELS, true);
+        Assert.False(Get<LevelSelected[]>(map, "levelsInScene")[4].GetState());
+        map.SetLevel(5);
+        Assert.Equal("开始", Info(map, "LSNextBtn/NextTxt"));
+        map.StartLevel();
+        Assert.True(EngineHost.RunUntil(() => ActiveScene == "Level5", 4f));
     }
 }
