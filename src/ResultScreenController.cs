@@ -393,7 +393,7 @@ public class ResultScreenController : MonoBehaviour, IPopup
     {
         int cubesToBeAdded = UIPointSystem ? UIPointSystem.gold : 0;
         int initial = BlockCurrency.Balance;
-        BlockCurrency.Add(initial + cubesToBeAdded);
+        BlockCurrency.Add(cubesToBeAdded);
         UpdateScore(initial + cubesToBeAdded, 1f, () => ItsDone(), initial, 1);
         totalCubesUI.GetComponent<Animator>().enabled = true;
     }

@@ -104,4 +104,101 @@ public abstract class LevelTest : EngineTest
             EngineHost.Serialize(c, "earnedCubes", Ui<Text>(c, "Cubes"));
         });
     }
+
+    /// <summary>The root UI (RootUi) with the HUD's and the level-complete canvas's information texts.</summary>
+    protected static RootUi RootWithInfo()
+    {
+        return RootUi.Build(ui =>
+        {
+            GameObject info = ui.GamePlayCanvas, done = ui.LevelComplete;
+            UIInformationManager m = info.AddComponent<UIInformationManager>();
+            m.m_LevelText = Ui<Text>(info.transform, "LevelNumber/level_number");
+            m.m_TimerText = Ui<Text>(info.transform, "timer/timer_text");
+            m.m_EnemyText = Ui<Text>(info.transform, "enemies/enemies_text");
+            m.m_HealthText = Ui<Text>(info.transform, "gameplay_bars/health_bar/health_text");
+            m.m_AmmoText = Ui<Text>(info.transform, "gameplay_bars/ammo_bar/ammo_text");
+            m.SkipTutorialButton = Node(info.transform, "skip_tutorial_button");
+            m.m_LevelCompleteEnemyText = Ui<Text>(done.transform, "enemies_text");
+            m.m_LevelCompleteTimerText = Ui<Text>(done.transform, "mission_time_text");
+            m.m_LevelCompletedInTimeText = Ui<Text>(done.transform, "your_time_text");
+            m.m_LevelCompleteWeaponText = Ui<Text>(done.transform, "weapon_text");
+            m.m_CongratsWeaponImage = Ui<WeaponImageSwap>(done.transform, "weapon_image");
+            m.m_CongratsWeaponImage.gameObject.AddComponent<Image>();
+            m.m_CongratsWeaponImage.m_Grey = Sprites(6);
+            m.m_CongratsWeaponImage.m_Colour = Sprites(6);
+        });
+    }
+
+    /// <summary>From now on each level loads with its enemies, the player (whose rig is another job's: it only
+    /// registers and keeps the clock), its weapons, the enemy counter and the loader of the "UIPointSystem" scene,
+    /// which brings the point system and the result screen.</summary>
+    protected static void LevelContent(int enemies)
+    {
+        EngineHost.SceneContent = scene =>
+        {
+            if (scene == "UIPointSystem")
+            {
+                ResultScreen();
+                return;
+            }
+            if (!scene.StartsWith("Level") || scene.Length != 6) return;
+            EnemyManager manager = Create<EnemyManager>("Enemies");
+            for (int i = 0; i < enemies; i++)
+            {
+                var enemy = new GameObject("Soldier" + i);
+                enemy.transform.SetParent(manager.transform);
+                EngineHost.Serialize(enemy.AddComponent<Stats>(), "maxHealth", 100f);
+                enemy.AddComponent<Enemy>();
+            }
+            Create<FPSPlayer>("Player", p => p.enabled = false);
+            Create<PlayerWeapons>("Weapons", w => { w.enabled = false; EngineHost.Serialize(w, "settings", WeaponSettings()); });
+            new GameObject("CF-Looking");
+            Create<EnemyCounter>("EnemyCounter");
+            Create<LoadLevelAdditive>("LoadLevelAdditive");
+        };
+    }
+
+    protected static readonly string[] ResultTexts = { "level", "pointsCollected", "FinishedLevelLabel", "dificultyScore", "timeBonusScore",
+        "levelBonusScore", "cubesCollected", "goldText", "finalScore", "finalScoreFly", "OverAllScore", "CubesScore" };
+
+    /// <summary>The "UIPointSystem" scene: the point system and, in its canvas (shown when the level is done), the
+    /// result panel with its counters, stars and leaderboard.</summary>
+    static void ResultScreen()
+    {
+        var canvas = new GameObject("ResultCanvas");
+        canvas.SetActive(false);
+        canvas.AddComponent<UIPoitSystemController>();
+        var panel = new GameObject("ResultScreen");
+        panel.transform.SetParent(canvas.transform);
+        panel.AddComponent<Animator>();
+        ResultScreenController result = panel.AddComponent<ResultScreenController>();
+        foreach (string text in new[] { "OverallScore/OverallText", "Congratulations/CongratulationText/CongratulationsText",
+            "Congratulations/CongratulationText/CongratulationsTextShadow", "Points/PointsText", "NavigationButtons/RetryButton/Text",
+            "NavigationButtons/NextButton/Text", "Bonuses/NewHighscore/HighscoreText", "Bonuses/FinalScore/FinalScoreText",
+            "Bonuses/DifficultyBonus/DifficultyText", "Bonuses/TimeBonus/TimeText", "Bonuses/CubesCollected/CubesText" })
+            Ui<Text>(panel.transform, text);
+        foreach (string row in new[] { "Title", "lb_row (0)", "lb_row (1)", "lb_player_row" }) Node(panel.transform, "Leaderboard/" + row);
+        LeaderboardManager board = Ui<LeaderboardManager>(panel.transform, "Leaderboard");
+        board.buttonStatesColors = new[] { Color.white, Color.black };
+        EngineHost.Serialize(board, "allTimeButtonImage", Ui<Image>(panel.transform, "Leaderboard/AllTime"));
+        EngineHost.Serialize(board, "leaderboardPathForAmazon", Node(panel.transform, "Leaderboard/Amazon"));
+        EngineHost.Serialize(result, "parentCanvas", canvas);
+        EngineHost.Serialize(result, "leaderboard", board);
+        foreach (string text in ResultTexts) EngineHost.Serialize(result, text, Ui<Text>(panel.transform, "Texts/" + text));
+        Animator counters = Ui<Animator>(panel.transform, "Bonuses");
+        counters.gameObject.AddComponent<ScoreCounterTrigger>();
+        EngineHost.Serialize(result, "anim", counters);
+        foreach (string anim in new[] { "resultScreenAnim", "leaderboardAnim", "HighscoreAnim", "GlowAnim", "goldAnim" })
+            EngineHost.Serialize(result, anim, Ui<Animator>(panel.transform, anim));
+        EngineHost.Serialize(result, "GoldObject", Get<Animator>(result, "goldAnim").gameObject);
+        EngineHost.Serialize(result, "Congratulations", Node(panel.transform, "Congratulations"));
+        EngineHost.Serialize(result, "finalScoreUI", Node(panel.transform, "Bonuses/FinalScore"));
+        EngineHost.Serialize(result, "bonusesUI", panel.transform.Find("Bonuses"));
+        EngineHost.Serialize(result, "finalScoreLabelUI", panel.transform.Find("Bonuses/FinalScore/FinalScoreText"));
+        EngineHost.Serialize(result, "stars", Many<Image>(panel.transform, "Star", 3).Select(i => i.gameObject).ToArray());
+        EngineHost.Serialize(result, "starsSprites", Sprites(2));
+        EngineHost.Serialize(result, "overAllScoreObj", Ui<Animator>(panel.transform, "OverallScore").gameObject);
+        EngineHost.Serialize(result, "totalCubesUI", Ui<Animator>(panel.transform, "TotalCubes").gameObject);
+        Create<PointSystemManager>("PointSystem", p => p.resultScreen = result);
+    }
 }

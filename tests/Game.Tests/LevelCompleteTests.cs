@@ -1,0 +1,141 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// J18 level complete and J19 results and score.
+public class LevelCompleteTests : LevelTest
+{
+    RootUi ui;
+
+    UIInformationManager Info { get { return UIInformationManager.Instance; } }
+
+    /// <summary>Starts the game with the root UI and plays a level: its clock runs as the player's start sets it going.</summary>
+    void Play(string level, int enemies)
+    {
+        if (ui == null)
+        {
+            Game();
+            ui = RootWithInfo();
+        }
+        LevelContent(enemies);
+        LoadScene(level);
+        EngineHost.Step();
+        Locator.Get<FPSPlayer>().StartCoroutine("StartClock");
+    }
+
+    static void KillAll()
+    {
+        foreach (Transform enemy in Locator.Get<EnemyManager>().transform.Cast<Transform>().ToArray())
+        {
+            enemy.SendMessage("Die");
+            EngineHost.Step();
+        }
+        EngineHost.Step();
+    }
+
+    [Fact]
+    public void ClearingLevelOneInTimeStoresStarsUnlocksLevelTwoAndWinsItsWeapon()
+    {
+        Play("Level1", 3);
+        EngineHost.Run(70f, 0.5f);
+        Assert.Equal("3", Info.m_EnemyText.text);
+        Assert.Equal("1:20", Info.m_TimerText.text);
+        Assert.Equal("1", Info.m_LevelText.text);
+
+        KillAll();
+
+        Assert.Equal("0", Info.m_EnemyText.text);
+        Assert.Equal(2, PlayerPrefs.GetInt("levelStars1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("levelUnlocked2"));
+        Assert.Equal(1, PlayerPrefs.GetInt("LastLevelPlayed"));
+        Assert.True(Data.WeaponUnlocked(WeaponID.Shotgun));
+        Assert.Equal(1.1f, Difficulty.GetDifficulty(), 3);
+        Assert.Single(Log.Split('\n'), l => l.StartsWith("Analytics.CustomEvent: Level1Completed"));
+        Assert.Equal("You Killed 3 Enemies", Info.m_LevelCompleteEnemyText.text);
+        Assert.Equal("Mission time was: 2:30", Info.m_LevelCompleteTimerText.text);
+        Assert.Equal("You took: 1:10", Info.m_LevelCompletedInTimeText.text);
+        Assert.Equal("You now have the permanent weapon", Info.m_LevelCompleteWeaponText.text);
+        Assert.Same(Info.m_CongratsWeaponImage.m_Colour[0], Info.m_CongratsWeaponImage.GetComponent<Image>().sprite);
+
+        EngineHost.Run(5f, 0.1f);
+        Assert.Equal("1:20", Info.m_TimerText.text);
+        Assert.False(GameObject.Find("ResultCanvas"));
+        EngineHost.Run(3.5f, 0.1f);
+        Assert.True(GameObject.Find("ResultCanvas/ResultScreen"));
+        Assert.Contains("Device: OnLevelComplete", Log);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    /// <summary>Plays a level to its end: cubes collected on the way, then every enemy killed at the given time.</summary>
+    ResultScreenController Complete(string level, int cubes, float seconds)
+    {
+        Play(level, 2);
+        for (int i = 0; i < cubes; i++) Locator.Get<PointSystemManager>().SetEnemyBlockPoints();
+        EngineHost.Run(seconds, 0.5f);
+        KillAll();
+        EngineHost.Run(8.5f, 0.1f);
+        return Locator.Get<ResultScreenController>();
+    }
+
+    static string Text(ResultScreenController result, string field) { return Get<Text>(result, field).text; }
+
+    /// <summary>A state of the panel's animators entered and left, with its behaviour called as the engine calls it.</summary>
+    static void State<T>() where T : StateMachineBehaviour
+    {
+        T state = ScriptableObject.CreateInstance<T>();
+        state.OnStateEnter(null, default(AnimatorStateInfo), 0);
+        state.OnStateExit(null, default(AnimatorStateInfo), 0);
+    }
+
+    /// <summary>The result panel's animator as the engine plays it: counter events, then the gold state, then the overall score event.</summary>
+    static void PlayCounters(ResultScreenController result)
+    {
+        ScoreCounterTrigger counters = Get<Animator>(result, "anim").GetComponent<ScoreCounterTrigger>();
+        foreach (System.Action counter in new System.Action[] { counters.triggerCounter0,
+            () => State<CollectedEnemyCubesScore>(),
+            counters.triggerCounter2, counters.triggerCounter3 })
+        {
+            counter();
+            EngineHost.Run(0.3f, 0.1f);
+        }
+        Assert.Equal(Text(result, "finalScore"), Locator.Get<UIPoitSystemController>().Scores[4].ToString());
+        State<DifficultyBonusScore>();
+        EngineHost.Run(2.1f, 0.1f);
+        Assert.True(Get<GameObject>(result, "GoldObject").activeSelf);
+        State<GoldEarnedScore>();
+        EngineHost.Run(3.5f, 0.1f);
+        result.SetOverAllScore();
+        EngineHost.Run(1.5f, 0.1f);
+    }
+
+    [Fact]
+    public void ResultsCountTheScoreKeepTheHighScoreAndAddTheGoldOnce()
+    {
+        BlockCurrency.Balance = 20;
+        ResultScreenController result = Complete("Level1", 5, 70f);
+
+        Assert.Equal(new[] { "50", "300", "280", "157", "5", "8", "关卡 1 通关!", "0" },
+            new[] { "pointsCollected", "levelBonusScore", "timeBonusScore", "dificultyScore", "cubesCollected", "goldText", "level", "OverAllScore" }.Select(f => Text(result, f)));
+        Assert.Equal(787, PlayerPrefs.GetInt("HighScore"));
+        PlayCounters(result);
+        Assert.Equal("787", Text(result, "finalScore"));
+        Assert.Equal(28, BlockCurrency.Balance);
+        Assert.Equal("x 28", Text(result, "CubesScore"));
+        Assert.Equal(787, PlayerPrefs.GetInt("OverallScore"));
+        Assert.Equal("787", Text(result, "OverAllScore"));
+        GameObject[] stars = Get<GameObject[]>(result, "stars");
+        Assert.All(stars, s => Assert.True(s.activeSelf));
+        Assert.Same(Get<Sprite[]>(result, "starsSprites")[1], stars[2].GetComponent<Image>().sprite);
+
+        result.Retry();
+        Assert.True(EngineHost.RunUntil(() => result == null, 2f));
+        result = Complete("Level1", 0, 120f);
+        PlayCounters(result);
+        Assert.Equal("487", Text(result, "finalScore"));
+        Assert.Equal(787, PlayerPrefs.GetInt("HighScore"));
+        Assert.Equal(787 + 487, PlayerPrefs.GetInt("OverallScore"));
+        Assert.Equal(33, BlockCurrency.Balance);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
