@@ -138,4 +138,48 @@ public class LevelCompleteTests : LevelTest
         Assert.Equal(33, BlockCurrency.Balance);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void ALateFinishWinsNoWeaponAndProgressSurvivesARestart()
+    {
+        PlayerPrefs.SetInt("levelUnlocked2", 1);
+        ResultScreenController result = Complete("Level2", 0, 190f);
+
+        Assert.Equal("TRY AGAIN to unlock the permanent weapon", Info.m_LevelCompleteWeaponText.text);
+        Assert.Same(Info.m_CongratsWeaponImage.m_Grey[1], Info.m_CongratsWeaponImage.GetComponent<Image>().sprite);
+        Assert.False(Data.WeaponUnlocked(WeaponID.MP5));
+        Assert.Equal("0", Text(result, "timeBonusScore"));
+        result.NextLevel();
+        Assert.True(EngineHost.RunUntil(() => ActiveScene == "LevelSelect", 2f));
+        Assert.Equal(new[] { 3, 1, 1 }, new[] { "LevelToZoom", "ComesFromMenu", "GameFinished" }.Select(k => PlayerPrefs.GetInt(k)));
+
+        EngineHost.Reset();
+        Game();
+        LoadScene("LevelSelect");
+        NewLevelSelectManager map = LevelMap();
+        EngineHost.Step();
+        Assert.Equal(new[] { false, false, false, true }, Get<LevelSelected[]>(map, "levelsInScene").Take(4).Select(l => l.GetState()));
+        Assert.Same(Get<Sprite[]>(map, "starsSprites")[1], Get<Image[]>(map, "starsLevel2")[1].sprite);
+    }
+
+    [Theory]
+    [InlineData("Level2", "Level2")]
+    [InlineData("Level6", "LevelSelect")]
+    public void TheLevelCompleteScreenHidesForTheNextLevelOrLeavesAfterTheLast(string level, string then)
+    {
+        Game();
+        LoadScene(level);
+        CompletedLevelScript screen = Create<CompletedLevelScript>("LevelCompleteButtons");
+        Create<IronSourceAdManager>("Ads");
+        RootUi.Build();
+        EngineHost.Step();
+
+        screen.GameTrailer();
+        screen.NextLevel();
+        EngineHost.Step();
+
+        Assert.Equal(then, ActiveScene);
+        Assert.Equal(level == then, screen != null && !screen.gameObject.activeSelf);
+        Assert.Contains("placement: DefaultInterstitial", Log);
+    }
 }
