@@ -79,11 +79,11 @@ public class TutorialManager : MonoBehaviour
         
         if (!finished)
         {
-            Analytics.CustomEvent("ReplayingTutorial", new Dictionary<string, object>());
+            Analytics.CustomEvent("TutorialStarted", new Dictionary<string, object>());
         }
         else
         {
-            Analytics.CustomEvent("TutorialStarted", new Dictionary<string, object>());
+            Analytics.CustomEvent("ReplayingTutorial", new Dictionary<string, object>());
         }
         LookTutorial.gameObject.SetActive(true);
 
