@@ -187,7 +187,12 @@ public class LevelSelectTests : LevelTest
         NewLevelSelectManager map = LevelMap();
         EngineHost.Step();
 
-        map.SetLevel(2);
+        LevelSelected level2 = Get<LevelSelected[]>(map, "levelsInScene")[1];
+        Assert.True(ui.PowerUpCanvas.activeSelf);
+        level2.SendMessage("OnMouseDown");
+        Assert.Equal(0, Get<Animator>(map, "cameraAnimator").GetInteger("selectedLevel"));
+        ui.PowerUpCanvas.SetActive(false);
+        level2.SendMessage("OnMouseDown");
         map.SelectEasyMode();
         map.StartLevel();
         Assert.Equal(0, Difficulty.GetDifficultyHighlight());
@@ -222,5 +227,32 @@ public class LevelSelectTests : LevelTest
         Assert.Equal("开始", Info(map, "LSNextBtn/NextTxt"));
         map.StartLevel();
         Assert.True(EngineHost.RunUntil(() => ActiveScene == "Level5", 4f));
+    }
+
+    [Fact]
+    public void LegacyLevelButtonsOpenOnlyUnlockedLevelsAndTheirLocksHide()
+    {
+        PlayerPrefs.SetInt("levelUnlocked2", 1);
+        Game();
+        RootUi ui = RootUi.Build();
+        LoadScene("LevelSelect");
+        LevelLockControl locks = Create<LevelLockControl>("Locks", l => l.locks = Enumerable.Range(0, 6).Select(i => Node(l, "Lock" + i)).ToArray());
+        LevelButton level3 = Create<LevelButton>("Level3");
+        EngineHost.Step();
+        EngineHost.Step();
+        Assert.Equal(new[] { false, false, true, true, true, true }, locks.locks.Select(l => l.activeSelf));
+
+        level3.SendMessage("OnMouseDown");
+        EngineHost.Step();
+        Assert.False(ui.Loader.gameObject.activeSelf);
+
+        PlayerPrefs.SetInt("levelUnlocked3", 1);
+        PlayerPrefs.SetInt("locksChanged", 1);
+        EngineHost.Step();
+        Assert.False(locks.locks[2].activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("locksChanged"));
+        level3.SendMessage("OnMouseDown");
+        Assert.True(ui.Loader.gameObject.activeSelf);
+        Assert.True(EngineHost.RunUntil(() => ActiveScene == "Level3", 3f));
     }
 }
