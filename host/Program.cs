@@ -28,6 +28,7 @@ public static class Program
     public static LaunchController Start()
     {
         SceneManager.SetBuildScenes(Scenes);
+        BalanceCentral.BalanceHost = LoadCascadeSettings.CascadeHost = ServerUrl;
         new GameObject("Locator").AddComponent<Locator>();
 
         string[] offers = { "freeLife", "freeLifeAmmo", "freeAll", "noInternetGameObject" };

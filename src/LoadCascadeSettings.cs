@@ -93,12 +93,12 @@ public class LoadCascadeSettings : MonoBehaviour
 
     public void ReceiveReward()
     {     
-        RewardDelegateEvent();
+        if (RewardDelegateEvent != null) RewardDelegateEvent();
     }
 
     public void NoAdAvailable()
     {
-        NoInternetEvent();
+        if (NoInternetEvent != null) NoInternetEvent();
     }
 
     

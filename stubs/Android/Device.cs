@@ -86,11 +86,14 @@ namespace AndroidDevice
 
         public void SetReardListener(AndroidJavaProxy listener) { rewardListener = listener; }
 
-        /// <summary>Plays the rewarded video and reports it watched to the listener.</summary>
+        /// <summary>Stand-in hook, not a device call: whether a video is there to show (a run or test may take it away).</summary>
+        public bool HasVideo = true;
+
+        /// <summary>Plays the rewarded video and reports it watched to the listener; with no video, reports it failed.</summary>
         public void ShowVideo()
         {
-            Debug.Log("Device: rewarded video played");
-            Device.Answer(rewardListener, "Success");
+            Debug.Log("Device: rewarded video " + (HasVideo ? "played" : "unavailable"));
+            Device.Answer(rewardListener, HasVideo ? "Success" : "Failed");
         }
 
         public bool ShowLoginGift() { return true; }

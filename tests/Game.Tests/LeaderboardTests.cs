@@ -129,7 +129,7 @@ public class LeaderboardTests : EngineTest
     }
 
     /// <summary>The six-level leaderboard popup: a grid of 100 rows (rank, name, score, the player's own row).</summary>
-    static AllLeaderboardsManager AllLeaderboards(out Transform grid)
+    internal static AllLeaderboardsManager AllLeaderboards(out Transform grid, Action<AllLeaderboardsManager> more = null)
     {
         Transform rows = new GameObject("Grid").transform;
         for (int i = 0; i < 100; i++)
@@ -153,6 +153,7 @@ public class LeaderboardTests : EngineTest
             EngineHost.Serialize(c, "grid", rows);
             EngineHost.Serialize(c, "buttonSelected", Array.ConvertAll(Many<Toggle>(6, "Lvl"), t => t.gameObject));
             EngineHost.Serialize(c, "buttonModeSelected", Array.ConvertAll(Many<Transform>(3, "Mode"), t => t.gameObject));
+            if (more != null) more(c);
         });
     }
 
