@@ -18,34 +18,34 @@ public class BalanceTests : EngineTest
         return central;
     }
 
-    static T Inactive<T>(string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go.AddComponent<T>();
-    }
+    AmmoPickupC17 ammo;
+    HealthPickup health;
+    EnemyWeapon weapon;
+    Stats stats;
+    FPSRigidBodyWalker walker;
 
-    /// <summary>Level 1 as its scene holds it; LevelBalanceManager's lists are filled as the scene was saved.</summary>
-    static LevelBalanceManager StartLevel1(out AmmoPickupC17 ammo, out HealthPickup health, out EnemyWeapon weapon, out Stats stats, out FPSRigidBodyWalker walker)
+    /// <summary>Level 1 as its scene holds it (enemies and player not yet started); LevelBalanceManager's lists as saved.</summary>
+    void StartLevel1()
     {
         LoadScene("Level1");
         ammo = new GameObject("Ammo").AddComponent<AmmoPickupC17>();
         health = new GameObject("Health").AddComponent<HealthPickup>();
-        weapon = Inactive<EnemyWeapon>("Soldier");
-        stats = weapon.gameObject.AddComponent<Stats>();
+        GameObject soldier = new GameObject("Soldier"), player = new GameObject("FPS Player");
+        soldier.SetActive(false);
+        player.SetActive(false);
+        weapon = soldier.AddComponent<EnemyWeapon>();
+        stats = soldier.AddComponent<Stats>();
         stats.MaxHealth = 100f;
-        walker = Inactive<FPSRigidBodyWalker>("FPS Player");
-        var refs = new object[] { new[] { ammo }, new[] { weapon }, new[] { stats }, new[] { health }, walker };
-        LevelBalanceManager manager = Create<LevelBalanceManager>("LevelBalanceManager", c =>
+        walker = player.AddComponent<FPSRigidBodyWalker>();
+        Create<LevelBalanceManager>("LevelBalanceManager", c =>
         {
-            EngineHost.Serialize(c, "ammoPickupsC17", refs[0]);
-            EngineHost.Serialize(c, "enemiesWeapon", refs[1]);
-            EngineHost.Serialize(c, "enemiesStats", refs[2]);
-            EngineHost.Serialize(c, "healthPickups", refs[3]);
-            EngineHost.Serialize(c, "ridigBodyWalker", refs[4]);
+            EngineHost.Serialize(c, "ammoPickupsC17", new[] { ammo });
+            EngineHost.Serialize(c, "enemiesWeapon", new[] { weapon });
+            EngineHost.Serialize(c, "enemiesStats", new[] { stats });
+            EngineHost.Serialize(c, "healthPickups", new[] { health });
+            EngineHost.Serialize(c, "ridigBodyWalker", walker);
         });
         EngineHost.Step();
-        return manager;
     }
 
     // J43: the balance JSON is downloaded, cached and applied to a level.
@@ -60,7 +60,7 @@ public class BalanceTests : EngineTest
             Assert.Contains("\"level1_aiDamage\": 20", File.ReadAllText(Cache));
         }
 
-        StartLevel1(out AmmoPickupC17 ammo, out HealthPickup health, out EnemyWeapon weapon, out Stats stats, out FPSRigidBodyWalker walker);
+        StartLevel1();
 
         Assert.Equal(45, ammo.ammoToAdd);       // 30 + 50 %
         Assert.Equal(30, health.healthToAdd);   // 25 + 20 %
@@ -78,7 +78,7 @@ public class BalanceTests : EngineTest
     {
         File.WriteAllText(Cache, "{\"OTHERS_INVULNERABILITYDURATION\": 7, \"LEVEL1_AIDAMAGE\": 100}");
         StartBalance(SettingsServer.Down);
-        StartLevel1(out _, out _, out EnemyWeapon weapon, out _, out _);
+        StartLevel1();
         Assert.Equal(7, BalanceCentral.instance.GetInvulnerabilityDuration());
         Assert.Equal(10, weapon.damage);
 
@@ -86,7 +86,7 @@ public class BalanceTests : EngineTest
         UnityEngine.SceneManagement.SceneManager.SetBuildScenes(Program.Scenes);
         File.Delete(Cache);
         StartBalance(SettingsServer.Down);
-        StartLevel1(out AmmoPickupC17 ammo, out _, out weapon, out _, out FPSRigidBodyWalker walker);
+        StartLevel1();
         Assert.Equal(3, BalanceCentral.instance.GetInvulnerabilityDuration());
         Assert.Equal(5, weapon.damage);
         Assert.Equal(30, ammo.ammoToAdd);

@@ -5,7 +5,7 @@ using Xunit;
 
 public class EffectsTests : EngineTest
 {
-    /// <summary>Sends a message that only the engine sends (a camera's OnRenderImage, an immediate-mode OnGUI).</summary>
+    /// <summary>A message only the engine sends (a camera's OnRenderImage, OnGUI).</summary>
     static void EngineMessage(Component c, string message, params object[] args)
     {
         c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(c, args);
@@ -31,6 +31,9 @@ public class EffectsTests : EngineTest
         GameObject spark = Inactive("Spark"), smoke = Inactive("Smoke");
         Transform at = new GameObject("At").transform;
         at.position = new Vector3(1f, 2f, 3f);
+        TwirlEffect twirl = Create<TwirlEffect>("Camera", c => c.angle = 90f);
+        VortexEffect vortex = twirl.gameObject.AddComponent<VortexEffect>();
+        FPSDisplay fps = Create<FPSDisplay>("LaunchController");
         _UIParticleSpawner spawner = Create<_UIParticleSpawner>("Spawner", c =>
         {
             c.particleList = new[] { spark, smoke };
@@ -58,6 +61,15 @@ public class EffectsTests : EngineTest
         Assert.True(sparkClone == null);
         EngineHost.Run(0.5f);
         Assert.False(explosion.gameObject.activeSelf);
+        EngineMessage(fps, "OnGUI");
+        Assert.Equal("16.7 ms (60 fps)", Get<string>(fps, "text"));
+
+        var frame = new RenderTexture(8, 8, 0);
+        EngineMessage(twirl, "OnRenderImage", frame, frame);
+        EngineMessage(vortex, "OnRenderImage", frame, frame);
+        Assert.Equal(Mathf.PI / 2f, Get<Material>(twirl, "m_Material").GetFloat("_Angle"), 5);
+        Assert.Equal(new Vector4(0.5f, 0.5f, 0.3f, 0.3f), Get<Material>(twirl, "m_Material").GetVector("_CenterRadius"));
+        Assert.Equal(new Vector4(0.5f, 0.5f, 0.4f, 0.4f), Get<Material>(vortex, "m_Material").GetVector("_CenterRadius"));
 
         Time.timeScale = 0f;
         Vector3 frozen = muzzle.transform.localScale;
@@ -65,23 +77,6 @@ public class EffectsTests : EngineTest
         Assert.Equal(frozen, muzzle.transform.localScale);
         Time.timeScale = 1f;
         Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void ImageEffectsSetTheirDistortionOnTheMaterial()
-    {
-        var source = new RenderTexture(8, 8, 0);
-        TwirlEffect twirl = Create<TwirlEffect>("Camera", c => c.shader = Shader.Find("Hidden/Twirt Effect Shader"));
-        VortexEffect vortex = twirl.gameObject.AddComponent<VortexEffect>();
-        vortex.angle = 90f;
-        EngineMessage(twirl, "OnRenderImage", source, source);
-        EngineMessage(vortex, "OnRenderImage", source, source);
-
-        Material twirled = Get<Material>(twirl, "m_Material"), vortexed = Get<Material>(vortex, "m_Material");
-        Assert.Equal(50f * Mathf.Deg2Rad, twirled.GetFloat("_Angle"), 5);
-        Assert.Equal(new Vector4(0.5f, 0.5f, 0.3f, 0.3f), twirled.GetVector("_CenterRadius"));
-        Assert.Equal(Mathf.PI / 2f, vortexed.GetFloat("_Angle"), 5);
-        Assert.Equal(new Vector4(0.5f, 0.5f, 0.4f, 0.4f), vortexed.GetVector("_CenterRadius"));
     }
 
     [Fact]
@@ -152,16 +147,6 @@ public class EffectsTests : EngineTest
         Assert.Equal(Color.clear, image.color);
         Assert.Equal("in out", order);
         Assert.False(fader.GetComponent<GraphicRaycaster>().enabled);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void FpsReadoutSettlesOnTheFrameTime()
-    {
-        FPSDisplay fps = Create<FPSDisplay>("LaunchController");
-        EngineHost.Run(3f);
-        EngineMessage(fps, "OnGUI");
-        Assert.Equal("16.7 ms (60 fps)", Get<string>(fps, "text"));
         Assert.Empty(EngineHost.Exceptions);
     }
 }

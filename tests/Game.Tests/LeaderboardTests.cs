@@ -88,28 +88,22 @@ public class LeaderboardTests : EngineTest
         var data = Create<LeaderboardUserDataManager>("LeaderboardData", c => EngineHost.Serialize(c, "timeToRefresh", 5f));
         Create<NewLevelSelectManager>("LevelSelectManager", c =>
         {
-            EngineHost.Serialize(c, "leaderboardData", data);
-            EngineHost.Serialize(c, "UIScores", uiScores);
-            EngineHost.Serialize(c, "UIRanks", uiRanks);
-            EngineHost.Serialize(c, "rankTrophyImgs", trophies);
-            EngineHost.Serialize(c, "standardMedal", medals);
-            EngineHost.Serialize(c, "goldenTrophy", Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero));
-            EngineHost.Serialize(c, "sceneLight", new GameObject("Light").AddComponent<Light>());
-            EngineHost.Serialize(c, "layerMasks", new LayerMask[7]);
-            EngineHost.Serialize(c, "levelsInScene", Many<LevelSelected>(6, "Level"));
-            EngineHost.Serialize(c, "unlockedAnimations", Array.ConvertAll(Many<Transform>(6, "Unlocked"), t => t.gameObject));
-            foreach (string stars in new[] { "starsLevel1", "starsLevel2", "starsLevel3", "starsLevel4", "starsLevel5", "starsLevel6" })
-                EngineHost.Serialize(c, stars, Many<Image>(3, stars));
-            EngineHost.Serialize(c, "starsSprites", new Sprite[2]);
-            EngineHost.Serialize(c, "difficultyButtons", Array.ConvertAll(Many<Image>(3, "Difficulty"), i => i.gameObject));
-            EngineHost.Serialize(c, "earnedCubes", new GameObject("Cubes").AddComponent<Text>());
+            var fields = new (string, object)[]
+            {
+                ("leaderboardData", data), ("UIScores", uiScores), ("UIRanks", uiRanks), ("rankTrophyImgs", trophies), ("standardMedal", medals),
+                ("sceneLight", new GameObject("Light").AddComponent<Light>()), ("layerMasks", new LayerMask[7]),
+                ("levelsInScene", Many<LevelSelected>(6, "Level")), ("unlockedAnimations", Array.ConvertAll(Many<Transform>(6, "Unlocked"), t => t.gameObject)),
+                ("starsSprites", new Sprite[2]), ("difficultyButtons", Array.ConvertAll(Many<Image>(3, "Difficulty"), i => i.gameObject)),
+                ("earnedCubes", new GameObject("Cubes").AddComponent<Text>()),
+            };
+            foreach (var (name, value) in fields) EngineHost.Serialize(c, name, value);
+            for (int level = 1; level <= 6; level++) EngineHost.Serialize(c, "starsLevel" + level, Many<Image>(3, "Star"));
         });
         EngineHost.Step();
 
         Assert.Equal("1", uiRanks[0].text);
         Assert.Equal("300", uiScores[0].text);
-        Assert.True(trophies[0].gameObject.activeSelf);
-        Assert.False(medals[0].activeSelf);
+        Assert.True(trophies[0].gameObject.activeSelf && !medals[0].activeSelf);
         Assert.Equal("0", uiRanks[5].text);
         Assert.False(trophies[5].gameObject.activeSelf);
 

@@ -35,41 +35,25 @@ public class PurchaseTests : EngineTest
     public void PaidProductsApplyAndSurviveARestart()
     {
         PurchaseManager manager = StartMenu();
-        LaunchController launch = Locator.Get<LaunchController>();
-        Assert.True(banner.activeSelf);
-        Assert.False(Data.WeaponUnlocked(WeaponID.LaserCannon));
-
-        manager.onMarketPurchase(Paid("iap_no_ads"));
-        manager.onMarketPurchase(Paid("iap_all"));
-        Assert.True(launch.NoAds && launch.IAPLife && launch.IAPAmmo && launch.IAPWeapons);
-        Assert.False(banner.activeSelf);
-        Assert.True(Data.WeaponUnlocked(WeaponID.TommyGun) && Data.WeaponUnlocked(WeaponID.ArmySniper));
-        Assert.Contains("Analytics.CustomEvent: Remove Ads", Log);
-
-        EngineHost.Reset();
-        StartMenu();
-        launch = Locator.Get<LaunchController>();
-        Assert.True(launch.NoAds && launch.IAPLife && launch.IAPAmmo && launch.IAPWeapons);
-        Assert.False(banner.activeSelf);
-        Assert.True(Data.WeaponUnlocked(WeaponID.LaserCannon));
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void LifeAndAmmoPackRestoresWithoutTheOtherFlags()
-    {
-        PurchaseManager manager = StartMenu();
         manager.onMarketPurchase(Paid("iap_life_ammo"));
         manager.onMarketPurchase(Paid("iap_unknown"));
         Assert.Contains("Unrecognized productId \"iap_unknown\"", Log);
+        EngineHost.Reset();
+        manager = StartMenu();
+        LaunchController launch = Locator.Get<LaunchController>();
+        Assert.True(launch.IAPLife && launch.IAPAmmo && banner.activeSelf);
+        Assert.False(launch.NoAds || launch.IAPWeapons || Data.WeaponUnlocked(WeaponID.TommyGun));
 
+        manager.onMarketPurchase(Paid("iap_no_ads"));
+        manager.onMarketPurchase(Paid("iap_all"));
+        Assert.True(launch.NoAds && launch.IAPWeapons && Data.WeaponUnlocked(WeaponID.TommyGun) && Data.WeaponUnlocked(WeaponID.ArmySniper));
+        Assert.False(banner.activeSelf);
+        Assert.Contains("Analytics.CustomEvent: Remove Ads", Log);
         EngineHost.Reset();
         StartMenu();
-        LaunchController launch = Locator.Get<LaunchController>();
-        Assert.True(launch.IAPLife && launch.IAPAmmo);
-        Assert.False(launch.NoAds || launch.IAPWeapons);
-        Assert.True(banner.activeSelf);
-        Assert.False(Data.WeaponUnlocked(WeaponID.TommyGun));
+        launch = Locator.Get<LaunchController>();
+        Assert.True(launch.NoAds && launch.IAPLife && launch.IAPAmmo && launch.IAPWeapons && Data.WeaponUnlocked(WeaponID.LaserCannon));
+        Assert.False(banner.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 

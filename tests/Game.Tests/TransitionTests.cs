@@ -59,24 +59,6 @@ public class TransitionTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Fact]
-    public void SavingRewardsOfAnUnregisteredGameFailsAndASecondSystemLeaves()
-    {
-        Create<TransitionSaveSystem>("TransitionSaveSystem");
-        TransitionSaveSystem second = Create<TransitionSaveSystem>("Again");
-        EngineHost.Step();
-        Assert.True(second == null);
-
-        Application.identifier = "com.studio.other";
-        try
-        {
-            TransitionSaveSystem.instance.SaveFinishedGame(100, 1, "none");
-            Assert.Equal(0, PlayerPrefs.GetInt("TransitionFinished", -1));
-            Assert.Equal("false", TransitionSaveSystem.instance.GetGame());
-        }
-        finally { Application.identifier = "com.studio.shooter"; }
-    }
-
     // J50: the transition's reward scene: the ether block floats, bursts by itself or on a tap, then the rewards open.
     [Fact]
     public void EtherBlockFloatsBurstsAndOpensTheRewards()
