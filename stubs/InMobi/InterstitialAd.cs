@@ -53,10 +53,17 @@ namespace InMobiAds.Api
                 return;
             }
             m_Ready = false;
-            Debug.Log("InMobi: interstitial " + m_PlacementId + " watched");
+            Debug.Log("InMobi: " + Kind + " " + m_PlacementId + " watched");
             OnAdWillDisplay?.Invoke(this, EventArgs.Empty);
             OnAdDisplayed?.Invoke(this, EventArgs.Empty);
+            Watched();
             OnAdDismissed?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected virtual string Kind { get { return "interstitial"; } }
+
+        protected virtual void Watched()
+        {
         }
     }
 }

@@ -1,65 +1,23 @@
 // Stand-in for the InMobi rewarded video ad (InMobiAds.Api.RewardedVideoAd).
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace InMobiAds.Api
 {
-    public class RewardedVideoAd
+    // Loads and shows as the interstitial does; the reward is reported after the video is watched.
+    public class RewardedVideoAd : InterstitialAd
     {
-        private readonly string m_PlacementId;
-        private bool m_Ready;
-
-        public event EventHandler<EventArgs> OnAdLoadSucceeded;
-        public event EventHandler<AdLoadFailedEventArgs> OnAdLoadFailed;
-        public event EventHandler<EventArgs> OnAdReceived;
-        public event EventHandler<EventArgs> OnAdWillDisplay;
-        public event EventHandler<EventArgs> OnAdDisplayed;
-        public event EventHandler<EventArgs> OnAdDisplayFailed;
-        public event EventHandler<EventArgs> OnAdDismissed;
-        public event EventHandler<AdInteractionEventArgs> OnAdInteraction;
-        public event EventHandler<EventArgs> OnUserLeftApplication;
         public event EventHandler<AdRewardActionCompletedEventArgs> OnAdRewardActionCompleted;
 
-        public RewardedVideoAd(string placementId)
+        public RewardedVideoAd(string placementId) : base(placementId)
         {
-            m_PlacementId = placementId;
         }
 
-        // Loads once the plugin is initialized.
-        public void LoadAd()
-        {
-            m_Ready = InMobiPlugin.Initialized;
-            if (m_Ready)
-            {
-                OnAdReceived?.Invoke(this, EventArgs.Empty);
-                OnAdLoadSucceeded?.Invoke(this, EventArgs.Empty);
-            }
-            else
-            {
-                OnAdLoadFailed?.Invoke(this, new AdLoadFailedEventArgs("InMobi is not initialized"));
-            }
-        }
+        protected override string Kind { get { return "rewarded video"; } }
 
-        public bool isReady()
+        protected override void Watched()
         {
-            return m_Ready;
-        }
-
-        // The video is watched to its end, the reward is reported, then it is dismissed; it is used up.
-        public void Show()
-        {
-            if (!m_Ready)
-            {
-                OnAdDisplayFailed?.Invoke(this, EventArgs.Empty);
-                return;
-            }
-            m_Ready = false;
-            Debug.Log("InMobi: rewarded video " + m_PlacementId + " watched");
-            OnAdWillDisplay?.Invoke(this, EventArgs.Empty);
-            OnAdDisplayed?.Invoke(this, EventArgs.Empty);
             OnAdRewardActionCompleted?.Invoke(this, new AdRewardActionCompletedEventArgs(new Dictionary<string, string>()));
-            OnAdDismissed?.Invoke(this, EventArgs.Empty);
         }
     }
 }
