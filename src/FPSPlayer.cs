@@ -661,9 +661,9 @@ public class FPSPlayer : MonoBehaviour
 
 	public void HealPlayer(float healAmt)
 	{
-		if (hitPoints + healAmt > maximumHitPoints)
+		if (hitPoints + healAmt > maxHP)
 		{
-			hitPoints = maximumHitPoints;
+			hitPoints = maxHP;
 		}
 		else
 		{

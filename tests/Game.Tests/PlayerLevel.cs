@@ -81,6 +81,8 @@ class PlayerLevel
         EngineHost.Serialize(settings, "weapons", weapons ?? Guns());
         EngineHost.Serialize(settings, "unlockables", new[] { WeaponID.Shotgun, WeaponID.MP5, WeaponID.AK47, WeaponID.M4, WeaponID.Sniper, WeaponID.Bow });
         level.Ui = RootUi.Build(ui => level.Hud(ui, settings));
+        // The power-ups held, loaded at the level select as its power-up offer does.
+        PowerUp.Load();
         EngineHost.RunUntil(() => ping.m_InternetAvailable, 2f);
         UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
         EngineHost.Step();

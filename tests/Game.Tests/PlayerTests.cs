@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // J30-J35: the player in a level.
@@ -68,5 +70,101 @@ public class PlayerTests : EngineTest
         Assert.Equal(75f, level.Player.hitPoints);
         foreach (var e in EngineHost.Exceptions) Console.Error.WriteLine(e);
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    /// <summary>Test code only: the device's billing replaced by a store that answers an order paid when the player pays.</summary>
+    sealed class PaidStore
+    {
+        readonly AndroidDevice.UnityPlayer device = new AndroidDevice.UnityPlayer();
+        AndroidJavaProxy order;
+
+        public void BuyProduct(int fen, string product, AndroidJavaProxy result) { order = result; }
+
+        public void ShowAlert(string message, AndroidJavaProxy result) { device.ShowAlert(message, result); }
+
+        public void Pay() { order.Invoke("success", new object[0]); }
+
+        public static PaidStore Install(LaunchController launch)
+        {
+            var store = new PaidStore();
+            object activity = Activator.CreateInstance(typeof(AndroidJavaObject), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { store }, null);
+            EngineHost.Serialize(launch, "jo", activity);
+            return store;
+        }
+    }
+
+    // J30: hits lowered by the armour power-up, heals up to the maximum, the bar and text, the blood overlay, the
+    // shield after a revive and the level's clock.
+    [Fact]
+    public void HealthTakesArmouredHitsHealsToItsMaximumWithShieldAndClock()
+    {
+        PlayerPrefs.SetInt("armorBonus", 1);
+        PlayerLevel level = PlayerLevel.Start();
+        FPSPlayer player = level.Player;
+        Text health = UIInformationManager.Instance.m_HealthText;
+        Assert.Equal(1f, level.Ui.Health.value);
+
+        player.ApplyDamage(30);
+        Assert.Equal(79.9f, player.hitPoints, 3);
+        Assert.Equal("血量: 80", health.text);
+        Assert.Equal(0.8f, level.Ui.Health.value, 3);
+        Assert.True(level.Ui["gameplay/blood"].activeSelf);
+        player.HealPlayer(50f);
+        Assert.Equal(100f, player.hitPoints);
+
+        player.setInvencibilityTimer(3);
+        player.ApplyDamage(50);
+        EngineHost.Run(1.05f);
+        Assert.Equal(100f, player.hitPoints);
+        Assert.Equal("2", level.Ui.Get<Text>("gameplay/invulnerability_panel/shield_count_text").text);
+        EngineHost.Run(2f);
+        Assert.True(level.Ui.Invulnerability.GetComponent<Animator>().GetBool("CloseShieldTrigger"));
+        player.ApplyDamage(50);
+        Assert.Equal(66.5f, player.hitPoints, 3);
+
+        int left = 65 - player.GetSeconds();
+        Assert.Equal(left / 60 + ":" + (left % 60).ToString("00"), UIInformationManager.Instance.m_TimerText.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // J30: a lethal hit opens save-me and offers the double-HP pack, which billing leaves unbought.
+    [Fact]
+    public void LethalHitOpensSaveMeAndTheUnpaidPackStaysUnbought()
+    {
+        PlayerLevel level = PlayerLevel.Start();
+        level.Player.ApplyDamage(150);
+
+        Assert.True(level.SaveMe.gameObject.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("Device: BuyProduct 血量翻倍礼包 (1800) -> failed", Log);
+        Assert.False(level.Launch.GetABI(AdBlockItem.double_hp));
+        Assert.Equal(100f, level.Player.maxHP);
+    }
+
+    // J30: the pack bought at the prompt (a paid store, test code only) doubles health and revives at once; owned
+    // from the start, it doubles health and revives once for free.
+    [Fact]
+    public void DoubleHpPackPaidOrOwnedDoublesHealthAndRevives()
+    {
+        PlayerLevel level = PlayerLevel.Start();
+        PaidStore store = PaidStore.Install(level.Launch);
+        level.Player.ApplyDamage(150);
+        EngineHost.Run(1.5f);
+        store.Pay();
+        EngineHost.Run(0.5f);
+        Assert.True(level.Launch.GetABI(AdBlockItem.double_hp));
+        Assert.Equal(200f, level.Player.hitPoints);
+        Assert.False(level.SaveMe.gameObject.activeSelf);
+
+        EngineHost.Reset();
+        AndroidDevice.Device.Reset();
+        level = PlayerLevel.Start();
+        Assert.Equal(200f, level.Player.hitPoints);
+        level.Player.ApplyDamage(250);
+        Assert.Equal(200f, level.Player.hitPoints);
+        Assert.Contains("Device toast: 自动复活", Log);
+        Assert.False(level.SaveMe.gameObject.activeSelf);
+        level.Player.ApplyDamage(250);
+        Assert.True(level.SaveMe.gameObject.activeSelf);
     }
 }
