@@ -167,4 +167,92 @@ public class PlayerTests : EngineTest
         level.Player.ApplyDamage(250);
         Assert.True(level.SaveMe.gameObject.activeSelf);
     }
+
+    // J32: a lethal hit opens save-me, which counts down; the video revives with full health and the shield.
+    [Fact]
+    public void SaveMeCountsDownAndTheVideoRevives()
+    {
+        PlayerLevel level = PlayerLevel.Start();
+        level.Player.ApplyDamage(150);
+        Text label = level.Ui.Get<Text>("gameplay/save_me_popup/save_me_panel/save_me_timer_text");
+        Assert.Equal("这段消息将在 15 秒内消失", label.text);
+        EngineHost.Run(1.1f);
+        Assert.Equal("这段消息将在 14 秒内消失", label.text);
+
+        level.Ui.Tap("gameplay/save_me_popup/save_me_panel/save_me_button");
+        Assert.Contains("Device: rewarded video played", Log);
+        Assert.Equal(100f, level.Player.hitPoints);
+        Assert.False(level.SaveMe.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(level.Player.invencibilityActive);
+        Assert.Equal(1, PlayerPrefs.GetInt("Deaths"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // J32: declining, or letting the countdown run out, loses the level: level select without power-ups, a retry
+    // of the level (power-ups lost) with them.
+    [Theory]
+    [InlineData(false, "LevelSelect")]
+    [InlineData(true, "Level2")]
+    public void SaveMeDeclinedLosesTheLevel(bool powerUp, string next)
+    {
+        PlayerPrefs.SetInt("speedBonus", powerUp ? 1 : 0);
+        PlayerLevel level = PlayerLevel.Start("Level2");
+        level.Player.ApplyDamage(150);
+        EngineHost.Run(1.1f);
+        if (powerUp) EngineHost.Run(16f);
+        else level.Ui.Tap("gameplay/save_me_popup/save_me_panel/save_me_close_button");
+        EngineHost.Step();
+
+        Assert.Equal(next, ActiveScene);
+        Assert.True(level.Player == null);
+        Assert.Contains("Device: OnLevelFailed", Log);
+        Assert.Equal(0, PlayerPrefs.GetInt("speedBonus"));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    // J32: without internet the save button gives way to the no-internet text; the remove-ads offers hide the packs
+    // owned, and an owned life pack revives for free.
+    [Fact]
+    public void SaveMeOffersFollowInternetAndOwnedPacks()
+    {
+        PlayerLevel level = PlayerLevel.Start();
+        InternetPing.Instance.m_InternetAvailable = false;
+        level.Player.ApplyDamage(150);
+        Assert.False(level.Ui["gameplay/save_me_popup/save_me_panel/save_me_button"].activeSelf);
+        Assert.True(level.Ui["gameplay/save_me_popup/save_me_panel/save_me_no_internet_text"].activeSelf);
+
+        InternetPing.Instance.m_InternetAvailable = true;
+        level.Launch.IAPLife = true;
+        level.RemoveAds.gameObject.SetActive(true);
+        Assert.Equal(new[] { false, true, true, false }, Array.ConvertAll(new[] { "freeLife", "freeLifeAmmo", "freeAll", "noInternetGameObject" },
+            n => level.Ui["gameplay/remove_ads_popup/" + n].activeSelf));
+        EngineHost.Run(1.1f);
+        PlayerLevel.Tap(level.Ui["gameplay/remove_ads_popup/watch_video_button"]);
+        Assert.DoesNotContain("rewarded video", Log);
+        Assert.Equal(100f, level.Player.hitPoints);
+        Assert.False(level.RemoveAds.gameObject.activeSelf || level.SaveMe.gameObject.activeSelf);
+    }
+
+    // J33: free ammo asks for the unlimited-ammo pack (billing leaves it unbought), then the video refills the
+    // selected weapon's reserve by the balance's clip share; the pack, owned, refills at once.
+    [Fact]
+    public void FreeAmmoOffersThePackThenTheVideoRefills()
+    {
+        PlayerLevel level = PlayerLevel.Start();
+        EngineHost.Run(2f);
+        level.Weapons.SelectWeapon(WeaponID.M1911);
+        EngineHost.Run(0.5f);
+        level.Ui.Tap("gameplay/earn_ammo_popup/free_ammo");
+        Assert.Contains("Device: BuyProduct 无限弹药礼包 (1800) -> failed", Log);
+        Assert.Contains("Device: rewarded video played", Log);
+        Assert.Equal(12 + 24, level.Weapons.activeWeapon.ammo);
+
+        level.Weapons.activeWeapon.ammo = 0;
+        level.Launch.SaveABI((int)LaunchController.OPPO_ABILITY.AMO_UNLIMITED, true);
+        level.Ui.Tap("gameplay/earn_ammo_popup/free_ammo");
+        Assert.Contains("Device toast: 无限子弹", Log);
+        Assert.Equal(36, level.Weapons.activeWeapon.ammo);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
