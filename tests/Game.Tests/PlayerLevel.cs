@@ -59,6 +59,14 @@ class PlayerLevel
     /// <summary>Starts the game's kept objects and root UI, loads the level, creates the player in it and runs its first frames.</summary>
     public static PlayerLevel Start(string scene = "Level1", Weapon[] weapons = null)
     {
+        PlayerLevel level = Game(weapons);
+        level.Enter(scene);
+        return level;
+    }
+
+    /// <summary>The kept objects of the first scene and the root UI, as the game has them when it leaves the menu.</summary>
+    public static PlayerLevel Game(Weapon[] weapons = null)
+    {
         var level = new PlayerLevel();
         new GameObject("Locator").AddComponent<Locator>();
         level.Launch = Program.Create<LaunchController>("LaunchController", c =>
@@ -77,13 +85,21 @@ class PlayerLevel
             EngineHost.Serialize(c, "others_invulnerabilityDuration", 3);
             EngineHost.Serialize(c, "level1_numberOfClips", 200f);
         });
-        var settings = ScriptableObject.CreateInstance<PlayerWeaponSettings>();
-        EngineHost.Serialize(settings, "weapons", weapons ?? Guns());
-        EngineHost.Serialize(settings, "unlockables", new[] { WeaponID.Shotgun, WeaponID.MP5, WeaponID.AK47, WeaponID.M4, WeaponID.Sniper, WeaponID.Bow });
-        level.Ui = RootUi.Build(ui => level.Hud(ui, settings));
+        level.settings = ScriptableObject.CreateInstance<PlayerWeaponSettings>();
+        EngineHost.Serialize(level.settings, "weapons", weapons ?? Guns());
+        EngineHost.Serialize(level.settings, "unlockables", new[] { WeaponID.Shotgun, WeaponID.MP5, WeaponID.AK47, WeaponID.M4, WeaponID.Sniper, WeaponID.Bow });
+        level.Ui = RootUi.Build(ui => level.Hud(ui, level.settings));
         // The power-ups held, loaded at the level select as its power-up offer does.
         PowerUp.Load();
         EngineHost.RunUntil(() => ping.m_InternetAvailable, 2f);
+        return level;
+    }
+
+    PlayerWeaponSettings settings;
+
+    /// <summary>Loads the level and creates the player rig in it as the level's scene does.</summary>
+    public void Enter(string scene)
+    {
         UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
         EngineHost.Step();
 
@@ -108,25 +124,24 @@ class PlayerLevel
         weaponObj.AddComponent<AudioSource>();
         weaponObj.AddComponent<AudioSource>();
         weaponObj.AddComponent<WeaponEffects>();
-        level.Weapons = weaponObj.AddComponent<PlayerWeapons>();
-        level.Weapons.playerObj = player;
-        level.Weapons.changesnd = Clip;
-        EngineHost.Serialize(level.Weapons, "settings", settings);
+        Weapons = weaponObj.AddComponent<PlayerWeapons>();
+        Weapons.playerObj = player;
+        Weapons.changesnd = Clip;
+        EngineHost.Serialize(Weapons, "settings", settings);
 
         var fade = new GameObject("LevelLoadFade");
         fade.AddComponent<LevelLoadFade>();
         RootUi.Add<Image>(fade, "Overlay");
 
-        FPSPlayer fps = level.Player = player.AddComponent<FPSPlayer>();
+        FPSPlayer fps = Player = player.AddComponent<FPSPlayer>();
         fps.weaponObj = weaponObj;
         fps.levelLoadFadeObj = fade;
-        fps.painFadeObj = level.Ui.Get<Image>("gameplay/blood");
+        fps.painFadeObj = Ui.Get<Image>("gameplay/blood");
         fps.children = new[] { weaponObj };
         fps.die = fps.painBig = fps.painLittle = Clip;
         player.SetActive(true);
         weaponObj.SetActive(true);
         EngineHost.Step();
-        return level;
     }
 
     /// <summary>A tap with the finger held for a frame, as on the device: the on-screen button is down while the game reads it.</summary>
@@ -210,6 +225,8 @@ class PlayerLevel
         EngineHost.Serialize(earnPanel, "noThanksGameObject", RootUi.Node(offer, earn + "powerup_close_button"));
         EngineHost.Serialize(earnPanel, "noInternetGameObject", RootUi.Node(offer, earn + "no_internet_text"));
         EngineHost.Serialize(PowerUps, "panelEarn", earnPanel);
+        RootUi.Wire(offer, earn + "powerup_earn_button", PowerUps.EarnPowerUp);
+        RootUi.Wire(offer, earn + "powerup_close_button", PowerUps.NoThanks);
         foreach (PowerUp.Type type in new[] { PowerUp.Type.bullet, PowerUp.Type.bulletRIP, PowerUp.Type.armor, PowerUp.Type.speed })
         {
             PowerUpSwapScript icon = RootUi.Add<PowerUpSwapScript>(ui.PowerUpCanvas, "held/" + type);

@@ -255,4 +255,59 @@ public class PlayerTests : EngineTest
         Assert.Equal(36, level.Weapons.activeWeapon.ammo);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    // J34: at the level select the day's power-up is offered; the video grants it, saved; in the level the speed
+    // power-up quickens the walk and the bullet ones raise the damage dealt; the held ones show in colour.
+    [Fact]
+    public void PowerUpVideoGrantsTheOfferAndItsEffectsApply()
+    {
+        foreach (string held in new[] { "bulletBonus", "bulletRIPBonus", "armorBonus" }) PlayerPrefs.SetInt(held, 1);
+        PlayerLevel level = PlayerLevel.Game();
+        LoadScene("LevelSelect");
+        Assert.Equal("spriteSprint", Get<Image>(level.PowerUps, "image").sprite.name);
+        level.Ui.Tap("powerup/powerup_panel/power_up_earn_panel/powerup_earn_button");
+        Assert.Equal(1, PlayerPrefs.GetInt("speedBonus"));
+        Assert.True(level.Ui["powerup/powerup_panel/powerup_congratulations_panel"].activeSelf);
+        EngineHost.Run(10.1f);
+        Assert.False(level.PowerUps.gameObject.activeSelf);
+
+        level.Enter("Level1");
+        EngineHost.Run(2f);
+        level.Ui.Joystick.OnDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(0, 100) });
+        float start = level.Player.transform.position.z;
+        EngineHost.Run(1f);
+        Assert.Equal(4f * 1.25f, level.Player.transform.position.z - start, 1);
+
+        level.Weapons.SelectWeapon(WeaponID.M1911);
+        var target = new GameObject("Soldier");
+        target.transform.position = Camera.main.transform.position + Vector3.forward * 8;
+        target.AddComponent<BoxCollider>();
+        Stats stats = target.AddComponent<Stats>();
+        stats.MaxHealth = 1000f;
+        EngineHost.Run(1f);
+        float before = stats.Health;
+        PlayerLevel.Tap(level.Buttons.m_FireButton.gameObject);
+        Assert.Equal(40f * 1.75f, before - stats.Health, 3);
+
+        LoadScene("LevelSelect");
+        Assert.False(level.PowerUps.gameObject.activeSelf);
+        Assert.All(level.Ui.PowerUpCanvas.GetComponentsInChildren<PowerUpSwapScript>(), p => Assert.Equal("colour", p.GetComponent<Image>().sprite.name));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // J34: declined, the offer comes back once as the last chance, then not again that day.
+    [Fact]
+    public void PowerUpOfferDeclinedTwiceEndsTheDaysOffers()
+    {
+        PlayerLevel level = PlayerLevel.Game();
+        LoadScene("LevelSelect");
+        level.Ui.Tap("powerup/powerup_panel/power_up_earn_panel/powerup_close_button");
+        Assert.False(level.PowerUps.gameObject.activeSelf);
+        LoadScene("LevelSelect");
+        Assert.Equal("last chance", Get<Text>(level.PowerUps, "title").text);
+        level.Ui.Tap("powerup/powerup_panel/power_up_earn_panel/powerup_close_button");
+        LoadScene("LevelSelect");
+        Assert.False(level.PowerUps.gameObject.activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("bulletBonus") + PlayerPrefs.GetInt("bulletRIPBonus") + PlayerPrefs.GetInt("armorBonus") + PlayerPrefs.GetInt("speedBonus"));
+    }
 }
