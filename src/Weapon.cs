@@ -57,6 +57,8 @@ public class Weapon : MonoBehaviour
 
     public int bulletsPerClip = 30;
     public int bulletsToReload = 30;
+    // Rounds in the clip; a weapon starts with a full one.
+    public int bulletsLeft = 30;
     public int ammo = 90;
     public float meleeSwingDelay;
     public float reloadLastTime = 0.5f;
@@ -77,7 +79,6 @@ public class Weapon : MonoBehaviour
     [SerializeField]
     private AudioClip reloadSnd;
 
-    [HideInInspector] public int bulletsLeft;
     [HideInInspector] public int bulletsReloaded;
     [HideInInspector] public float reloadLastStartTime;
     [HideInInspector] public bool shooting;
@@ -94,11 +95,6 @@ public class Weapon : MonoBehaviour
 
     float nextFireTime;
     float lastShotTime;
-
-    void Awake()
-    {
-        bulletsLeft = bulletsPerClip;
-    }
 
     void Start()
     {

@@ -41,7 +41,7 @@ class PlayerLevel
         w.startedWeapon = started;
         w.unarmed = id == WeaponID.Unarmed;
         w.droppable = !w.unarmed;
-        w.bulletsPerClip = w.bulletsToReload = clip;
+        w.bulletsPerClip = w.bulletsToReload = w.bulletsLeft = clip;
         w.ammo = ammo;
         w.weaponMesh = mesh;
         w.mySprite = Icon;
@@ -60,7 +60,7 @@ class PlayerLevel
     public static PlayerLevel Start(string scene = "Level1", Weapon[] weapons = null)
     {
         PlayerLevel level = Game(weapons);
-        level.Enter(scene);
+        LoadScene(scene);
         return level;
     }
 
@@ -92,17 +92,22 @@ class PlayerLevel
         // The power-ups held, loaded at the level select as its power-up offer does.
         PowerUp.Load();
         EngineHost.RunUntil(() => ping.m_InternetAvailable, 2f);
+        EngineHost.SceneContent = name => { if (SceneManagement.IsLevel) level.Rig(); };
         return level;
     }
 
     PlayerWeaponSettings settings;
 
-    /// <summary>Loads the level and creates the player rig in it as the level's scene does.</summary>
-    public void Enter(string scene)
+    public static void LoadScene(string scene)
     {
         UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
         EngineHost.Step();
+        EngineHost.Step();
+    }
 
+    /// <summary>The player rig a level's scene holds, created when the level loads.</summary>
+    void Rig()
+    {
         var player = new GameObject("Player") { tag = "Player" };
         player.SetActive(false);
         player.AddComponent<CapsuleCollider>();
@@ -141,7 +146,6 @@ class PlayerLevel
         fps.die = fps.painBig = fps.painLittle = Clip;
         player.SetActive(true);
         weaponObj.SetActive(true);
-        EngineHost.Step();
     }
 
     /// <summary>A tap with the finger held for a frame, as on the device: the on-screen button is down while the game reads it.</summary>

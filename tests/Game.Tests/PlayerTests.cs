@@ -198,14 +198,15 @@ public class PlayerTests : EngineTest
     {
         PlayerPrefs.SetInt("speedBonus", powerUp ? 1 : 0);
         PlayerLevel level = PlayerLevel.Start("Level2");
-        level.Player.ApplyDamage(150);
+        FPSPlayer player = level.Player;
+        player.ApplyDamage(150);
         EngineHost.Run(1.1f);
         if (powerUp) EngineHost.Run(16f);
         else level.Ui.Tap("gameplay/save_me_popup/save_me_panel/save_me_close_button");
         EngineHost.Step();
 
         Assert.Equal(next, ActiveScene);
-        Assert.True(level.Player == null);
+        Assert.True(player == null);
         Assert.Contains("Device: OnLevelFailed", Log);
         Assert.Equal(0, PlayerPrefs.GetInt("speedBonus"));
         Assert.Equal(1f, Time.timeScale);
@@ -271,7 +272,7 @@ public class PlayerTests : EngineTest
         EngineHost.Run(10.1f);
         Assert.False(level.PowerUps.gameObject.activeSelf);
 
-        level.Enter("Level1");
+        LoadScene("Level1");
         EngineHost.Run(2f);
         level.Ui.Joystick.OnDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(0, 100) });
         float start = level.Player.transform.position.z;
@@ -309,5 +310,61 @@ public class PlayerTests : EngineTest
         LoadScene("LevelSelect");
         Assert.False(level.PowerUps.gameObject.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("bulletBonus") + PlayerPrefs.GetInt("bulletRIPBonus") + PlayerPrefs.GetInt("armorBonus") + PlayerPrefs.GetInt("speedBonus"));
+    }
+
+    // J35: the pause button stops game time and opens the pause screen with the clock, the level's goal and the
+    // weapons carried; the arrows pick another, which resuming equips as it restores time.
+    [Fact]
+    public void PauseStopsGameTimeAndResumeRestoresItWithTheWeaponPicked()
+    {
+        Data.WeaponUnlocked(WeaponID.AK47, true);
+        PlayerLevel level = PlayerLevel.Start();
+        EngineHost.Run(2f);
+        level.Weapons.SelectWeapon(WeaponID.M1911);
+        EngineHost.Run(0.5f);
+        PauseManager pause = level.Pause;
+        PlayerLevel.Tap(level.Buttons.m_PauseButton.gameObject);
+        int seconds = level.Player.GetSeconds();
+        EngineHost.Run(2f);
+
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(seconds, level.Player.GetSeconds());
+        Assert.Contains("Device: OnGamePause", Log);
+        Assert.Equal(UIInformationManager.Instance.m_TimerText.text, pause.m_TimeText.text);
+        Assert.Equal(" 1:05 内完成关卡赢得 ", pause.m_MissionText.text);
+        Assert.Equal("locked", pause.m_MissionRewardImage.sprite.name);
+        Assert.Equal("M1911手枪", pause.m_WeaponName.text);
+        Assert.Equal("12/24", pause.MidWeapon.WeaponAmmo.text);
+        Assert.Equal("30/60", pause.RightWeapon.WeaponAmmo.text);
+        pause.RightWeaponButton();
+        Assert.Equal("Ak47自动步枪", pause.m_WeaponName.text);
+
+        level.Ui.Tap("pause/pause_panel/pause_buttons/pause_resume_button");
+        EngineHost.Run(0.5f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(WeaponID.AK47, level.Weapons.currentWeaponID);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // J35: from the pause screen, restart reloads the level through the loader, menu loads the menu and the other
+    // game's link opens its store page.
+    [Fact]
+    public void PauseRestartsTheLevelOrGoesToTheMenu()
+    {
+        PlayerLevel level = PlayerLevel.Start("Level3");
+        FPSPlayer first = level.Player;
+        PlayerLevel.Tap(level.Buttons.m_PauseButton.gameObject);
+        level.Pause.OpenOtherGameLink();
+        Assert.Contains("Application.OpenURL: https://store.example/other", Log);
+        level.Pause.RestartLevel();
+        EngineHost.RunUntil(() => first == null && level.Player.GetSeconds() > 0, 5f);
+        Assert.Equal("Level3", ActiveScene);
+        Assert.Equal(1f, Time.timeScale);
+
+        PlayerLevel.Tap(level.Buttons.m_PauseButton.gameObject);
+        level.Pause.ReturnToMenu();
+        EngineHost.Step();
+        Assert.Equal("Menu", ActiveScene);
+        Assert.Equal(1f, Time.timeScale);
     }
 }
