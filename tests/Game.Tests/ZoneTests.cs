@@ -104,4 +104,56 @@ public class ZoneTests : EngineTest
         Assert.InRange(near, -0.1f, 0f);
         Assert.InRange(far, 4f, 4.1f);
     }
+
+    static void Revive(PlayerLevel level)
+    {
+        EngineHost.Run(1.1f);
+        level.Ui.Tap("gameplay/save_me_popup/save_me_panel/save_me_button");
+        EngineHost.Run(3.1f);
+    }
+
+    [Fact]
+    public void ZonesHurtHealAndKillThePlayer()
+    {
+        PlayerPrefs.SetInt("armorBonus", 1);
+        PlayerLevel level = PlayerLevel.Start();
+        FPSPlayer player = level.Player;
+        GameObject body = player.gameObject;
+        DamageZone fire = Create<DamageZone>("Fire", z => { z.damage = 30f; z.delay = 1f; });
+        HealZone heal = Create<HealZone>("Heal", z => { z.heal = 5f; z.limit = 30f; });
+        HealZone spring = Create<HealZone>("Spring", z => z.heal = 5f);
+        Death pit = Create<Death>("Pit");
+        InstantDeathCollider plane = Create<InstantDeathCollider>("DeathPlane");
+        ElevatorCrushCollider crush = Create<ElevatorCrushCollider>("Crush", c => c.squishSnd = PlayerLevel.Clip);
+        KillOnExit bounds = Create<KillOnExit>("Bounds");
+        EngineHost.Step();
+
+        Touch(fire, body, "OnTriggerStay");
+        Touch(fire, body, "OnTriggerStay");
+        EngineHost.Run(1.1f);
+        Touch(fire, body, "OnTriggerStay");
+        Assert.Equal(100f - 2 * 30f * 0.67f, player.hitPoints, 3);
+        for (int i = 0; i < 120; i++, EngineHost.Step()) if (heal) Touch(heal, body, "OnTriggerStay");
+        Assert.Equal(59.8f + 30f, player.hitPoints, 3);
+        for (int i = 0; i < 120; i++, EngineHost.Step()) if (spring) Touch(spring, body, "OnTriggerStay");
+        Assert.Equal(100f, player.hitPoints);
+        Assert.True(heal == null && spring == null);
+
+        Vector3 start = body.transform.position;
+        body.transform.position = new Vector3(0, -40, 0);
+        Touch(pit, body);
+        Assert.True(level.SaveMe.gameObject.activeSelf);
+        Revive(level);
+        Assert.Equal(start + Vector3.up * 1.5f, body.transform.position);
+
+        Touch(plane, body);
+        Assert.True(player.hitPoints <= 0 && level.SaveMe.gameObject.activeSelf);
+        Revive(level);
+        Assert.Equal(100f, player.hitPoints);
+        Touch(crush, body);
+        Assert.True(player.hitPoints <= 0 && level.SaveMe.gameObject.activeSelf);
+        Touch(bounds, body, "OnTriggerExit");
+        Assert.True(level.Ui.Manager.m_SaveLifeButton.m_FellDown);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
