@@ -1,13 +1,12 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using static RootUi;
 
 /// <summary>
-/// A level with the player in it, as the game's scenes hold it: the kept objects of the first scene (Locator,
-/// LaunchController with difficulty, times to beat and analytics, InternetPing, BalanceCentral), the root UI
-/// (<see cref="RootUi"/>) with the HUD parts the player drives (texts, on-screen buttons, blood, save-me, remove-ads,
-/// free ammo, power-up offer, pause screen), then, in the loaded level, the player rig: FPSPlayer with its walker,
-/// input and sights, the camera, PlayerWeapons with weapons from a PlayerWeaponSettings.
+/// The game as a level finds it: the first scene's kept objects, the root UI (<see cref="RootUi"/>) with the HUD parts
+/// the player drives, and, created on each level load as the level's scene holds it, the player rig (FPSPlayer,
+/// walker, input, sights, camera, PlayerWeapons with weapons from a PlayerWeaponSettings).
 /// </summary>
 class PlayerLevel
 {
@@ -23,10 +22,12 @@ class PlayerLevel
     public UIInputManager Buttons;
 
     public static readonly AudioClip Clip = AudioClip.Create("clip", 4410, 1, 44100, false);
-    static readonly Sprite Icon = RootUi.Sprite("icon");
+    static readonly Sprite Icon = Sprite("icon");
+
+    static void Set(object target, string field, object value) { EngineHost.Serialize(target, field, value); }
 
     /// <summary>A weapon prefab; its own and its model's Animation hold the clips PlayerWeapons plays.</summary>
-    public static Weapon Gun(WeaponID id, bool started = false, int clip = 12, int ammo = 24)
+    static Weapon Gun(WeaponID id, bool started = false, int clip = 12, int ammo = 24)
     {
         var go = new GameObject(id.ToString());
         go.SetActive(false);
@@ -45,33 +46,25 @@ class PlayerLevel
         w.ammo = ammo;
         w.weaponMesh = mesh;
         w.mySprite = Icon;
-        w.values.damage = 40f;
-        w.values.range = 50f;
-        w.values.fireRate = 0.1f;
+        w.values = new Weapon.Values { damage = 40f, range = 50f, fireRate = 0.1f };
         return w;
     }
 
-    public static Weapon[] Guns()
+    public static PlayerLevel Start(string scene = "Level1")
     {
-        return new[] { Gun(WeaponID.Unarmed, true), Gun(WeaponID.M1911, true), Gun(WeaponID.MP5), Gun(WeaponID.AK47, clip: 30, ammo: 60) };
-    }
-
-    /// <summary>Starts the game's kept objects and root UI, loads the level, creates the player in it and runs its first frames.</summary>
-    public static PlayerLevel Start(string scene = "Level1", Weapon[] weapons = null)
-    {
-        PlayerLevel level = Game(weapons);
+        PlayerLevel level = Game();
         LoadScene(scene);
         return level;
     }
 
     /// <summary>The kept objects of the first scene and the root UI, as the game has them when it leaves the menu.</summary>
-    public static PlayerLevel Game(Weapon[] weapons = null)
+    public static PlayerLevel Game()
     {
         var level = new PlayerLevel();
         new GameObject("Locator").AddComponent<Locator>();
         level.Launch = Program.Create<LaunchController>("LaunchController", c =>
         {
-            EngineHost.Serialize(c, "_levels", 6);
+            Set(c, "_levels", 6);
             c.gameObject.AddComponent<DynamicDifficultyManager>().m_TimesToDieToLower = 3;
             TimeManager time = c.gameObject.AddComponent<TimeManager>();
             time.m_MinutesToBeat = new[] { 1, 2, 2, 3, 3, 4 };
@@ -82,12 +75,12 @@ class PlayerLevel
         InternetPing ping = Program.Create<InternetPing>("InternetPing", c => c.m_PingAddress = new Uri(typeof(PlayerLevel).Assembly.Location).AbsoluteUri);
         Program.Create<BalanceCentral>("BalanceCentral", c =>
         {
-            EngineHost.Serialize(c, "others_invulnerabilityDuration", 3);
-            EngineHost.Serialize(c, "level1_numberOfClips", 200f);
+            Set(c, "others_invulnerabilityDuration", 3);
+            Set(c, "level1_numberOfClips", 200f);
         });
         level.settings = ScriptableObject.CreateInstance<PlayerWeaponSettings>();
-        EngineHost.Serialize(level.settings, "weapons", weapons ?? Guns());
-        EngineHost.Serialize(level.settings, "unlockables", new[] { WeaponID.Shotgun, WeaponID.MP5, WeaponID.AK47, WeaponID.M4, WeaponID.Sniper, WeaponID.Bow });
+        Set(level.settings, "weapons", new[] { Gun(WeaponID.Unarmed, true), Gun(WeaponID.M1911, true), Gun(WeaponID.MP5), Gun(WeaponID.AK47, clip: 30, ammo: 60) });
+        Set(level.settings, "unlockables", new[] { WeaponID.Shotgun, WeaponID.MP5, WeaponID.AK47, WeaponID.M4, WeaponID.Sniper, WeaponID.Bow });
         level.Ui = RootUi.Build(ui => level.Hud(ui, level.settings));
         // The power-ups held, loaded at the level select as its power-up offer does.
         PowerUp.Load();
@@ -110,33 +103,27 @@ class PlayerLevel
     {
         var player = new GameObject("Player") { tag = "Player" };
         player.SetActive(false);
-        player.AddComponent<CapsuleCollider>();
-        player.AddComponent<AudioSource>();
-        player.AddComponent<InputControl>();
-        player.AddComponent<FPSRigidBodyWalker>();
-        player.AddComponent<Ironsights>();
-        player.AddComponent<WorldRecenter>();
-        GameObject look = RootUi.Node(player, "CameraRoot");
+        foreach (Type part in new[] { typeof(CapsuleCollider), typeof(AudioSource), typeof(InputControl), typeof(FPSRigidBodyWalker), typeof(Ironsights), typeof(WorldRecenter) })
+            player.AddComponent(part);
+        GameObject look = Node(player, "CameraRoot");
         look.transform.localPosition = Vector3.up * 0.8f;
         look.AddComponent<SmoothMouseLook>();
-        GameObject cam = RootUi.Node(look, "Main Camera");
+        GameObject cam = Node(look, "Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         cam.AddComponent<Animation>().AddClip(new AnimationClip(0.35f), "CameraSwitch");
         cam.AddComponent<CameraKick>();
 
-        GameObject weaponObj = RootUi.Node(player, "Weapons", false);
-        weaponObj.AddComponent<AudioSource>();
-        weaponObj.AddComponent<AudioSource>();
-        weaponObj.AddComponent<WeaponEffects>();
+        GameObject weaponObj = Node(player, "Weapons", false);
+        foreach (Type part in new[] { typeof(AudioSource), typeof(AudioSource), typeof(WeaponEffects) }) weaponObj.AddComponent(part);
         Weapons = weaponObj.AddComponent<PlayerWeapons>();
         Weapons.playerObj = player;
         Weapons.changesnd = Clip;
-        EngineHost.Serialize(Weapons, "settings", settings);
+        Set(Weapons, "settings", settings);
 
         var fade = new GameObject("LevelLoadFade");
         fade.AddComponent<LevelLoadFade>();
-        RootUi.Add<Image>(fade, "Overlay");
+        Add<Image>(fade, "Overlay");
 
         FPSPlayer fps = Player = player.AddComponent<FPSPlayer>();
         fps.weaponObj = weaponObj;
@@ -148,7 +135,7 @@ class PlayerLevel
         weaponObj.SetActive(true);
     }
 
-    /// <summary>A tap with the finger held for a frame, as on the device: the on-screen button is down while the game reads it.</summary>
+    /// <summary>A tap with the finger down for a frame, as on the device, so that the game reads an on-screen button.</summary>
     public static void Tap(GameObject target)
     {
         foreach (UIButton b in target.GetComponents<UIButton>()) b.OnPointerDown(null);
@@ -167,100 +154,81 @@ class PlayerLevel
 
     void Hud(RootUi ui, PlayerWeaponSettings settings)
     {
-        GameObject play = ui.GamePlayCanvas;
+        GameObject play = ui.GamePlayCanvas, pause = ui.Pause, offer = ui["powerup/powerup_panel"];
         UIInformationManager info = play.AddComponent<UIInformationManager>();
-        info.m_TimerText = RootUi.Add<Text>(play, "LevelTimer/timer_txt");
-        info.m_EnemyText = RootUi.Add<Text>(play, "Enemies/enemies_txt");
-        info.m_HealthText = RootUi.Add<Text>(play, "gameplay_bars/health_bar/health_txt");
-        info.m_AmmoText = RootUi.Add<Text>(play, "gameplay_bars/ammo_bar/ammo_txt");
-        info.m_LevelText = ui.Get<Text>("gameplay/LevelNumber/level_txt");
-        info.SkipTutorialButton = RootUi.Node(play, "skip_tutorial_button", false);
+        foreach (string text in new[] { "m_TimerText", "m_EnemyText", "m_HealthText", "m_AmmoText", "m_LevelText" })
+            typeof(UIInformationManager).GetField(text).SetValue(info, Add<Text>(play, "info/" + text));
+        info.SkipTutorialButton = Node(play, "skip_tutorial_button", false);
+        Add<Image>(play, "blood", false).gameObject.AddComponent<BloodController>().FadeRate = 2f;
 
-        RootUi.Add<Image>(play, "blood", false).gameObject.AddComponent<BloodController>().FadeRate = 2f;
-
-        GameObject controls = RootUi.Node(play, "controls");
-        RootUi.Add<Text>(controls, "gameplay_tap_text");
+        GameObject controls = Node(play, "controls");
+        Add<Text>(controls, "gameplay_tap_text");
         Buttons = controls.AddComponent<UIInputManager>();
         foreach (string b in new[] { "m_RightSwapButton", "m_LeftSwapButton", "m_FireButton", "m_ReloadButton", "m_ZoomButton", "m_JumpButton",
             "m_RunButton", "m_CrouchButton", "m_PauseButton", "m_PickUpButton" })
-            typeof(UIInputManager).GetField(b).SetValue(Buttons, RootUi.Add<UIButton>(controls, b));
+            typeof(UIInputManager).GetField(b).SetValue(Buttons, Add<UIButton>(controls, b));
         // The pause button also opens the pause screen, as its click listener in the scene does.
-        RootUi.Wire(controls, "m_PauseButton", () => ui.Pause.SetActive(true));
+        Wire(controls, "m_PauseButton", () => pause.SetActive(true));
 
         const string panel = "save_me_popup/save_me_panel/";
-        GameObject popup = RootUi.Node(play, "save_me_popup", false);
-        SaveLifeScript saveLife = popup.AddComponent<SaveLifeScript>();
-        EngineHost.Serialize(saveLife, "saveText", ui.Get<Text>("gameplay/" + panel + "save_me_button/save_me_text"));
-        SaveMe = popup.AddComponent<UISaveMe>();
-        EngineHost.Serialize(SaveMe, "saveButtonGameObject", ui["gameplay/" + panel + "save_me_button"]);
-        EngineHost.Serialize(SaveMe, "noInternetGameObject", ui["gameplay/" + panel + "save_me_no_internet_text"]);
-        EngineHost.Serialize(SaveMe, "selfDestructLabel", ui.Get<Text>("gameplay/" + panel + "save_me_timer_text"));
-        RootUi.Wire(play, panel + "save_me_button", saveLife.SaveLife);
-        RootUi.Wire(play, panel + "save_me_close_button", saveLife.DontSave);
+        GameObject popup = Node(play, "save_me_popup", false);
+        SaveLifeScript saveLife = ui.Manager.m_SaveLifeButton = popup.AddComponent<SaveLifeScript>();
+        Set(saveLife, "saveText", ui.Get<Text>("gameplay/" + panel + "save_me_button/save_me_text"));
+        SaveMe = ui.Manager.saveMe = popup.AddComponent<UISaveMe>();
+        Set(SaveMe, "saveButtonGameObject", ui["gameplay/" + panel + "save_me_button"]);
+        Set(SaveMe, "noInternetGameObject", ui["gameplay/" + panel + "save_me_no_internet_text"]);
+        Set(SaveMe, "selfDestructLabel", ui.Get<Text>("gameplay/" + panel + "save_me_timer_text"));
+        Wire(play, panel + "save_me_button", saveLife.SaveLife);
+        Wire(play, panel + "save_me_close_button", saveLife.DontSave);
 
-        GameObject offers = RootUi.Node(play, "remove_ads_popup", false);
-        RemoveAds = offers.AddComponent<UIRemoveAdsGameplay>();
-        foreach (string name in new[] { "freeLife", "freeLifeAmmo", "freeAll", "noInternetGameObject" })
-            EngineHost.Serialize(RemoveAds, name, RootUi.Node(offers, name));
-        EngineHost.Serialize(RemoveAds, "watchVideo", RootUi.Add<UIButton>(offers, "watch_video_button"));
-        EngineHost.Serialize(RemoveAds, "saveLife", saveLife);
+        GameObject offers = Node(play, "remove_ads_popup", false);
+        RemoveAds = ui.Manager.removeAds = offers.AddComponent<UIRemoveAdsGameplay>();
+        foreach (string name in new[] { "freeLife", "freeLifeAmmo", "freeAll", "noInternetGameObject" }) Set(RemoveAds, name, Node(offers, name));
+        Set(RemoveAds, "watchVideo", Add<UIButton>(offers, "watch_video_button"));
+        Set(RemoveAds, "saveLife", saveLife);
 
-        GameObject ammo = ui["gameplay/earn_ammo_popup"];
-        EarnAmmo = ammo.AddComponent<EarnAmmoScript>();
-        RootUi.Wire(ammo, "free_ammo", EarnAmmo.RewardAmmo);
-        ui.Manager.saveMe = SaveMe;
-        ui.Manager.m_SaveLifeButton = saveLife;
-        ui.Manager.removeAds = RemoveAds;
-        ui.Manager.m_EarnAmmoButton = EarnAmmo;
+        EarnAmmo = ui.Manager.m_EarnAmmoButton = ui["gameplay/earn_ammo_popup"].AddComponent<EarnAmmoScript>();
+        Wire(EarnAmmo.gameObject, "free_ammo", EarnAmmo.RewardAmmo);
 
         const string earn = "power_up_earn_panel/";
-        GameObject offer = ui["powerup/powerup_panel"];
         PowerUps = offer.AddComponent<PowerUpManager>();
-        EngineHost.Serialize(PowerUps, "title", RootUi.Add<Text>(offer, "powerup_title"));
-        EngineHost.Serialize(PowerUps, "image", RootUi.Add<Image>(offer, earn + "powerup_image"));
-        foreach (string sprite in new[] { "spriteSprint", "spriteSpecialBullet", "spriteDoubleDamage", "spriteBodyArmor" })
-            EngineHost.Serialize(PowerUps, sprite, RootUi.Sprite(sprite));
-        EngineHost.Serialize(PowerUps, "panelCongratulations", RootUi.Node(offer, "powerup_congratulations_panel"));
-        EngineHost.Serialize(PowerUps, "closeButton", RootUi.Node(offer, "close_button"));
-        EngineHost.Serialize(PowerUps, "watchVideoTextObject", RootUi.Node(offer, earn + "powerup_earn_button/EarnTxt"));
+        Set(PowerUps, "title", Add<Text>(offer, "powerup_title"));
+        Set(PowerUps, "image", Add<Image>(offer, earn + "powerup_image"));
+        foreach (string sprite in new[] { "spriteSprint", "spriteSpecialBullet", "spriteDoubleDamage", "spriteBodyArmor" }) Set(PowerUps, sprite, Sprite(sprite));
+        Set(PowerUps, "panelCongratulations", Node(offer, "powerup_congratulations_panel"));
+        Set(PowerUps, "closeButton", Node(offer, "close_button"));
+        Set(PowerUps, "watchVideoTextObject", Node(offer, earn + "powerup_earn_button/EarnTxt"));
         object earnPanel = Activator.CreateInstance(typeof(PowerUpManager).GetNestedType("PanelEarn", System.Reflection.BindingFlags.NonPublic));
-        EngineHost.Serialize(earnPanel, "main", RootUi.Node(offer, "power_up_earn_panel"));
-        EngineHost.Serialize(earnPanel, "buttonGameObject", RootUi.Node(offer, earn + "powerup_earn_button"));
-        EngineHost.Serialize(earnPanel, "noThanksGameObject", RootUi.Node(offer, earn + "powerup_close_button"));
-        EngineHost.Serialize(earnPanel, "noInternetGameObject", RootUi.Node(offer, earn + "no_internet_text"));
-        EngineHost.Serialize(PowerUps, "panelEarn", earnPanel);
-        RootUi.Wire(offer, earn + "powerup_earn_button", PowerUps.EarnPowerUp);
-        RootUi.Wire(offer, earn + "powerup_close_button", PowerUps.NoThanks);
+        Set(earnPanel, "main", Node(offer, "power_up_earn_panel"));
+        Set(earnPanel, "buttonGameObject", Wire(offer, earn + "powerup_earn_button", PowerUps.EarnPowerUp).gameObject);
+        Set(earnPanel, "noThanksGameObject", Wire(offer, earn + "powerup_close_button", PowerUps.NoThanks).gameObject);
+        Set(earnPanel, "noInternetGameObject", Node(offer, earn + "no_internet_text"));
+        Set(PowerUps, "panelEarn", earnPanel);
         foreach (PowerUp.Type type in new[] { PowerUp.Type.bullet, PowerUp.Type.bulletRIP, PowerUp.Type.armor, PowerUp.Type.speed })
         {
-            PowerUpSwapScript icon = RootUi.Add<PowerUpSwapScript>(ui.PowerUpCanvas, "held/" + type);
-            icon.gameObject.AddComponent<Image>();
+            PowerUpSwapScript icon = Add<Image>(ui.PowerUpCanvas, "held/" + type).gameObject.AddComponent<PowerUpSwapScript>();
             icon.m_Type = type;
-            icon.m_Colour = RootUi.Sprite("colour");
-            icon.m_Grey = RootUi.Sprite("grey");
+            icon.m_Colour = Sprite("colour");
+            icon.m_Grey = Sprite("grey");
         }
 
-        GameObject pause = ui.Pause;
-        RootUi.Add<Text>(pause, "pause_panel/pause_buttons/pause_resume_button/pause_resume_button_text");
+        Add<Text>(pause, "pause_panel/pause_buttons/pause_resume_button/pause_resume_button_text");
         Pause = pause.AddComponent<PauseManager>();
-        RootUi.Wire(pause, "pause_panel/pause_buttons/pause_resume_button", Pause.ClosePauseCanvas);
-        Pause.m_TimeText = RootUi.Add<Text>(pause, "pause_panel/time_text");
-        Pause.m_EnemyText = RootUi.Add<Text>(pause, "pause_panel/enemy_text");
-        Pause.m_MissionText = RootUi.Add<Text>(pause, "pause_panel/mission_text");
-        Pause.m_WeaponName = RootUi.Add<Text>(pause, "pause_panel/weapon_name");
-        Pause.m_MissionRewardImage = RootUi.Add<Image>(pause, "pause_panel/reward_image");
-        Pause.m_OtherGameNameField = RootUi.Add<Text>(pause, "pause_panel/other_game/name");
-        Pause.m_OtherGameSpriteField = RootUi.Add<Image>(pause, "pause_panel/other_game/image");
+        Wire(pause, "pause_panel/pause_buttons/pause_resume_button", Pause.ClosePauseCanvas);
+        foreach (string text in new[] { "m_TimeText", "m_EnemyText", "m_MissionText", "m_WeaponName", "m_OtherGameNameField" })
+            typeof(PauseManager).GetField(text).SetValue(Pause, Add<Text>(pause, "pause_panel/" + text));
+        Pause.m_MissionRewardImage = Add<Image>(pause, "pause_panel/reward_image");
+        Pause.m_OtherGameSpriteField = Add<Image>(pause, "pause_panel/other_game_image");
         Pause.m_OtherGames = new[] { new OtherGamesButtonObj { GameName = "Other", GameLink = "https://store.example/other", GameImage = Icon } };
         foreach (string slot in new[] { "LeftWeapon", "MidWeapon", "RightWeapon" })
             typeof(PauseManager).GetField(slot).SetValue(Pause, new WeaponSelectionObj
             {
-                WeaponImg = RootUi.Add<Image>(pause, "pause_panel/weapons/" + slot),
-                WeaponAmmo = RootUi.Add<Text>(pause, "pause_panel/weapons/" + slot + "/ammo"),
+                WeaponImg = Add<Image>(pause, "pause_panel/" + slot),
+                WeaponAmmo = Add<Text>(pause, "pause_panel/" + slot + "/ammo"),
             });
         object reward = new UIWeaponReward();
-        EngineHost.Serialize(reward, "settings", settings);
-        EngineHost.Serialize(reward, "element", new[] { new UIWeaponReward.Element { id = WeaponID.Shotgun, sprUnlock = RootUi.Sprite("won"), sprLock = RootUi.Sprite("locked") } });
-        EngineHost.Serialize(Pause, "weaponReward", reward);
+        Set(reward, "settings", settings);
+        Set(reward, "element", new[] { new UIWeaponReward.Element { id = WeaponID.Shotgun, sprUnlock = Sprite("won"), sprLock = Sprite("locked") } });
+        Set(Pause, "weaponReward", reward);
     }
 }

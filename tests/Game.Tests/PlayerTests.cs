@@ -7,6 +7,8 @@ using Xunit;
 // J30-J35: the player in a level.
 public class PlayerTests : EngineTest
 {
+    const string Panel = "gameplay/save_me_popup/save_me_panel/", Offer = "powerup/powerup_panel/power_up_earn_panel/";
+
     static GameObject Usable<T>(Vector3 at, Action<T> set) where T : Component
     {
         var go = new GameObject(typeof(T).Name) { tag = "Usable" };
@@ -16,6 +18,8 @@ public class PlayerTests : EngineTest
         return go;
     }
 
+    // J31: the weapons carried from the start, switched by the arrows (skipping ones not carried), fired and
+    // reloaded; weapons, ammo and health picked up by looking at them and pressing use.
     [Fact]
     public void WeaponsStartSwitchFireAndArePickedUp()
     {
@@ -28,13 +32,11 @@ public class PlayerTests : EngineTest
         Assert.Equal(WeaponID.Unarmed, weapons.currentWeaponID);
 
         GameObject next = level.Ui["gameplay/weapon_buttons/next_button"], previous = level.Ui["gameplay/weapon_buttons/prev_button"];
-        PlayerLevel.Tap(next);
-        EngineHost.Run(1f);
+        Action<GameObject> press = b => { PlayerLevel.Tap(b); EngineHost.Run(1f); };
+        press(next);
         Assert.Equal(WeaponID.M1911, weapons.currentWeaponID);
-        PlayerLevel.Tap(previous);
-        EngineHost.Run(1f);
-        PlayerLevel.Tap(previous);
-        EngineHost.Run(1f);
+        press(previous);
+        press(previous);
         Assert.Equal(WeaponID.AK47, weapons.currentWeaponID);
 
         PlayerLevel.Hold(buttons.m_FireButton, 0.25f);
@@ -58,21 +60,18 @@ public class PlayerTests : EngineTest
         Assert.Equal(54, weapons.activeWeapon.ammo);
 
         weapons.DropWeapon(WeaponID.M1911);
-        PlayerLevel.Tap(next);
-        EngineHost.Run(1f);
-        PlayerLevel.Tap(next);
-        EngineHost.Run(1f);
+        press(next);
+        press(next);
         Assert.Equal(WeaponID.AK47, weapons.currentWeaponID);
 
         level.Player.ApplyDamage(50);
         Usable<HealthPickup>(ahead, p => p.healthToAdd = 25);
         PlayerLevel.Hold(buttons.m_PickUpButton, 0.1f);
         Assert.Equal(75f, level.Player.hitPoints);
-        foreach (var e in EngineHost.Exceptions) Console.Error.WriteLine(e);
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    /// <summary>Test code only: the device's billing replaced by a store that answers an order paid when the player pays.</summary>
+    /// <summary>Test code only: in place of the device's billing, a store that answers an order paid when told to.</summary>
     sealed class PaidStore
     {
         readonly AndroidDevice.UnityPlayer device = new AndroidDevice.UnityPlayer();
@@ -93,8 +92,7 @@ public class PlayerTests : EngineTest
         }
     }
 
-    // J30: hits lowered by the armour power-up, heals up to the maximum, the bar and text, the blood overlay, the
-    // shield after a revive and the level's clock.
+    // J30: hits lowered by the armour's share, heals up to the maximum, bar, text, blood, shield and the level's clock.
     [Fact]
     public void HealthTakesArmouredHitsHealsToItsMaximumWithShieldAndClock()
     {
@@ -127,22 +125,8 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J30: a lethal hit opens save-me and offers the double-HP pack, which billing leaves unbought.
-    [Fact]
-    public void LethalHitOpensSaveMeAndTheUnpaidPackStaysUnbought()
-    {
-        PlayerLevel level = PlayerLevel.Start();
-        level.Player.ApplyDamage(150);
-
-        Assert.True(level.SaveMe.gameObject.activeSelf);
-        Assert.Equal(0f, Time.timeScale);
-        Assert.Contains("Device: BuyProduct 血量翻倍礼包 (1800) -> failed", Log);
-        Assert.False(level.Launch.GetABI(AdBlockItem.double_hp));
-        Assert.Equal(100f, level.Player.maxHP);
-    }
-
-    // J30: the pack bought at the prompt (a paid store, test code only) doubles health and revives at once; owned
-    // from the start, it doubles health and revives once for free.
+    // J30: the double-HP pack, bought at the prompt (a paid store, test code only), doubles health and revives;
+    // owned from the start, it doubles health and revives once for free.
     [Fact]
     public void DoubleHpPackPaidOrOwnedDoublesHealthAndRevives()
     {
@@ -168,18 +152,22 @@ public class PlayerTests : EngineTest
         Assert.True(level.SaveMe.gameObject.activeSelf);
     }
 
-    // J32: a lethal hit opens save-me, which counts down; the video revives with full health and the shield.
+    // J30, J32: a lethal hit stops time, opens save-me, which counts down, and offers the double-HP pack (billing
+    // leaves it unbought); the video revives with full health and the shield.
     [Fact]
-    public void SaveMeCountsDownAndTheVideoRevives()
+    public void LethalHitOpensSaveMeAndTheVideoRevives()
     {
         PlayerLevel level = PlayerLevel.Start();
         level.Player.ApplyDamage(150);
-        Text label = level.Ui.Get<Text>("gameplay/save_me_popup/save_me_panel/save_me_timer_text");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("Device: BuyProduct 血量翻倍礼包 (1800) -> failed", Log);
+        Assert.False(level.Launch.GetABI(AdBlockItem.double_hp));
+        Text label = level.Ui.Get<Text>(Panel + "save_me_timer_text");
         Assert.Equal("这段消息将在 15 秒内消失", label.text);
         EngineHost.Run(1.1f);
         Assert.Equal("这段消息将在 14 秒内消失", label.text);
 
-        level.Ui.Tap("gameplay/save_me_popup/save_me_panel/save_me_button");
+        level.Ui.Tap(Panel + "save_me_button");
         Assert.Contains("Device: rewarded video played", Log);
         Assert.Equal(100f, level.Player.hitPoints);
         Assert.False(level.SaveMe.gameObject.activeSelf);
@@ -189,8 +177,7 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J32: declining, or letting the countdown run out, loses the level: level select without power-ups, a retry
-    // of the level (power-ups lost) with them.
+    // J32: declined or timed out, the level is lost: to the level select, or, with power-ups (then lost), a retry.
     [Theory]
     [InlineData(false, "LevelSelect")]
     [InlineData(true, "Level2")]
@@ -202,7 +189,7 @@ public class PlayerTests : EngineTest
         player.ApplyDamage(150);
         EngineHost.Run(1.1f);
         if (powerUp) EngineHost.Run(16f);
-        else level.Ui.Tap("gameplay/save_me_popup/save_me_panel/save_me_close_button");
+        else level.Ui.Tap(Panel + "save_me_close_button");
         EngineHost.Step();
 
         Assert.Equal(next, ActiveScene);
@@ -212,16 +199,16 @@ public class PlayerTests : EngineTest
         Assert.Equal(1f, Time.timeScale);
     }
 
-    // J32: without internet the save button gives way to the no-internet text; the remove-ads offers hide the packs
-    // owned, and an owned life pack revives for free.
+    // J32: offline, the no-internet text replaces the save button; the offers hide owned packs; an owned life pack
+    // revives for free.
     [Fact]
     public void SaveMeOffersFollowInternetAndOwnedPacks()
     {
         PlayerLevel level = PlayerLevel.Start();
         InternetPing.Instance.m_InternetAvailable = false;
         level.Player.ApplyDamage(150);
-        Assert.False(level.Ui["gameplay/save_me_popup/save_me_panel/save_me_button"].activeSelf);
-        Assert.True(level.Ui["gameplay/save_me_popup/save_me_panel/save_me_no_internet_text"].activeSelf);
+        Assert.False(level.Ui[Panel + "save_me_button"].activeSelf);
+        Assert.True(level.Ui[Panel + "save_me_no_internet_text"].activeSelf);
 
         InternetPing.Instance.m_InternetAvailable = true;
         level.Launch.IAPLife = true;
@@ -235,8 +222,8 @@ public class PlayerTests : EngineTest
         Assert.False(level.RemoveAds.gameObject.activeSelf || level.SaveMe.gameObject.activeSelf);
     }
 
-    // J33: free ammo asks for the unlimited-ammo pack (billing leaves it unbought), then the video refills the
-    // selected weapon's reserve by the balance's clip share; the pack, owned, refills at once.
+    // J33: free ammo offers the unlimited-ammo pack (left unbought), then the video refills the selected weapon by
+    // the balance's clip share; owned, the pack refills at once.
     [Fact]
     public void FreeAmmoOffersThePackThenTheVideoRefills()
     {
@@ -257,8 +244,8 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J34: at the level select the day's power-up is offered; the video grants it, saved; in the level the speed
-    // power-up quickens the walk and the bullet ones raise the damage dealt; the held ones show in colour.
+    // J34: the level select offers the day's power-up, the video grants it; in the level speed quickens the walk and
+    // the bullet ones raise the damage dealt; held ones show in colour.
     [Fact]
     public void PowerUpVideoGrantsTheOfferAndItsEffectsApply()
     {
@@ -266,7 +253,7 @@ public class PlayerTests : EngineTest
         PlayerLevel level = PlayerLevel.Game();
         LoadScene("LevelSelect");
         Assert.Equal("spriteSprint", Get<Image>(level.PowerUps, "image").sprite.name);
-        level.Ui.Tap("powerup/powerup_panel/power_up_earn_panel/powerup_earn_button");
+        level.Ui.Tap(Offer + "powerup_earn_button");
         Assert.Equal(1, PlayerPrefs.GetInt("speedBonus"));
         Assert.True(level.Ui["powerup/powerup_panel/powerup_congratulations_panel"].activeSelf);
         EngineHost.Run(10.1f);
@@ -302,18 +289,18 @@ public class PlayerTests : EngineTest
     {
         PlayerLevel level = PlayerLevel.Game();
         LoadScene("LevelSelect");
-        level.Ui.Tap("powerup/powerup_panel/power_up_earn_panel/powerup_close_button");
+        level.Ui.Tap(Offer + "powerup_close_button");
         Assert.False(level.PowerUps.gameObject.activeSelf);
         LoadScene("LevelSelect");
         Assert.Equal("last chance", Get<Text>(level.PowerUps, "title").text);
-        level.Ui.Tap("powerup/powerup_panel/power_up_earn_panel/powerup_close_button");
+        level.Ui.Tap(Offer + "powerup_close_button");
         LoadScene("LevelSelect");
         Assert.False(level.PowerUps.gameObject.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("bulletBonus") + PlayerPrefs.GetInt("bulletRIPBonus") + PlayerPrefs.GetInt("armorBonus") + PlayerPrefs.GetInt("speedBonus"));
     }
 
-    // J35: the pause button stops game time and opens the pause screen with the clock, the level's goal and the
-    // weapons carried; the arrows pick another, which resuming equips as it restores time.
+    // J35: pause stops game time and shows the clock, the level's goal and the weapons carried; resuming restores
+    // time and equips the weapon picked with the arrows.
     [Fact]
     public void PauseStopsGameTimeAndResumeRestoresItWithTheWeaponPicked()
     {
@@ -346,8 +333,7 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J35: from the pause screen, restart reloads the level through the loader, menu loads the menu and the other
-    // game's link opens its store page.
+    // J35: restart reloads the level through the loader, menu loads the menu, the other game's link opens.
     [Fact]
     public void PauseRestartsTheLevelOrGoesToTheMenu()
     {
