@@ -8,7 +8,6 @@ public class GuiTempTests : LevelTest
     static GuiTemp Screen(GuiTemp.Level level)
     {
         PlayerPrefs.SetInt("LastPowerUpDay", System.DateTime.Now.DayOfYear);
-        Create<IronSourceAdManager>("Ads");
         var menus = new GameObject("Menus");
         Node(menus.transform, "Levels").SetActive(level != GuiTemp.Level.LevelSelect);
         var go = new GameObject("GuiTemp");
@@ -38,6 +37,7 @@ public class GuiTempTests : LevelTest
     public void ScoreScreenAwardsTheTimerWeaponAndGoesToTheNextLevel()
     {
         Game();
+        RootUi.Build();
         LoadScene("Level1");
         Create<LevelLoader>("LoadingObject");
         PlayerPrefs.SetInt("NextLevel", 4);
@@ -58,6 +58,7 @@ public class GuiTempTests : LevelTest
     public void ALateFinishWinsNoWeapon()
     {
         Game();
+        RootUi.Build();
         LoadScene("Level1");
         GuiTemp gui = Screen(GuiTemp.Level.Score);
         TimeManager.Instance.m_MinutesToTest = 2;
@@ -71,6 +72,7 @@ public class GuiTempTests : LevelTest
     public void OtherScreensAndTheirButtons()
     {
         Game();
+        RootUi.Build();
         LoadScene("Level3");
         PlayerPrefs.SetInt("CurrentLevel", 5);
         GuiTemp gameOver = Screen(GuiTemp.Level.GameOver);
@@ -83,8 +85,8 @@ public class GuiTempTests : LevelTest
         GuiTemp credits = Screen(GuiTemp.Level.Credits);
         Tap(credits, -1, -1);
         Tap(credits, 1200, 900);
-        Assert.Single(Log.Split('\n'), l => l.Contains("placement: DefaultRewardedVideo"));
-        Assert.Single(Log.Split('\n'), l => l.Contains("placement: DefaultInterstitial"));
+        Assert.Single(Log.Split('\n'), l => l.StartsWith("<color=blue>Ironsource ad placement: DefaultRewardedVideo"));
+        Assert.Single(Log.Split('\n'), l => l.StartsWith("<color=blue>Ironsource ad placement: DefaultInterstitial"));
         Assert.Same(credits.ButtonClicked, credits.GetComponent<AudioSource>().clip);
         Tap(credits, 960, 100);
         EngineHost.Step();
