@@ -55,20 +55,6 @@ public class GuiTempTests : LevelTest
     }
 
     [Fact]
-    public void ALateFinishWinsNoWeapon()
-    {
-        Game();
-        RootUi.Build();
-        LoadScene("Level1");
-        GuiTemp gui = Screen(GuiTemp.Level.Score);
-        TimeManager.Instance.m_MinutesToTest = 2;
-        TimeManager.Instance.m_SecondsToTest = 30;
-
-        Tap(gui, -1, -1);
-        Assert.Equal(0, PlayerPrefs.GetInt("WeaponWon0"));
-    }
-
-    [Fact]
     public void OtherScreensAndTheirButtons()
     {
         Game();

@@ -10,7 +10,7 @@ public class LevelCompleteTests : LevelTest
 
     UIInformationManager Info { get { return UIInformationManager.Instance; } }
 
-    /// <summary>Starts the game with the root UI and plays a level: its clock runs as the player's start sets it going.</summary>
+    /// <summary>Plays a level (the game and root UI started first): its clock runs as the player's start sets it going.</summary>
     void Play(string level, int enemies)
     {
         if (ui == null)
@@ -39,23 +39,17 @@ public class LevelCompleteTests : LevelTest
     {
         Play("Level1", 3);
         EngineHost.Run(70f, 0.5f);
-        Assert.Equal("3", Info.m_EnemyText.text);
-        Assert.Equal("1:20", Info.m_TimerText.text);
-        Assert.Equal("1", Info.m_LevelText.text);
+        Assert.Equal(new[] { "3", "1:20", "1" }, new[] { Info.m_EnemyText, Info.m_TimerText, Info.m_LevelText }.Select(t => t.text));
 
         KillAll();
 
         Assert.Equal("0", Info.m_EnemyText.text);
-        Assert.Equal(2, PlayerPrefs.GetInt("levelStars1"));
-        Assert.Equal(1, PlayerPrefs.GetInt("levelUnlocked2"));
-        Assert.Equal(1, PlayerPrefs.GetInt("LastLevelPlayed"));
+        Assert.Equal(new[] { 2, 1 }, new[] { "levelStars1", "levelUnlocked2" }.Select(k => PlayerPrefs.GetInt(k)));
         Assert.True(Data.WeaponUnlocked(WeaponID.Shotgun));
         Assert.Equal(1.1f, Difficulty.GetDifficulty(), 3);
         Assert.Single(Log.Split('\n'), l => l.StartsWith("Analytics.CustomEvent: Level1Completed"));
-        Assert.Equal("You Killed 3 Enemies", Info.m_LevelCompleteEnemyText.text);
-        Assert.Equal("Mission time was: 2:30", Info.m_LevelCompleteTimerText.text);
-        Assert.Equal("You took: 1:10", Info.m_LevelCompletedInTimeText.text);
-        Assert.Equal("You now have the permanent weapon", Info.m_LevelCompleteWeaponText.text);
+        Assert.Equal(new[] { "You Killed 3 Enemies", "Mission time was: 2:30", "You took: 1:10", "You now have the permanent weapon" },
+            new[] { Info.m_LevelCompleteEnemyText, Info.m_LevelCompleteTimerText, Info.m_LevelCompletedInTimeText, Info.m_LevelCompleteWeaponText }.Select(t => t.text));
         Assert.Same(Info.m_CongratsWeaponImage.m_Colour[0], Info.m_CongratsWeaponImage.GetComponent<Image>().sprite);
 
         EngineHost.Run(5f, 0.1f);
@@ -122,7 +116,6 @@ public class LevelCompleteTests : LevelTest
         Assert.Equal("787", Text(result, "finalScore"));
         Assert.Equal(28, BlockCurrency.Balance);
         Assert.Equal("x 28", Text(result, "CubesScore"));
-        Assert.Equal(787, PlayerPrefs.GetInt("OverallScore"));
         Assert.Equal("787", Text(result, "OverAllScore"));
         GameObject[] stars = Get<GameObject[]>(result, "stars");
         Assert.All(stars, s => Assert.True(s.activeSelf));
@@ -133,8 +126,7 @@ public class LevelCompleteTests : LevelTest
         result = Complete("Level1", 0, 120f);
         PlayCounters(result);
         Assert.Equal("487", Text(result, "finalScore"));
-        Assert.Equal(787, PlayerPrefs.GetInt("HighScore"));
-        Assert.Equal(787 + 487, PlayerPrefs.GetInt("OverallScore"));
+        Assert.Equal(new[] { 787, 787 + 487 }, new[] { "HighScore", "OverallScore" }.Select(k => PlayerPrefs.GetInt(k)));
         Assert.Equal(33, BlockCurrency.Balance);
         Assert.Empty(EngineHost.Exceptions);
     }

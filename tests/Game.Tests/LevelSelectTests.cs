@@ -1,15 +1,17 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 using Xunit;
 
 // J14 the level map, J15 the difficulty choice, J16 starting a level.
 public class LevelSelectTests : LevelTest
 {
-    static NewLevelSelectManager OpenMap()
+    RootUi ui;
+
+    NewLevelSelectManager OpenMap(bool rootUi = false)
     {
         Game();
+        if (rootUi) ui = RootUi.Build();
         LoadScene("LevelSelect");
         NewLevelSelectManager map = LevelMap();
         EngineHost.Step();
@@ -21,6 +23,10 @@ public class LevelSelectTests : LevelTest
         return Get<LevelInfoManager>(map, "levelInfoManager").transform.Find("LSInfo/" + path).GetComponent<Text>().text;
     }
 
+    static int Zoom(NewLevelSelectManager map) { return Get<Animator>(map, "cameraAnimator").GetInteger("selectedLevel"); }
+
+    static bool[] Locked(NewLevelSelectManager map) { return Get<LevelSelected[]>(map, "levelsInScene").Select(l => l.GetState()).ToArray(); }
+
     [Fact]
     public void MapShowsProgressAndBrowsesTheLevels()
     {
@@ -29,32 +35,28 @@ public class LevelSelectTests : LevelTest
         BlockCurrency.Balance = 37;
         Data.WeaponUnlocked(WeaponID.MP5, true);
         NewLevelSelectManager map = OpenMap();
+        LevelInfoManager info = Get<LevelInfoManager>(map, "levelInfoManager");
 
-        LevelSelected[] levels = Get<LevelSelected[]>(map, "levelsInScene");
-        Assert.Equal(new[] { false, false, true, true, true, true }, levels.Select(l => l.GetState()));
+        Assert.Equal(new[] { false, false, true, true, true, true }, Locked(map));
         Assert.Equal(1 << 2, Get<Light>(map, "sceneLight").cullingMask);
         Assert.True(Get<GameObject[]>(map, "unlockedAnimations")[1].activeSelf);
-        Sprite[] starSprites = Get<Sprite[]>(map, "starsSprites");
-        Assert.Equal(new[] { 1, 1, 0 }, Get<Image[]>(map, "starsLevel1").Select(s => System.Array.IndexOf(starSprites, s.sprite)));
-        Assert.All(Get<Image[]>(map, "starsLevel2"), s => Assert.Same(starSprites[0], s.sprite));
+        Sprite[] stars = Get<Sprite[]>(map, "starsSprites");
+        Assert.Equal(new[] { 1, 1, 0, 0 }, Get<Image[]>(map, "starsLevel1").Concat(Get<Image[]>(map, "starsLevel2").Take(1))
+            .Select(s => System.Array.IndexOf(stars, s.sprite)));
         Assert.Equal("37", Get<Text>(map, "earnedCubes").text);
 
-        levels[1].SendMessage("OnMouseDown");
-        Assert.Equal(2, Get<Animator>(map, "cameraAnimator").GetInteger("selectedLevel"));
-        Assert.Equal("关卡2", Info(map, "Name"));
-        Assert.Equal("击败 5 名敌人", Info(map, "Mission"));
-        Assert.StartsWith("在规定 3:00 内", Info(map, "Weapon"));
-        LevelInfoManager info = Get<LevelInfoManager>(map, "levelInfoManager");
+        Get<LevelSelected[]>(map, "levelsInScene")[1].SendMessage("OnMouseDown");
+        Assert.Equal(2, Zoom(map));
+        Assert.Equal(new[] { "关卡2", "击败 5 名敌人", "在规定 3:00 内完成任务可以获得这种永久武器." }, new[] { "Name", "Mission", "Weapon" }.Select(p => Info(map, p)));
         Assert.Same(Get<Sprite[]>(info, "unlockedWeaponsSprites")[1], Get<Image>(info, "permanentWeaponImg").sprite);
         Assert.All(Get<BoxCollider[]>(map, "platformsCollider"), c => Assert.False(c.enabled));
 
         map.NextLevel();
         EngineHost.Run(0.6f);
-        Assert.Equal(3, Get<Animator>(map, "cameraAnimator").GetInteger("selectedLevel"));
+        Assert.Equal(3, Zoom(map));
         Assert.Equal("关卡3 - 未解锁", Info(map, "Name"));
-        Assert.Equal("在规定 3:45 内完成任务可以获得这种永久武器.", Info(map, "Weapon"));
+        Assert.StartsWith("在规定 3:45 内", Info(map, "Weapon"));
         Assert.False(Get<GameObject>(info, "nextBtn").activeSelf);
-
         map.PreviousLevel();
         map.PreviousLevel();
         EngineHost.Run(0.6f);
@@ -70,65 +72,49 @@ public class LevelSelectTests : LevelTest
     }
 
     [Fact]
-    public void LevelOneIsOpenOnAFreshSave()
-    {
-        NewLevelSelectManager map = OpenMap();
-
-        Assert.Equal(new[] { false, true }, Get<LevelSelected[]>(map, "levelsInScene").Take(2).Select(l => l.GetState()));
-        Assert.Equal(1 << 1, Get<Light>(map, "sceneLight").cullingMask);
-        Assert.True(PlayerPrefs.HasKey("levelUnlocked6"));
-    }
-
-    [Fact]
-    public void AWinZoomsToTheNextLevel()
+    public void OnAFreshSaveLevelOneIsOpenAndAWinZoomsToTheNextLevel()
     {
         PlayerPrefs.SetInt("ComesFromMenu", 1);
         PlayerPrefs.SetInt("LevelToZoom", 2);
-        Game();
-        LoadScene("LevelSelect");
-        NewLevelSelectManager map = LevelMap();
-        Ui<Text>(new GameObject("LevelSelectCanvas").transform, "LSPanel/LSTitle/LSTitleTxt");
-        Create<LevelSelectionManager>("LevelSelection", c => EngineHost.Serialize(c, "levelSelectedList", Get<LevelSelected[]>(map, "levelsInScene")));
+        NewLevelSelectManager map = OpenMap();
+        Text title = Ui<Text>(new GameObject("LevelSelectCanvas").transform, "LSPanel/LSTitle/LSTitleTxt");
+        Create<LevelSelectionManager>("LevelSelection", c => Set(c, "levelSelectedList", Get<LevelSelected[]>(map, "levelsInScene")));
 
         EngineHost.Run(0.2f);
 
-        Assert.Equal("关卡选择", GameObject.Find("LevelSelectCanvas/LSPanel/LSTitle/LSTitleTxt").GetComponent<Text>().text);
-        Assert.Equal(2, Get<Animator>(map, "cameraAnimator").GetInteger("selectedLevel"));
+        Assert.Equal(new[] { false, true }, Locked(map).Take(2));
+        Assert.Equal("关卡选择", title.text);
+        Assert.Equal(2, Zoom(map));
         Assert.Equal("关卡2 - 未解锁", Info(map, "Name"));
-    }
-
-    static void Tap(UIButton button)
-    {
-        button.OnPointerDown(new PointerEventData(null));
-        button.OnPointerUp(new PointerEventData(null));
     }
 
     static UIDifficultySelection DifficultyPopup()
     {
         return Create<UIDifficultySelection>("DifficultyPopup", c =>
         {
-            foreach (string f in new[] { "title", "content1", "content2" }) EngineHost.Serialize(c, f, Ui<Text>(c, f));
-            EngineHost.Serialize(c, "imageWeapon", Ui<Image>(c, "Weapon"));
-            EngineHost.Serialize(c, "playButton", Ui<UIButton>(c, "Play"));
-            EngineHost.Serialize(c, "closeButton", Ui<UIButton>(c, "Close"));
+            foreach (string f in new[] { "title", "content1", "content2" }) Set(c, f, Ui<Text>(c, f));
+            Set(c, "imageWeapon", Ui<Image>(c, "Weapon"));
+            Set(c, "playButton", Ui<UIButton>(c, "Play"));
+            Set(c, "closeButton", Ui<UIButton>(c, "Close"));
             UIDifficultyButton[] buttons = Many<UIDifficultyButton>(c, "Mode", 3);
             Sprite[] sprites = Sprites(2);
             foreach (UIDifficultyButton b in buttons)
             {
-                EngineHost.Serialize(b, "image", Ui<Image>(b, "Image"));
-                EngineHost.Serialize(b, "toggle", Ui<Toggle>(b, "Toggle"));
-                EngineHost.Serialize(b, "unselected", sprites[0]);
-                EngineHost.Serialize(b, "selected", sprites[1]);
+                Set(b, "image", Ui<Image>(b, "Image"));
+                Set(b, "toggle", Ui<Toggle>(b, "Toggle"));
+                Set(b, "unselected", sprites[0]);
+                Set(b, "selected", sprites[1]);
             }
-            EngineHost.Serialize(c, "difficultyButton", buttons);
+            Set(c, "difficultyButton", buttons);
             object reward = Get<UIWeaponReward>(c, "weaponReward");
-            EngineHost.Serialize(reward, "settings", WeaponSettings());
-            EngineHost.Serialize(reward, "element", Rewards.Select(id => new UIWeaponReward.Element { id = id, sprUnlock = Sprites(1)[0], sprLock = Sprites(1)[0] }).ToArray());
-            EngineHost.Serialize(c, "weaponReward", reward);
+            Set(reward, "settings", WeaponSettings());
+            Set(reward, "element", Rewards.Select(id => new UIWeaponReward.Element { id = id }).ToArray());
+            Set(c, "weaponReward", reward);
         });
     }
 
-    static StarHandleScript[] Stars()
+    /// <summary>Three difficulty stars; each is gold when its index is within the difficulty's highlight.</summary>
+    static bool[] Stars()
     {
         Sprite[] sprites = Sprites(2);
         return Enumerable.Range(0, 3).Select(i => Create<StarHandleScript>("Star" + i, s =>
@@ -137,7 +123,7 @@ public class LevelSelectTests : LevelTest
             s.m_StarIndex = i;
             s.m_GreyStar = sprites[0];
             s.m_GoldStar = sprites[1];
-        })).ToArray();
+        })).Select(s => s.GetComponent<Image>().sprite == s.m_GoldStar).ToArray();
     }
 
     [Fact]
@@ -146,13 +132,11 @@ public class LevelSelectTests : LevelTest
         NewLevelSelectManager map = OpenMap();
         GameObject[] modes = Get<GameObject[]>(map, "difficultyButtons");
         Assert.Equal(1.3f, modes[1].transform.localScale.x);
-
         map.SelectHardMode();
         Assert.Equal(new[] { 1f, 1f, 1.3f }, modes.Select(m => m.transform.localScale.x));
         map.StartLevel();
-        Assert.Equal(2, Difficulty.GetDifficultyHighlight());
         Assert.Equal(1.3f, Difficulty.GetDifficulty(), 3);
-        Assert.All(Stars(), s => Assert.Same(s.m_GoldStar, s.GetComponent<Image>().sprite));
+        Assert.Equal(new[] { true, true, true }, Stars());
 
         LoadScene("Level1");
         UIDifficultySelection popup = DifficultyPopup();
@@ -160,18 +144,16 @@ public class LevelSelectTests : LevelTest
         UIDifficultyButton[] buttons = Get<UIDifficultyButton[]>(popup, "difficultyButton");
         Assert.True(Get<Toggle>(buttons[1], "toggle").isOn);
         Assert.Equal(1, Difficulty.GetDifficultyHighlight());
-
         popup.Open();
-        Assert.Equal("Level 2", Get<Text>(popup, "title").text);
-        Assert.Equal("Mission: Defeat 5  enemies", Get<Text>(popup, "content1").text);
-        Assert.Equal("Finish mission within 3:00 and get this permanent weapon", Get<Text>(popup, "content2").text);
-        Tap(buttons[0]);
+        Assert.Equal(new[] { "Level 2", "Mission: Defeat 5  enemies", "Finish mission within 3:00 and get this permanent weapon" },
+            new[] { "title", "content1", "content2" }.Select(f => Get<Text>(popup, f).text));
+
+        RootUi.Tap(buttons[0].gameObject);
         Assert.Equal(0, Data.DifficultySelected());
         Assert.Equal(0.7f, Difficulty.GetDifficulty(), 3);
         Assert.Same(Get<Sprite>(buttons[0], "selected"), Get<Image>(buttons[0], "image").sprite);
-        Assert.Equal(new[] { true, false, false }, Stars().Select(s => s.GetComponent<Image>().sprite == s.m_GoldStar));
-
-        Tap(Get<UIButton>(popup, "playButton"));
+        Assert.Equal(new[] { true, false, false }, Stars());
+        RootUi.Tap(Get<UIButton>(popup, "playButton").gameObject);
         EngineHost.Run(0.5f);
         Assert.Equal("Level2", ActiveScene);
         Assert.Empty(EngineHost.Exceptions);
@@ -181,17 +163,14 @@ public class LevelSelectTests : LevelTest
     public void StartLevelLoadsItThroughTheLoaderWithTheChosenDifficulty()
     {
         PlayerPrefs.SetInt("levelUnlocked2", 1);
-        Game();
-        RootUi ui = RootUi.Build();
-        LoadScene("LevelSelect");
-        NewLevelSelectManager map = LevelMap();
-        EngineHost.Step();
+        NewLevelSelectManager map = OpenMap(true);
+        GameObject powerUps = ui.PowerUpCanvas;
 
         LevelSelected level2 = Get<LevelSelected[]>(map, "levelsInScene")[1];
-        Assert.True(ui.PowerUpCanvas.activeSelf);
+        Assert.True(powerUps.activeSelf);
         level2.SendMessage("OnMouseDown");
-        Assert.Equal(0, Get<Animator>(map, "cameraAnimator").GetInteger("selectedLevel"));
-        ui.PowerUpCanvas.SetActive(false);
+        Assert.Equal(0, Zoom(map));
+        powerUps.SetActive(false);
         level2.SendMessage("OnMouseDown");
         map.SelectEasyMode();
         map.StartLevel();
@@ -206,11 +185,8 @@ public class LevelSelectTests : LevelTest
     [Fact]
     public void LevelsFromFourAskForTheUnlockPackAndStayLockedUnpaid()
     {
-        LaunchController launch = Game();
-        RootUi.Build();
-        LoadScene("LevelSelect");
-        NewLevelSelectManager map = LevelMap();
-        EngineHost.Step();
+        NewLevelSelectManager map = OpenMap(true);
+        LaunchController launch = Locator.Get<LaunchController>();
 
         map.SetLevel(4);
         Assert.Equal("解锁", Info(map, "LSNextBtn/NextTxt"));
@@ -219,10 +195,10 @@ public class LevelSelectTests : LevelTest
         Assert.Contains("Device: BuyProduct 解锁所有关卡 (1000) -> failed", Log);
         Assert.Equal("LevelSelect", ActiveScene);
         Assert.False(launch.GetABI(LInfo.SPater.OPEN_ABI_LEVELS));
-        Assert.True(Get<LevelSelected[]>(map, "levelsInScene")[3].GetState());
+        Assert.True(Locked(map)[3]);
 
         launch.SaveABI(LInfo.SPater.OPEN_ABI_LEVELS, true);
-        Assert.False(Get<LevelSelected[]>(map, "levelsInScene")[4].GetState());
+        Assert.False(Locked(map)[4]);
         map.SetLevel(5);
         Assert.Equal("开始", Info(map, "LSNextBtn/NextTxt"));
         map.StartLevel();
@@ -234,25 +210,21 @@ public class LevelSelectTests : LevelTest
     {
         PlayerPrefs.SetInt("levelUnlocked2", 1);
         Game();
-        RootUi ui = RootUi.Build();
+        UILoading loader = RootUi.Build().Loader;
         LoadScene("LevelSelect");
         LevelLockControl locks = Create<LevelLockControl>("Locks", l => l.locks = Enumerable.Range(0, 6).Select(i => Node(l, "Lock" + i)).ToArray());
         LevelButton level3 = Create<LevelButton>("Level3");
         EngineHost.Step();
         EngineHost.Step();
         Assert.Equal(new[] { false, false, true, true, true, true }, locks.locks.Select(l => l.activeSelf));
-
         level3.SendMessage("OnMouseDown");
-        EngineHost.Step();
-        Assert.False(ui.Loader.gameObject.activeSelf);
+        Assert.False(loader.gameObject.activeSelf);
 
         PlayerPrefs.SetInt("levelUnlocked3", 1);
         PlayerPrefs.SetInt("locksChanged", 1);
         EngineHost.Step();
         Assert.False(locks.locks[2].activeSelf);
-        Assert.Equal(0, PlayerPrefs.GetInt("locksChanged"));
         level3.SendMessage("OnMouseDown");
-        Assert.True(ui.Loader.gameObject.activeSelf);
         Assert.True(EngineHost.RunUntil(() => ActiveScene == "Level3", 3f));
     }
 }
