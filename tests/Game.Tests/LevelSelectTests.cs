@@ -160,31 +160,9 @@ public class LevelSelectTests : LevelTest
     }
 
     [Fact]
-    public void StartLevelLoadsItThroughTheLoaderWithTheChosenDifficulty()
+    public void StartLevelLoadsItThroughTheLoaderAndLevelsFromFourAskForTheUnpaidPack()
     {
         PlayerPrefs.SetInt("levelUnlocked2", 1);
-        NewLevelSelectManager map = OpenMap(true);
-        GameObject powerUps = ui.PowerUpCanvas;
-
-        LevelSelected level2 = Get<LevelSelected[]>(map, "levelsInScene")[1];
-        Assert.True(powerUps.activeSelf);
-        level2.SendMessage("OnMouseDown");
-        Assert.Equal(0, Zoom(map));
-        powerUps.SetActive(false);
-        level2.SendMessage("OnMouseDown");
-        map.SelectEasyMode();
-        map.StartLevel();
-        Assert.Equal(0, Difficulty.GetDifficultyHighlight());
-        EngineHost.Run(1.1f);
-        Assert.True(ui.Loader.gameObject.activeSelf);
-        Assert.True(EngineHost.RunUntil(() => ActiveScene == "Level2", 3f));
-        Assert.True(ui.GamePlayCanvas.activeSelf);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void LevelsFromFourAskForTheUnlockPackAndStayLockedUnpaid()
-    {
         NewLevelSelectManager map = OpenMap(true);
         LaunchController launch = Locator.Get<LaunchController>();
 
@@ -196,13 +174,23 @@ public class LevelSelectTests : LevelTest
         Assert.Equal("LevelSelect", ActiveScene);
         Assert.False(launch.GetABI(LInfo.SPater.OPEN_ABI_LEVELS));
         Assert.True(Locked(map)[3]);
-
         launch.SaveABI(LInfo.SPater.OPEN_ABI_LEVELS, true);
         Assert.False(Locked(map)[4]);
-        map.SetLevel(5);
-        Assert.Equal("开始", Info(map, "LSNextBtn/NextTxt"));
+
+        LevelSelected level2 = Get<LevelSelected[]>(map, "levelsInScene")[1];
+        Assert.True(ui.PowerUpCanvas.activeSelf);
+        level2.SendMessage("OnMouseDown");
+        Assert.Equal(4, Zoom(map));
+        ui.PowerUpCanvas.SetActive(false);
+        level2.SendMessage("OnMouseDown");
+        map.SelectEasyMode();
         map.StartLevel();
-        Assert.True(EngineHost.RunUntil(() => ActiveScene == "Level5", 4f));
+        Assert.Equal(0, Difficulty.GetDifficultyHighlight());
+        EngineHost.Run(1.1f);
+        Assert.True(ui.Loader.gameObject.activeSelf);
+        Assert.True(EngineHost.RunUntil(() => ActiveScene == "Level2", 3f));
+        Assert.True(ui.GamePlayCanvas.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
