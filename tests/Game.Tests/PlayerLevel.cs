@@ -24,6 +24,19 @@ class PlayerLevel
     public static readonly AudioClip Clip = AudioClip.Create("clip", 4410, 1, 44100, false);
     static readonly Sprite Icon = Sprite("icon");
 
+    /// <summary>A web server on this machine that answers every request: the network as the reachability check finds it.</summary>
+    static readonly string Reachable = Serve();
+
+    static string Serve()
+    {
+        string url = SettingsServer.Down;
+        var listener = new System.Net.HttpListener();
+        listener.Prefixes.Add(url);
+        listener.Start();
+        new System.Threading.Thread(() => { while (true) listener.GetContext().Response.Close(); }) { IsBackground = true }.Start();
+        return url;
+    }
+
     static void Set(object target, string field, object value) { EngineHost.Serialize(target, field, value); }
 
     /// <summary>A weapon prefab; its own and its model's Animation hold the clips PlayerWeapons plays.</summary>
@@ -71,8 +84,7 @@ class PlayerLevel
             time.m_SecondsToBeat = new[] { 5, 0, 30, 0, 30, 0 };
             c.gameObject.AddComponent<AnalyticsManager>();
         });
-        // The reachability check reads a file here, which answers as a reachable server does.
-        InternetPing ping = Program.Create<InternetPing>("InternetPing", c => c.m_PingAddress = new Uri(typeof(PlayerLevel).Assembly.Location).AbsoluteUri);
+        InternetPing ping = Program.Create<InternetPing>("InternetPing", c => c.m_PingAddress = Reachable);
         Program.Create<BalanceCentral>("BalanceCentral", c =>
         {
             Set(c, "others_invulnerabilityDuration", 3);
@@ -84,7 +96,9 @@ class PlayerLevel
         level.Ui = RootUi.Build(ui => level.Hud(ui, level.settings));
         // The power-ups held, loaded at the level select as its power-up offer does.
         PowerUp.Load();
-        EngineHost.RunUntil(() => ping.m_InternetAvailable, 2f);
+        EngineHost.Step();
+        // The check's answer comes in real time.
+        for (int i = 0; i < 500 && !ping.m_InternetAvailable; i++) System.Threading.Thread.Sleep(10);
         EngineHost.SceneContent = name => { if (SceneManagement.IsLevel) level.Rig(); };
         return level;
     }
