@@ -85,8 +85,8 @@ public class PointSystemManager : MonoBehaviour
 
     public void SetLevelFinishBonus()
     {
-        currentLevel = Mathf.Clamp(currentLevel, 0, PointsForLevel.Length - 1);
-        LevelFinishBonus = PointsForLevel[currentLevel];
+        currentLevel = Mathf.Clamp(currentLevel, 1, PointsForLevel.Length);
+        LevelFinishBonus = PointsForLevel[currentLevel - 1];
     }
 
     /// <summary>

@@ -109,14 +109,14 @@ public class LevelCompleteTests : LevelTest
         BlockCurrency.Balance = 20;
         ResultScreenController result = Complete("Level1", 5, 70f);
 
-        Assert.Equal(new[] { "50", "300", "280", "157", "5", "8", "关卡 1 通关!", "0" },
+        Assert.Equal(new[] { "50", "100", "120", "67", "5", "3", "关卡 1 通关!", "0" },
             new[] { "pointsCollected", "levelBonusScore", "timeBonusScore", "dificultyScore", "cubesCollected", "goldText", "level", "OverAllScore" }.Select(f => Text(result, f)));
-        Assert.Equal(787, PlayerPrefs.GetInt("HighScore"));
+        Assert.Equal(337, PlayerPrefs.GetInt("HighScore"));
         PlayCounters(result);
-        Assert.Equal("787", Text(result, "finalScore"));
-        Assert.Equal(28, BlockCurrency.Balance);
-        Assert.Equal("x 28", Text(result, "CubesScore"));
-        Assert.Equal("787", Text(result, "OverAllScore"));
+        Assert.Equal("337", Text(result, "finalScore"));
+        Assert.Equal(23, BlockCurrency.Balance);
+        Assert.Equal("x 23", Text(result, "CubesScore"));
+        Assert.Equal("337", Text(result, "OverAllScore"));
         GameObject[] stars = Get<GameObject[]>(result, "stars");
         Assert.All(stars, s => Assert.True(s.activeSelf));
         Assert.Same(Get<Sprite[]>(result, "starsSprites")[1], stars[2].GetComponent<Image>().sprite);
@@ -125,9 +125,9 @@ public class LevelCompleteTests : LevelTest
         Assert.True(EngineHost.RunUntil(() => result == null, 2f));
         result = Complete("Level1", 0, 120f);
         PlayCounters(result);
-        Assert.Equal("487", Text(result, "finalScore"));
-        Assert.Equal(new[] { 787, 787 + 487 }, new[] { "HighScore", "OverallScore" }.Select(k => PlayerPrefs.GetInt(k)));
-        Assert.Equal(33, BlockCurrency.Balance);
+        Assert.Equal("162", Text(result, "finalScore"));
+        Assert.Equal(new[] { 337, 337 + 162 }, new[] { "HighScore", "OverallScore" }.Select(k => PlayerPrefs.GetInt(k)));
+        Assert.Equal(25, BlockCurrency.Balance);
         Assert.Empty(EngineHost.Exceptions);
     }
 
