@@ -148,6 +148,7 @@ public class UIRemoveAdsGameplay : MonoBehaviour, IPopup
         deaths = PlayerPrefs.GetInt("Deaths");
         deaths++;
         DynamicDifficultyManager.Instance.IncrementDeath();
+        AnalyticsManager.Instance.m_NumberOfDeaths++;
         PlayerPrefs.SetInt("Deaths", deaths);
         PlayerPrefs.Save();
     }

@@ -72,6 +72,7 @@ public class UISaveMe : MonoBehaviour, IPopup
         deaths++;
 
         DynamicDifficultyManager.Instance.IncrementDeath();
+        AnalyticsManager.Instance.m_NumberOfDeaths++;
         PlayerPrefs.SetInt("Deaths", deaths);
         PlayerPrefs.Save();
 

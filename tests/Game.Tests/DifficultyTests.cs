@@ -45,6 +45,7 @@ public class DifficultyTests : LevelTest
         Assert.Equal(100f * 1.2f / 1.4f, enemies[0].Health, 3);
         Assert.Equal(1.2f, Difficulty.GetDifficulty(), 3);
         Assert.Equal(6, PlayerPrefs.GetInt("Deaths"));
+        Assert.Equal(6, AnalyticsManager.Instance.m_NumberOfDeaths);
         Assert.Empty(EngineHost.Exceptions);
 
         Difficulty.DifficultySelected(0);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -21,8 +22,29 @@ public abstract class EngineTest : IDisposable
         Application.persistentDataPath = dataPath;
         AndroidDevice.Device.Reset();
         SceneManager.SetBuildScenes(Program.Scenes);
-        ((List<IPopup>)typeof(BackButton).GetField("popup", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        ResetStatics();
         Console.SetOut(log);
+    }
+
+    static Dictionary<FieldInfo, object> initialStatics;
+
+    /// <summary>The game's static fields go back to their values at the start of the program, as in a new run.</summary>
+    static void ResetStatics()
+    {
+        if (initialStatics == null)
+        {
+            initialStatics = new Dictionary<FieldInfo, object>();
+            foreach (Type t in typeof(LaunchController).Assembly.GetTypes())
+                if (!t.ContainsGenericParameters)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly) initialStatics[f] = Copy(f.GetValue(null));
+        }
+        foreach (var pair in initialStatics) pair.Key.SetValue(null, Copy(pair.Value));
+    }
+
+    static object Copy(object value)
+    {
+        return value is IList list && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), list) : value;
     }
 
     /// <summary>What the game logged so far.</summary>
