@@ -14,7 +14,6 @@ public class MenuTests : EngineTest
     [Fact]
     public void PlayOpensLevelSelectWithThePowerUpScreen()
     {
-        waitedForPlay.SetValue(null, false);
         RootUi ui = RootUi.StartGame();
         PlayerPrefs.SetInt("ComesFromMenu", 1);
 

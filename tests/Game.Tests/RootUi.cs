@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -43,8 +42,6 @@ public sealed class RootUi
     /// <summary>Starts the program (Logo scene), whose load of "Menu" creates the menu scene's objects, and runs until the menu is up.</summary>
     public static RootUi StartGame(Action<RootUi> before = null)
     {
-        // A new start of the program: the gift's per-process "shown" flag begins cleared.
-        typeof(LoadCascadeSettings).GetField("isShow", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         Action<string> previous = EngineHost.SceneContent;
         EngineHost.SceneContent = scene =>
         {
