@@ -41,16 +41,7 @@ public class ExplosiveObject : MonoBehaviour
         }
         exploded = true;
 
-        if (explosionEffect)
-        {
-            Instantiate(explosionEffect, transform.position, transform.rotation);
-        }
-
-        AudioSource sound = GetComponent<AudioSource>();
-        if (sound)
-        {
-            sound.Play();
-        }
+        Burst(this, explosionEffect);
 
         EnemyManager manager = Locator.Get<EnemyManager>();
         if (manager && manager.Remove(transform))
@@ -61,6 +52,21 @@ public class ExplosiveObject : MonoBehaviour
         AreaDamage(transform.position, radius, damage);
 
         Destroy(gameObject, removeDelay);
+    }
+
+    /// <summary>The blast seen and heard: the effect prefab where the object stands, and its AudioSource.</summary>
+    public static void Burst(Component at, GameObject effect)
+    {
+        if (effect)
+        {
+            Instantiate(effect, at.transform.position, at.transform.rotation);
+        }
+
+        AudioSource sound = at.GetComponent<AudioSource>();
+        if (sound)
+        {
+            sound.Play();
+        }
     }
 
     /// <summary>

@@ -36,17 +36,7 @@ public class MineExplosion : MonoBehaviour
         }
         exploded = true;
 
-        if (explosionEffect)
-        {
-            Instantiate(explosionEffect, transform.position, transform.rotation);
-        }
-
-        AudioSource sound = GetComponent<AudioSource>();
-        if (sound)
-        {
-            sound.Play();
-        }
-
+        ExplosiveObject.Burst(this, explosionEffect);
         ExplosiveObject.AreaDamage(transform.position, radius, damage);
 
         Destroy(gameObject, removeDelay);
