@@ -36,6 +36,7 @@ public class LeaderboardUserDataManager : MonoBehaviour
 
     public void LogIn()
     {
+        PlayGamesPlatform.Activate();
         Social.localUser.Authenticate(OnAuthenticated);
     }
     

@@ -23,6 +23,9 @@ public abstract class EngineTest : IDisposable
         AndroidDevice.Device.Reset();
         SceneManager.SetBuildScenes(Program.Scenes);
         ResetStatics();
+        // The social platforms keep their players and scores in memory: a new run starts without them.
+        Social.Active = null;
+        typeof(GooglePlayGames.PlayGamesPlatform).GetField("s_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         Console.SetOut(log);
     }
 

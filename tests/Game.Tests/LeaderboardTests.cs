@@ -74,44 +74,54 @@ public class LeaderboardTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J49: the level map signs in through LeaderboardUserDataManager and shows the player's rank per level.
+    // J49: the level map, opened from the menu, signs in through LeaderboardUserDataManager and shows the player's rank per level.
     [Fact]
     public void LevelMapShowsThePlayersRanks()
     {
-        SignIn();
-        Social.ReportScore(300, "LEADERBOARD_ID_LEVEL_1", null);
-        LoadScene("LevelSelect");
-        Text[] uiScores = Many<Text>(6, "UIScore"), uiRanks = Many<Text>(6, "UIRank");
-        Image[] trophies = Many<Image>(6, "Trophy");
-        GameObject[] medals = Array.ConvertAll(Many<Transform>(6, "Medal"), t => t.gameObject);
-        Array.ForEach(trophies, t => t.gameObject.SetActive(false));
-        var data = Create<LeaderboardUserDataManager>("LeaderboardData", c => EngineHost.Serialize(c, "timeToRefresh", 5f));
-        Create<NewLevelSelectManager>("LevelSelectManager", c =>
+        Text[] uiScores = null, uiRanks = null;
+        Image[] trophies = null;
+        GameObject[] medals = null;
+        EngineHost.SceneContent = scene =>
         {
-            var fields = new (string, object)[]
+            if (scene != "LevelSelect") return;
+            uiScores = Many<Text>(6, "UIScore");
+            uiRanks = Many<Text>(6, "UIRank");
+            trophies = Many<Image>(6, "Trophy");
+            medals = Array.ConvertAll(Many<Transform>(6, "Medal"), t => t.gameObject);
+            Array.ForEach(trophies, t => t.gameObject.SetActive(false));
+            var data = Create<LeaderboardUserDataManager>("LeaderboardData", c => EngineHost.Serialize(c, "timeToRefresh", 5f));
+            Create<NewLevelSelectManager>("LevelSelectManager", c =>
             {
-                ("leaderboardData", data), ("UIScores", uiScores), ("UIRanks", uiRanks), ("rankTrophyImgs", trophies), ("standardMedal", medals),
-                ("sceneLight", new GameObject("Light").AddComponent<Light>()), ("layerMasks", new LayerMask[7]),
-                ("levelsInScene", Many<LevelSelected>(6, "Level")), ("unlockedAnimations", Array.ConvertAll(Many<Transform>(6, "Unlocked"), t => t.gameObject)),
-                ("starsSprites", new Sprite[2]), ("difficultyButtons", Array.ConvertAll(Many<Image>(3, "Difficulty"), i => i.gameObject)),
-                ("earnedCubes", new GameObject("Cubes").AddComponent<Text>()),
-            };
-            foreach (var (name, value) in fields) EngineHost.Serialize(c, name, value);
-            for (int level = 1; level <= 6; level++) EngineHost.Serialize(c, "starsLevel" + level, Many<Image>(3, "Star"));
-        });
-        EngineHost.Step();
+                var fields = new (string, object)[]
+                {
+                    ("leaderboardData", data), ("UIScores", uiScores), ("UIRanks", uiRanks), ("rankTrophyImgs", trophies), ("standardMedal", medals),
+                    ("sceneLight", new GameObject("Light").AddComponent<Light>()), ("layerMasks", new LayerMask[7]),
+                    ("levelsInScene", Many<LevelSelected>(6, "Level")), ("unlockedAnimations", Array.ConvertAll(Many<Transform>(6, "Unlocked"), t => t.gameObject)),
+                    ("starsSprites", new Sprite[2]), ("difficultyButtons", Array.ConvertAll(Many<Image>(3, "Difficulty"), i => i.gameObject)),
+                    ("earnedCubes", new GameObject("Cubes").AddComponent<Text>()),
+                };
+                foreach (var (name, value) in fields) EngineHost.Serialize(c, name, value);
+                for (int level = 1; level <= 6; level++) EngineHost.Serialize(c, "starsLevel" + level, Many<Image>(3, "Star"));
+            });
+        };
+        RootUi ui = RootUi.StartGame();
+        ui.Tap("menu/main_button_panel/play_button");
+        EngineHost.Run(0.1f);
 
-        Assert.Equal("1", uiRanks[0].text);
-        Assert.Equal("300", uiScores[0].text);
-        Assert.True(trophies[0].gameObject.activeSelf && !medals[0].activeSelf);
-        Assert.Equal("0", uiRanks[5].text);
-        Assert.False(trophies[5].gameObject.activeSelf);
+        Assert.True(Social.localUser.authenticated);
+        Assert.All(uiRanks, t => Assert.Equal("0", t.text));
+        Assert.All(uiScores, t => Assert.Equal("0", t.text));
+        Assert.Empty(EngineHost.Exceptions);
 
-        Social.ReportScore(700, "LEADERBOARD_ID_LEVEL_6", null);
-        data.LoadScores("LEADERBOARD_ID_LEVEL_6", 5);
+        LeaderboardManager board = ResultLeaderboard("LEADERBOARD_ID_LEVEL_1");
+        board.AddScore(1500, "LEADERBOARD_ID_LEVEL_1");
+        board.AddScore(400, "LEADERBOARD_ID_LEVEL_2");
+        LoadScene("Menu");
+        ui.Tap("menu/main_button_panel/play_button");
         EngineHost.Run(5.1f);
-        Assert.Equal("1", uiRanks[5].text);
-        Assert.Equal("700", uiScores[5].text);
+        Assert.Equal(new[] { "1", "1500", "1", "400", "0" }, new[] { uiRanks[0].text, uiScores[0].text, uiRanks[1].text, uiScores[1].text, uiRanks[2].text });
+        Assert.True(trophies[0].gameObject.activeSelf && !medals[0].activeSelf);
+        Assert.False(trophies[2].gameObject.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 
