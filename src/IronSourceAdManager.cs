@@ -1,6 +1,6 @@
 /*
  * Shows ironSource ads for the screens: interstitials, and rewarded videos whose outcome goes to
- * the given callback. The ads themselves are played through IronSourceAdNetwork, which treats a
+ * the given callback; once an interstitial is shown the next one is loaded. The ads themselves are played through IronSourceAdNetwork, which treats a
  * placement whose name contains "ewarded" as a rewarded video.
  */
 using UnityEngine;
@@ -29,7 +29,10 @@ public class IronSourceAdManager : MonoBehaviour
 
     public void ShowInterstitial()
     {
-        IronSourceAdNetwork.PlayAd(interstitialPlacement);
+        if (IronSourceAdNetwork.PlayAd(interstitialPlacement))
+        {
+            IronSource.Agent.loadInterstitial();
+        }
     }
 
     public void ShowRewardedAd(AdStatusCallback callback)

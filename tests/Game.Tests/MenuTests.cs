@@ -67,16 +67,21 @@ public class MenuTests : EngineTest
         Assert.Equal("Credits", ActiveScene);
     }
 
-    [Theory]
-    [InlineData("menu/more_games_button")]
-    [InlineData("menu/trailer_button")]
-    public void AdButtonsShowAnInterstitial(string button)
+    // J7: more-games and trailer each show an interstitial, again after coming back to the menu.
+    [Fact]
+    public void AdButtonsShowAnInterstitialEachTime()
     {
         RootUi ui = RootUi.StartGame();
 
-        ui.Tap(button);
+        ui.Tap("menu/more_games_button");
+        ui.Tap("menu/trailer_button");
+        ui.Tap("menu/main_button_panel/play_button");
+        EngineHost.Step();
+        LoadScene("Menu");
+        ui.Tap("menu/more_games_button");
 
-        Assert.Contains("IronSource: interstitial DefaultInterstitial watched", Log);
+        Assert.Equal(3, Log.Split('\n').Count(l => l == "IronSource: interstitial DefaultInterstitial watched"));
+        Assert.DoesNotContain("Ironsource Ad Fail", Log);
         Assert.Equal("Menu", ActiveScene);
     }
 
