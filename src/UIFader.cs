@@ -91,6 +91,7 @@ public class UIFader : MonoBehaviour
             yield return null;
         }
 
+        fadeInCoroutine = null;
         if (fadeInAction != null)
         {
             fadeInAction();
@@ -107,6 +108,7 @@ public class UIFader : MonoBehaviour
         }
 
         graphicRaycaster.enabled = false;
+        fadeOutCoroutine = null;
 
         if (fadeOutAction != null)
         {

@@ -147,6 +147,13 @@ public class EffectsTests : EngineTest
         Assert.Equal(Color.clear, image.color);
         Assert.Equal("in out", order);
         Assert.False(fader.GetComponent<GraphicRaycaster>().enabled);
+
+        fader.Fade(() => order += " again");   // a second fade runs as the first did
+        EngineHost.Run(0.3f);
+        Assert.InRange(image.color.a, 0.5f, 0.7f);
+        EngineHost.Run(0.9f);
+        Assert.Equal("in out again", order);
+        Assert.Equal(Color.clear, image.color);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
