@@ -44,12 +44,12 @@ public class HealZone : MonoBehaviour {
 				hasEntered = true;
 			}
 			if (hasALimit) {
-				//If i have reached my limit, or if health plus limit is more than max, or if the player is at max hp
-				if(limitReached || player.hitPoints >= (hitPointsAtStart + limit) || player.hitPoints == player.maxHP) {
+				//Once, when the player reaches the start hp plus my limit, or is at max hp
+				if(!limitReached && (player.hitPoints >= (hitPointsAtStart + limit) || player.hitPoints == player.maxHP)) {
 					limitReached = true; //I have reached the limit
 					// With a maximum of 100 and a limit of 50, entering at 30 ends at 80. Entering
 					// at 70 ends at 100, because 120 exceeds the maximum.
-					player.hitPoints = hitPointsAtStart + limit; //Set player's hp to the maximum I can give them
+					player.hitPoints = Mathf.Min(player.hitPoints, hitPointsAtStart + limit); //Trim the player's hp to the maximum I can give them
 					//If healing to the max
 					if(hitPointsAtStart + limit > player.maxHP) {
 						player.hitPoints = player.maxHP; //Set the player's hp to max

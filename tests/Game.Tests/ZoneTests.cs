@@ -138,6 +138,15 @@ public class ZoneTests : EngineTest
         for (int i = 0; i < 120; i++, EngineHost.Step()) if (spring) Touch(spring, body, "OnTriggerStay");
         Assert.Equal(100f, player.hitPoints);
         Assert.True(heal == null && spring == null);
+        // A zone that stays: it gives its limit once, and a player back later with more health keeps it.
+        HealZone pool = Create<HealZone>("Pool", z => { z.heal = 5f; z.limit = 10f; z.removeAfterUse = false; });
+        EngineHost.Step();
+        player.ApplyDamage(30);
+        for (int i = 0; i < 60; i++, EngineHost.Step()) Touch(pool, body, "OnTriggerStay");
+        Assert.Equal(79.9f + 10f, player.hitPoints, 3);
+        player.HealPlayer(50f);
+        for (int i = 0; i < 5; i++, EngineHost.Step()) Touch(pool, body, "OnTriggerStay");
+        Assert.Equal(100f, player.hitPoints);
 
         Vector3 start = body.transform.position;
         body.transform.position = new Vector3(0, -40, 0);
