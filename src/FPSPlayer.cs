@@ -329,24 +329,6 @@ public class FPSPlayer : MonoBehaviour
 				painFadeObj.gameObject.SetActive(true);
 				painFadeObj.gameObject.GetComponent<BloodController>().ResetFade();
 
-				if (hitPoints < 1f)
-				{
-					GUI.Label(new Rect(Screen.width * 0.25f, Screen.height * 0.2f, Screen.width * 0.5f, Screen.height * 0.11f), "You just died", GameStyle);
-					GUI.Label(new Rect(Screen.width * 0.25f, Screen.height * 0.35f, Screen.width * 0.5f, Screen.height * 0.11f), "Want to earn Health by watching an awesome Video Game Trailer?", GameStyle);
-
-					if (GUI.Button(new Rect(Screen.width * 0.2f, Screen.height * 0.65f, Screen.width * 0.1f, Screen.height * 0.11f), "Yes", GameStyle))
-					{
-						if (!launchController.NoAds) {
-							IronSourceAdManager.Instance.ShowRewardedAd(null);
-						}
-						HealPlayer(100f);
-					}
-					if (GUI.Button(new Rect(Screen.width * 0.55f, Screen.height * 0.65f, Screen.width * 0.1f, Screen.height * 0.11f), "No", GameStyle))
-					{
-						SendMessage("Die");
-					}
-				}
-
 				timeLastDamaged = Time.time;
 				lastStarveTime = Time.time;
 			}
@@ -372,6 +354,28 @@ public class FPSPlayer : MonoBehaviour
 
 				timeLastDamaged = Time.time;
 				lastThirstDamTime = Time.time;
+			}
+		}
+	}
+
+	// The starved player's prompt: GUI calls work only in OnGUI.
+	private void OnGUI()
+	{
+		if (usePlayerHunger && hungerPoints == maxHungerPoints && hitPoints < 1f)
+		{
+			GUI.Label(new Rect(Screen.width * 0.25f, Screen.height * 0.2f, Screen.width * 0.5f, Screen.height * 0.11f), "You just died", GameStyle);
+			GUI.Label(new Rect(Screen.width * 0.25f, Screen.height * 0.35f, Screen.width * 0.5f, Screen.height * 0.11f), "Want to earn Health by watching an awesome Video Game Trailer?", GameStyle);
+
+			if (GUI.Button(new Rect(Screen.width * 0.2f, Screen.height * 0.65f, Screen.width * 0.1f, Screen.height * 0.11f), "Yes", GameStyle))
+			{
+				if (!launchController.NoAds) {
+					IronSourceAdManager.Instance.ShowRewardedAd(null);
+				}
+				HealPlayer(100f);
+			}
+			if (GUI.Button(new Rect(Screen.width * 0.55f, Screen.height * 0.65f, Screen.width * 0.1f, Screen.height * 0.11f), "No", GameStyle))
+			{
+				SendMessage("Die");
 			}
 		}
 	}

@@ -330,7 +330,7 @@ public class PlayerWeapons : MonoBehaviour
 			if (totalWeapons == 0 && currentWeaponID != WeaponID.Unarmed && currentWeaponID != backupWeaponID)
 			{
 				// If it exists, is unlocked and we are not dead
-				if (weapons[(int)backupWeaponID].GetComponent<Weapon>().unlocked && FPSPlayerComponent.hitPoints > 1.0f)
+				if (this[backupWeaponID] && this[backupWeaponID].unlocked && FPSPlayerComponent.hitPoints > 1.0f)
 				{
 					SelectWeapon(backupWeaponID);
 				}
@@ -338,6 +338,11 @@ public class PlayerWeapons : MonoBehaviour
 				{
 					SelectWeapon(0);
 				}
+			}
+			// The dropped weapon was held: take up the next one still carried
+			else if (id == currentWeaponID)
+			{
+				SwitchToNext();
 			}
 		}
 		else
@@ -376,7 +381,7 @@ public class PlayerWeapons : MonoBehaviour
 	IEnumerator IE_SelectWeapon(int index)
 	{
 		var newWeapon = weapons[index];
-		if (!newWeapon || FPSWalkerComponent.hideWeapon)
+		if (!newWeapon || !newWeapon.unlocked || FPSWalkerComponent.hideWeapon)
 		{
 			yield break;
 		}
@@ -511,7 +516,7 @@ public class PlayerWeapons : MonoBehaviour
 	{
 		newWeapon.gameObject.SetActive(true);
 		currentWeaponID = newWeapon.id;
-		newWeapon.transform.localPosition = newWeapon.transform.localPosition + new Vector3(0.0f, newWeapon.transform.localPosition.y - 0.3f, 0.0f);
+		newWeapon.transform.localPosition = newWeapon.transform.localPosition + new Vector3(0.0f, -0.3f, 0.0f);
 
 		//First weapon doesn't need to go down
 		if(Time.timeSinceLevelLoad > 2.0f)
@@ -599,7 +604,10 @@ public class PlayerWeapons : MonoBehaviour
 			return null;
 		}
 
-		var weapon = value.GetComponent<Weapon>();
+		weaponGameObject.SetActive(false);
+		weaponGameObject.transform.SetParent(transform, true);
+
+		var weapon = weaponGameObject.GetComponent<Weapon>();
 		weapon.unlocked = true;
 
 		weapons.Add(weapon);

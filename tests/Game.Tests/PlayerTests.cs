@@ -60,9 +60,27 @@ public class PlayerTests : EngineTest
         Assert.Equal(54, weapons.activeWeapon.ammo);
 
         weapons.DropWeapon(WeaponID.M1911);
+        InputControl input = level.Player.InputComponent;
+        input.selectWeap1Press = true;
+        EngineHost.Run(1f);
+        Assert.Equal(WeaponID.MP5, weapons.currentWeaponID);
         press(next);
         press(next);
         Assert.Equal(WeaponID.AK47, weapons.currentWeaponID);
+
+        // A knife spawned from its prefab is carried; dropping the held gun takes up the next one, dropping the last
+        // gun the knife.
+        Weapon prefab = UnityEngine.Object.Instantiate(weapons.Settings[WeaponID.M1911]);
+        prefab.id = WeaponID.Machete;
+        prefab.droppable = prefab.addsToTotalWeaps = false;
+        Weapon knife = weapons.SpawnWeapon(prefab);
+        Assert.True(knife != prefab && weapons[WeaponID.Machete] == knife && knife.transform.parent == weapons.transform);
+        input.dropPress = true;
+        EngineHost.Run(1f);
+        Assert.Equal(WeaponID.MP5, weapons.currentWeaponID);
+        input.dropPress = true;
+        EngineHost.Run(1f);
+        Assert.Equal(WeaponID.Machete, weapons.currentWeaponID);
 
         level.Player.ApplyDamage(50);
         Usable<HealthPickup>(ahead, p => p.healthToAdd = 25);
@@ -122,6 +140,26 @@ public class PlayerTests : EngineTest
 
         int left = 65 - player.GetSeconds();
         Assert.Equal(left / 60 + ":" + (left % 60).ToString("00"), UIInformationManager.Instance.m_TimerText.text);
+
+        // Starved to death, the prompt offers health for a video (yes), then, starved again, no starts the level again.
+        player.usePlayerHunger = true;
+        player.hungerInterval = 1000f;
+        player.hungerPoints = 100f;
+        Action<float> starveAndAnswer = x =>
+        {
+            player.hitPoints = 5f;
+            EngineHost.RunUntil(() => player.hitPoints < 1f, 4f);
+            Assert.Equal(0f, player.hitPoints);
+            GUI.pendingClick = new Vector2(Screen.width * x, Screen.height * 0.7f);
+            player.SendMessage("OnGUI");
+            GUI.pendingClick = null;
+        };
+        starveAndAnswer(0.25f);
+        Assert.Equal(100f, player.hitPoints);
+        Assert.Contains("Ironsource ad placement", Log);
+        starveAndAnswer(0.6f);
+        EngineHost.RunUntil(() => player == null, 5f);
+        Assert.Equal("Level1", ActiveScene);
         Assert.Empty(EngineHost.Exceptions);
     }
 
