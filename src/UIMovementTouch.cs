@@ -14,8 +14,9 @@ public class UIMovementTouch : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     void Update()
     {
         
-        if (pointerDown && Input.touchCount > 0)
+        if (pointerDown && Input.touchCount > touchIndex)
         {
+            touch = Input.touches[touchIndex];
             if (touch.position != m_PreviousPosition)
             {
                 m_DistanceMoved = touch.position - m_PreviousPosition;

@@ -18,8 +18,8 @@ public class PlayerTests : EngineTest
         return go;
     }
 
-    // J31: the weapons carried from the start, switched by the arrows (skipping ones not carried), fired and
-    // reloaded; weapons, ammo and health picked up by looking at them and pressing use.
+    // J31: the weapons carried from the start, switched by the arrows or number keys (skipping ones not carried), fired,
+    // reloaded and dropped; weapons, ammo and health picked up by looking at them and pressing use; a finger looks round.
     [Fact]
     public void WeaponsStartSwitchFireAndArePickedUp()
     {
@@ -86,6 +86,17 @@ public class PlayerTests : EngineTest
         Usable<HealthPickup>(ahead, p => p.healthToAdd = 25);
         PlayerLevel.Hold(buttons.m_PickUpButton, 0.1f);
         Assert.Equal(75f, level.Player.hitPoints);
+
+        // A finger dragged across the look area (wired as in the scene) turns the player.
+        UIMovementTouch look = buttons.m_MoveCamera = level.Ui.Manager.m_CameraMovement;
+        float yaw = level.Player.transform.eulerAngles.y;
+        Input.SetTouches(new Touch { position = new Vector2(100, 100) });
+        look.OnPointerDown(null);
+        for (int x = 120; x <= 300; x += 20, EngineHost.Step()) Input.SetTouches(new Touch { position = new Vector2(x, 100) });
+        look.OnPointerUp(null);
+        Input.SetTouches();
+        EngineHost.Run(0.5f);
+        Assert.NotEqual(yaw, level.Player.transform.eulerAngles.y, 1);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -110,7 +121,8 @@ public class PlayerTests : EngineTest
         }
     }
 
-    // J30: hits lowered by the armour's share, heals up to the maximum, bar, text, blood, shield and the level's clock.
+    // J30: hits lowered by the armour's share, heals up to the maximum, bar, text, blood, shield, the level's clock and
+    // the starved player's prompt.
     [Fact]
     public void HealthTakesArmouredHitsHealsToItsMaximumWithShieldAndClock()
     {
