@@ -76,14 +76,14 @@ public class SaveLifeScript : MonoBehaviour, AdStatusCallback {
                 return;
             }
 
-            if (!launchController.IAPLife && !launchController.NoAds)
+            if (!launchController)
+                launchController = Locator.Get<LaunchController>();
+            if (launchController && !launchController.IAPLife && !launchController.NoAds)
             {
                 AnalyticsManager.Instance.IncrementDeathWatches();
                 AnalyticsManager.Instance.SendOffDeathVideos();
             }
 
-            if (!launchController)
-                launchController = Locator.Get<LaunchController>();
             Debug.LogFormat("No ads {0}, IAPlife {1}", launchController.NoAds, launchController.IAPLife);
             if (launchController && !launchController.NoAds && !launchController.IAPLife)        
             {

@@ -69,7 +69,7 @@ public class UIRemoveAdsGameplay : MonoBehaviour, IPopup
     {
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            gameObject.SetActive(false);
+            ClosePopup();
         }
     }
 
@@ -142,6 +142,9 @@ public class UIRemoveAdsGameplay : MonoBehaviour, IPopup
 
     public void Open()
     {
+        // OnEnable, and so Open, runs before Start the first time the popup shows.
+        if (touchController == null)
+            touchController = FindObjectOfType<TouchController>();
         if (touchController != null)
             touchController.gameObject.SetActive(false);
 

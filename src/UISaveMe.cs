@@ -65,6 +65,9 @@ public class UISaveMe : MonoBehaviour, IPopup
 
     public void Open()
     {
+        // OnEnable, and so Open, runs before Start the first time the popup shows.
+        if (touchController == null)
+            touchController = FindObjectOfType<TouchController>();
         if (touchController != null)
             touchController.gameObject.SetActive(false);
 
