@@ -79,8 +79,8 @@ public class CubePickup : MonoBehaviour
 
         material.color = color;
         
-		int randomX = Random.Range(-1, 1);
-        int randomZ = Random.Range(-1, 1);
+		int randomX = Random.Range(-1, 2);
+        int randomZ = Random.Range(-1, 2);
 		float randomRadius = Random.Range(0.1f, 1f);
         float randomSpawnY = Random.Range(0.25f, 2.5f);
 

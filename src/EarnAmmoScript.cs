@@ -75,6 +75,8 @@ public class EarnAmmoScript : MonoBehaviour, AdStatusCallback
         }
         if (!launchController.NoAds && !launchController.IAPAmmo)
         {
+            // Once only: a video closed without its reward leaves the handlers on.
+            NoInternetPanel();
             LoadCascadeSettings.instance.RewardDelegateEvent += GiveReward;
             LoadCascadeSettings.instance.NoInternetEvent += NoInternetPanel;
             LoadCascadeSettings.instance.ShowAd(true);
@@ -117,6 +119,10 @@ public class EarnAmmoScript : MonoBehaviour, AdStatusCallback
             else
                 m_WeaponToReward.ammo = m_WeaponToReward.bulletsPerClip;
         }
+    }
+    void OnDestroy()
+    {
+        NoInternetPanel();
     }
     void NoInternetPanel()
     {

@@ -200,6 +200,7 @@ public static class PowerUp
                 {
                     powerUpChosen = false;
                     buttonPressed = false;
+                    congratsStartTime = 0;
                     if (powerUpOffered == Type.bullet)
                         bullet = 1;
                     if (powerUpOffered == Type.bulletRIP)

@@ -22,6 +22,7 @@ public class PowerUpManager : MonoBehaviour, IPopup, AdStatusCallback
     [SerializeField] private PowerUp.Type powerupType;
 
     [SerializeField] private Text title;
+    private string firstOfferTitle;
     [SerializeField] private Image image;
     [SerializeField] private Sprite spriteSprint;
     [SerializeField] private Sprite spriteSpecialBullet;
@@ -68,6 +69,7 @@ public class PowerUpManager : MonoBehaviour, IPopup, AdStatusCallback
 	private void Awake ()
     {
         watchVideoTextObject.SetActive(true);
+        firstOfferTitle = title.text;
     }
 
     // Use this for initialization
@@ -83,6 +85,8 @@ public class PowerUpManager : MonoBehaviour, IPopup, AdStatusCallback
         // second one.
         if (PlayerPrefs.GetInt ("LastPowerUpDay") == DateTime.Now.DayOfYear)
             title.text = "last chance";
+        else
+            title.text = firstOfferTitle;
 
         panelEarn.SetActive(true, InternetPing.Instance.m_InternetAvailable, closeButton);
         panelCongratulations.SetActive (false);

@@ -459,6 +459,8 @@ public class UIWeaponUpgradeScreen : MonoBehaviour, AdStatusCallback
         }
 
 
+        // Once only: a video closed without its reward leaves the handlers on.
+        NoInternetPanel();
         LoadCascadeSettings.instance.RewardDelegateEvent += GiveReward;
         LoadCascadeSettings.instance.NoInternetEvent += NoInternetPanel;
 
@@ -479,6 +481,11 @@ public class UIWeaponUpgradeScreen : MonoBehaviour, AdStatusCallback
         UpdateSelectedWeapon(page.Selected);
 
         currencyAnimator.SetTrigger("Play");
+    }
+
+    private void OnDestroy()
+    {
+        NoInternetPanel();
     }
 
     private void NoInternetPanel()

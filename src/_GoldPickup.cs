@@ -19,6 +19,7 @@ public class _GoldPickup : MonoBehaviour {
 			PlayerPrefs.SetInt("Currency", gold + GoldValue);
 			
 			GetComponent<Renderer>().enabled = false;
+			GetComponent<Collider>().enabled = false;
 			Destroy(gameObject, GoldSound.length);
 	}
 }	

@@ -37,6 +37,7 @@ public class CurrencyTests : EngineTest
         {
             g.gameObject.AddComponent<AudioSource>();
             g.gameObject.AddComponent<MeshRenderer>();
+            g.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             g.GoldSound = Coin;
             g.GoldValue = 10;
         });
