@@ -216,7 +216,6 @@ public class GuiTemp : MonoBehaviour
 				this.isLoading = true;
 				base.GetComponent<AudioSource>().PlayOneShot(this.ButtonClicked);
                 int num2 = PlayerPrefs.GetInt("NextLevel");
-                SceneManagement.Load(num2);
                 if (!this.UnityPro)
                 {
                     SceneManagement.Load((int)(num2));

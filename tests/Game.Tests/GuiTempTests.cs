@@ -48,8 +48,17 @@ public class GuiTempTests : LevelTest
         Tap(gui, 300, 750);
         Assert.False(Levels(gui));
         Assert.Equal(1, PlayerPrefs.GetInt("WeaponWon0"));
-        EngineHost.Step();
+        EngineHost.Run(0.5f);
         Assert.Equal("Level2", ActiveScene);
+        Assert.Single(Log.Split('\n'), l => l == "Scene loaded: Level2");
+
+        // With the loader off, the screen loads the next level itself, once.
+        PlayerPrefs.SetInt("UnityPro", 0);
+        PlayerPrefs.SetInt("NextLevel", 5);
+        Tap(Screen(GuiTemp.Level.Score), 300, 750);
+        EngineHost.Run(0.5f);
+        Assert.Equal("Level3", ActiveScene);
+        Assert.Single(Log.Split('\n'), l => l == "Scene loaded: Level3");
         Assert.Empty(EngineHost.Exceptions);
         Assert.DoesNotContain("no receiver", Log);
     }
