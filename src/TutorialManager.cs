@@ -88,7 +88,7 @@ public class TutorialManager : MonoBehaviour
         LookTutorial.gameObject.SetActive(true);
 
         for (int i = 0; i < OriginalDeactivate.Length; ++i)
-            OriginalDeactivate[i].SetActive(true);
+            OriginalDeactivate[i].SetActive(false);
         gameplay.joystick.gameObject.SetActive(false);
         gameplay.firePanel.gameObject.SetActive(false);
         infomngr.m_LevelText.transform.parent.gameObject.SetActive(false);
@@ -135,7 +135,7 @@ public class TutorialManager : MonoBehaviour
             {
                 gameplay.gameObject.SetActive(true);
                 TutorialCanvas.SetActive(true);
-                infomngr.SkipTutorialButton.SetActive(true);
+                infomngr.SkipTutorialButton.SetActive(stage != TutorialStage.Finished);
             }
         }
 
@@ -223,7 +223,7 @@ public class TutorialManager : MonoBehaviour
         {
             MovementTutorial.FadeOut();
         }
-        else if (MovementTutorial.bFadingOut && MovementTutorial.gameObject.activeSelf)
+        else if (MovementTutorial.bFadingOut && !MovementTutorial.gameObject.activeSelf)
         {
             bFlag1 = false;
             gameplay.joystick.SetColor(Color.white);

@@ -47,7 +47,7 @@ public class TutorialTests : LevelTest
                 t.EndTutorialObj = Ui<Image>(canvas.transform, "End");
                 t.EndTutorialObj.gameObject.AddComponent<UIEndTutorialAnimation>();
                 foreach (GameObject o in t.GrabWeaponTutorial.Concat(t.ShootTutorial).Append(t.EndTutorialObj.gameObject)) o.SetActive(false);
-                t.OriginalDeactivate = new GameObject[0];
+                t.OriginalDeactivate = new[] { new GameObject("LevelGoal") };
                 t.TutorialGun = gun;
                 t.enemies = new[] { enemy };
             });
@@ -70,6 +70,7 @@ public class TutorialTests : LevelTest
         Assert.False(play.joystick.gameObject.activeSelf);
         Assert.False(play.firePanel.activeSelf);
         Assert.True(tutorial.LookTutorial.gameObject.activeSelf);
+        Assert.False(tutorial.OriginalDeactivate[0].activeSelf);
 
         EngineHost.Run(3.1f);
         player.transform.Rotate(0f, 30f, 0f);
@@ -80,6 +81,10 @@ public class TutorialTests : LevelTest
 
         player.transform.position += new Vector3(5f, 0f, 0f);
         EngineHost.Run(3.1f);
+        Assert.False(tutorial.GrabWeaponTutorial[0].activeSelf);   // the movement hint is still fading out
+        Assert.True(tutorial.MovementTutorial.gameObject.activeSelf);
+        EngineHost.Run(0.6f);
+        Assert.False(tutorial.MovementTutorial.gameObject.activeSelf);
         Assert.True(tutorial.GrabWeaponTutorial[0].activeSelf);
         Assert.Equal(Color.white, play.joystick.GetComponent<Image>().color);
 
