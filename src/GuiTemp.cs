@@ -56,20 +56,20 @@ public class GuiTemp : MonoBehaviour
 	public string Programmer;
 
 	/// <summary>
-	/// Layout units are taken from Screen when the component is constructed. On a 1920x1080 screen,
+	/// Layout units are taken from Screen when the component starts. On a 1920x1080 screen,
 	/// marg_x is 19.2, marg_y is 13.5, pos_x is 192 and pos_y is 135.
 	/// </summary>
-	private float marg_x = Screen.width / 100f;
+	private float marg_x;
 
-	private float marg_y = Screen.height / 80f;
+	private float marg_y;
 
-	private float pos_x = Screen.width / 10f;
+	private float pos_x;
 
-	private float pos_y = Screen.height / 8f;
+	private float pos_y;
 
-	private int width_x = Screen.width;
+	private int width_x;
 
-	private int height_y = Screen.height;
+	private int height_y;
 
 	private Rect defaultRect;
 
@@ -98,6 +98,12 @@ public class GuiTemp : MonoBehaviour
 
 	private void Start()
 	{
+		this.marg_x = Screen.width / 100f;
+		this.marg_y = Screen.height / 80f;
+		this.pos_x = Screen.width / 10f;
+		this.pos_y = Screen.height / 8f;
+		this.width_x = Screen.width;
+		this.height_y = Screen.height;
 		// Stored values other than 0 or 1 leave UnityPro at its default of false.
 		if (PlayerPrefs.GetInt("UnityPro") == 1)
 		{
