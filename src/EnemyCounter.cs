@@ -301,12 +301,12 @@ public class EnemyCounter : MonoBehaviour
     // the function that start the results screen after 8 seconds, calling the result screen in the update method will constantly fire the results screen code.
     void StartResultScreen()
     {
-        // levelEndTriggered is set every time this runs. The screen only opens while levelcomplete
+        // levelEndTriggered is set every time this runs with a manager. The screen only opens while levelcomplete
         // is true, and resetting that flag stops later scheduled calls from opening it again.
         PointSystemManager ptRef;
         
         ptRef = Locator.Get<PointSystemManager>();
-        ptRef.levelEndTriggered = true;
+        if (ptRef) ptRef.levelEndTriggered = true;
 
         if (ptRef && ptRef.levelcomplete)
         {

@@ -43,7 +43,7 @@ public class Finder : MonoBehaviour
 
     public static void Add<T>(T value) where T : Object
     {
-        for (int n = 0; n < Item.Count; n++)
+        for (int n = Item.Count - 1; n >= 0; n--)
         {
             if (null == Item[n])
             {

@@ -3,7 +3,7 @@ public static class Format
 {
     public static string Log(string message, bool bold)
     {
-        return string.Format("<b>{0}</b>", message);
+        return bold ? string.Format("<b>{0}</b>", message) : message;
     }
 
     public static string Log(string message, bool bold, params object[] args)
@@ -14,7 +14,7 @@ public static class Format
 
     public static string Log(string message, string options, string close)
     {
-        return string.Format("{0}{1}{2}", message, options, close);
+        return string.Format("{1}{0}{2}", message, options, close);
     }
 
     public static string Log(string message, string options, string close, params object[] args)

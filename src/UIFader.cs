@@ -67,7 +67,7 @@ public class UIFader : MonoBehaviour
         {
             return;
         }
-        graphicRaycaster.enabled = false;
+        graphicRaycaster.enabled = true;
         fadeInAction = action;
         fadeInCoroutine = StartCoroutine(IE_FadeIn());
     }

@@ -84,8 +84,6 @@ public class UILoading : MonoBehaviour, IPopup
     {
         LoadAsync(sceneName);
         onLoaded.AddListener(call);
-
-        InternalLoadAsync();
     }
 
     public void AddOnClose(UnityAction call)

@@ -386,7 +386,7 @@ public class UIManager : MonoBehaviour
             instance.loader.LoadAsync(name, call);
             return;
         }
-        SceneManagement.LoadAsync(name);
+        SceneManagement.LoadAsync(name).completed += operation => call();
     }
 	
 	void MessageDialogShown(bool res) {
