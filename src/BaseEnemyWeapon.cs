@@ -61,7 +61,7 @@ public class BaseEnemyWeapon : MonoBehaviour
     [HideInInspector] public bool randBurstState;
     [HideInInspector] public bool mFlashState;
 
-    // Components of what the shots hit. The player and its lean collider are looked up once.
+    // Components of what the shots hit, looked up on each hit.
     protected CharacterDamage characterDamage;
     protected AppleFall appleFall;
     protected BreakableObject breakableObject;

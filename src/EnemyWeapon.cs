@@ -219,14 +219,12 @@ public class EnemyWeapon : BaseEnemyWeapon
 
 	void HandlePlayerDamage(Collider o)
 	{		
-		if (!player)
-			player = o.GetComponent<FPSPlayer>();
+		player = o.GetComponent<FPSPlayer>();
 		
 		if (player)
 			player.ApplyDamage((int)damageResult);
 		
-		if (!leanColliderDamage)
-			leanColliderDamage = o.GetComponent<LeanColliderDamage>();
+		leanColliderDamage = o.GetComponent<LeanColliderDamage>();
 		
 		if (leanColliderDamage)
 			leanColliderDamage.ApplyDamage(damageResult);

@@ -39,12 +39,15 @@ public class EnemyTests : EnemyTest
         Spawn(machine.gameObject);
         Assert.Equal(new[] { Enemy.State.Init, Enemy.State.Idle, Enemy.State.Roam, Enemy.State.Idle }, Watch(() => machine.state, 12f).Take(4));
 
+        // The player leans to the right: shots hit either the body or the lean collider, each hurting the player once.
+        player.transform.Find("LeanCollider").localPosition = new Vector3(0.5f, 0f, 0.6f);
         PlayerAt(0f, 18f);
         var shots = new List<float>();
+        var hurt = new List<float>();
         float last = Health;
         var states = Watch(() =>
         {
-            if (Health < last) shots.Add(Time.time);
+            if (Health < last) { shots.Add(Time.time); hurt.Add(last - Health); }
             last = Health;
             return machine.state;
         }, 30f, () => shots.Count == 9);
@@ -54,6 +57,7 @@ public class EnemyTests : EnemyTest
         Assert.Equal(new[] { 0, 0, 1, 0, 0, 1, 0, 0 }, gaps.Select(g => g > 1f ? 1 : 0));
         Assert.All(gaps, g => Assert.True(g >= 0.15f && (g < 0.2f || Mathf.Abs(g + 0.33f - 1.5f) < 0.05f), "gap " + g));
         Assert.InRange(Health, 10f, 55f);
+        Assert.All(hurt, h => Assert.InRange(h, 5f, 9f));
         Assert.False(machine.GetComponentInChildren<EnemyWeapon>().muzzleFlash.enabled);
 
         PlayerAt(0f, -60f);
