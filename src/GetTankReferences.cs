@@ -22,7 +22,8 @@ public class GetTankReferences : MonoBehaviour
         for (int i = 0; i < player.Length; i++)
             Debug.LogFormat("name: {0}, index: {1}", player[i].name, i);
         
-        Rigidbody v = player[1].GetComponent<Rigidbody>();
+        GameObject fpsPlayer = GameObject.Find("FPS Player");
+        Rigidbody v = fpsPlayer.GetComponent<Rigidbody>();
 		
         if (null != _gv)
         {
@@ -33,7 +34,7 @@ public class GetTankReferences : MonoBehaviour
 
         if (null != _tsc)
         {
-            _tsc.player = player[1];
+            _tsc.player = fpsPlayer;
         }
 
         else Debug.Log("TankStateController component not found");

@@ -77,6 +77,7 @@ public class proyectileController : MonoBehaviour {
             }
             HitExplosion();
             GetComponent<BoxCollider>().enabled = false;
+            Destroy(this.gameObject, 0.5f);
         }
     }
 
