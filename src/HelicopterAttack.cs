@@ -117,7 +117,7 @@ public class HelicopterAttack : MonoBehaviour
 
   deltaTurretGunY = transform.position.y - (playerTransform.position.y + heightOffset);
 
-    float distance = Vector3.Distance (transform.position, playerTransform.position);
+    float distance = Vector3.Distance (new Vector3 (transform.position.x, 0, transform.position.z), new Vector3 (playerTransform.position.x, 0, playerTransform.position.z));
 
     float tangentAngle = Mathf.Atan (deltaTurretGunY / distance);
 
@@ -129,7 +129,7 @@ public class HelicopterAttack : MonoBehaviour
 
     counter = Mathf.Clamp (counter, minimumTurretRotation, maximumTurretRotation);
 
-    turretGunTransform.localEulerAngles = new Vector3 (counter, turretGunTransform.localRotation.y, turretGunTransform.localRotation.z);
+    turretGunTransform.localEulerAngles = new Vector3 (counter, turretGunTransform.localEulerAngles.y, turretGunTransform.localEulerAngles.z);
 
   }
 

@@ -43,7 +43,8 @@ public class HelicopterBullet : MonoBehaviour
   {
     StartCoroutine("DestroyBullet");
     startMoving = true;
-    GetComponent<Rigidbody>().velocity = transform.forward * speed * Time.deltaTime;
+    GetComponent<BoxCollider>().enabled = true;
+    GetComponent<Rigidbody>().velocity = transform.forward * speed;
   }
   
 	private void CheckForAreaDamage()

@@ -44,11 +44,11 @@ public class HelicopterDamage : MonoBehaviour
 
     private void SetMaterialOriginalColor()
     {
-        turretSkinnedRenderer.material.color = Color.white;
+        turretSkinnedRenderer.material.color = turretOriginalColor;
 
         for (int i = 0; i < helicopterSkinnedRenderer.materials.Length; ++i)
         {
-            helicopterSkinnedRenderer.materials[i].color = Color.white;
+            helicopterSkinnedRenderer.materials[i].color = helicopterOriginalColors[i];
         }
     }
 
@@ -65,6 +65,12 @@ public class HelicopterDamage : MonoBehaviour
 
     public void ApplyDamage(int damage)
     {
+        // A helicopter already blown up takes no more damage, so it blows up once.
+        if (health <= 0.0f)
+        {
+            return;
+        }
+
         if (health > 0.0f)
         {
             health -= damage;

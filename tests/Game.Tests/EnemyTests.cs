@@ -162,7 +162,8 @@ public class EnemyTests : EnemyTest
         Level();
         GameObject body = Tank();
         var state = body.GetComponent<TankStateController>();
-        Assert.Same(player.transform, state.player.transform.parent);
+        Assert.Same(player.gameObject, state.player);
+        Assert.Same(player.GetComponent<Rigidbody>(), body.GetComponentInParent<GetVelocity>().player);
         Assert.Same(cubes, body.GetComponent<TankAIController>().CubeManager);
 
         PlayerAt(0f, -30f);
@@ -208,7 +209,7 @@ public class EnemyTests : EnemyTest
     {
         GameObject bullet = Has(Node("HelicopterBullet", null, default(Vector3), null, Bullets), typeof(Rigidbody));
         Box(bullet, new Vector3(0.2f, 0.2f, 0.5f));
-        Add<HelicopterBullet>(bullet, ("damage", 4), ("speed", 3000f), ("secondsForDestroy", 3f), ("isBomb", bomb), ("radiusForAreaDamage", bomb ? 25f : 1f), ("areaDamage", 10f));
+        Add<HelicopterBullet>(bullet, ("damage", 4), ("speed", 50f), ("secondsForDestroy", 3f), ("isBomb", bomb), ("radiusForAreaDamage", bomb ? 25f : 1f), ("areaDamage", 10f));
         return EngineHost.Prefab(bullet);
     }
 
