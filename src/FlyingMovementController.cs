@@ -249,6 +249,7 @@ public class FlyingMovementController : MonoBehaviour {
     {
         startMoving = false;
         startRotatingToPoint = false;
+        startChasingPlayer = false;
         startRotatingToSearchPoint = true;
         startAttacking = false;
     }
@@ -424,6 +425,7 @@ public class FlyingMovementController : MonoBehaviour {
 
                     //fly up until the helicopter is over the object
                     avoidingState = AvoidingState.foundObstacle;
+                    StopCoroutine("FlyDown");
                     StartCoroutine("FlyUp");
                 }
                 break;
@@ -435,9 +437,9 @@ public class FlyingMovementController : MonoBehaviour {
                 {
                     StopCoroutine("FlyUp");
 
-                    //when we found an obstacle, we go forward this way the helicopter doesn't get stuck in the object
+                    //when we found an obstacle in flight, we go forward this way the helicopter doesn't get stuck in the object
                     avoidingState = AvoidingState.passingObstacle;
-                    startMoving = true;
+                    startMoving = !startChasingPlayer && !startAttacking && !startSearching && !startRotatingToSearchPoint;
                 }
                 break;
 
@@ -510,7 +512,7 @@ public class FlyingMovementController : MonoBehaviour {
 
                 flyingObjectAnimations.StopTilts();
 
-                startMoving = false;
+                startSearching = false;
                 startRotatingToSearchPoint = true;
             }
         }

@@ -112,13 +112,13 @@ public class FlyingObjectAttack : MonoBehaviour
     {
         //Mathematical operations for the trigonometric degrees to turret and helicopter visual rotation
         float height = transform.position.y - (playerPosition.y + heightOffset); //The height between the player and the helicopter position
-        float distance = Vector3.Distance(transform.position, playerPosition); //The distance between the player and the helicopter position
+        float distance = Vector3.Distance(new Vector3(transform.position.x, 0, transform.position.z), new Vector3(playerPosition.x, 0, playerPosition.z)); //The horizontal distance between the player and the helicopter position
         float arctangAngles = Mathf.Atan(height / distance);
         float radians = ((180 * arctangAngles) / Mathf.PI); //Conversion from radians to degrees
         frontTiltDegrees = flyingObjectAnimations.GetFrontTiltDegrees(); //Get the front tilt degrees that applies at certain point, should be taken into account
         float turrentTurn = radians - frontTiltDegrees;
         turrentTurn = Mathf.Clamp(turrentTurn, minmumTurretRotation, maximumTurretRotation);
-        turrenGunTransform.localEulerAngles = new Vector3(turrentTurn, turrenGunTransform.localRotation.y, turrenGunTransform.localRotation.z);
+        turrenGunTransform.localEulerAngles = new Vector3(turrentTurn, turrenGunTransform.localEulerAngles.y, turrenGunTransform.localEulerAngles.z);
 
         Vector3 checkPlayerRotation = playerPosition - turrenGunTransform.position;
         Debug.DrawRay(turrenGunTransform.position, checkPlayerRotation * attackRange, Color.magenta);
@@ -167,7 +167,7 @@ public class FlyingObjectAttack : MonoBehaviour
 
     public void Shoot2()
     {
-        turrenGunTransform.localEulerAngles = new Vector3(turretAngles, turrenGunTransform.rotation.y, turrenGunTransform.rotation.z);
+        turrenGunTransform.localEulerAngles = new Vector3(turretAngles, turrenGunTransform.localEulerAngles.y, turrenGunTransform.localEulerAngles.z);
         Debug.DrawRay(bulletInstantiationTransform.position, bulletInstantiationTransform.forward * attackRange, Color.yellow);
         
         GameObject shootBullet = bulletPooling.GetBullet();   

@@ -49,6 +49,12 @@ public class FlyingObjectDamaged : MonoBehaviour
 
     public void ApplyDamage(int damage)
     {
+        //A vehicle already destroyed takes no more damage, so it is destroyed once
+        if (health <= 0)
+        {
+            return;
+        }
+
         Debug.Log("Taking damage");
         //Multiply the given damage for each shoot multiplied by the value set on damage value (this value is set while instantiating the damage component)
         int calculateDmg = damage * damageValue;
@@ -140,7 +146,7 @@ public class FlyingObjectDamaged : MonoBehaviour
 
         else if (vehicleSkinRenderers.Count > 0)
         {
-            return vehicleSkinRenderers[0].materials[1];
+            return vehicleSkinRenderers[0].materials[Mathf.Min(1, vehicleSkinRenderers[0].materials.Length - 1)];
         }
 
         return null;
