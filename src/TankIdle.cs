@@ -60,15 +60,16 @@ public class TankIdle : MonoBehaviour
     {
         _tankAIController._tankMovement.IsMoving(_attackController.GhostObject2.gameObject);
         float distance = Vector3.Distance(_attackController.GhostObject2.gameObject.transform.position, transform.position);
-        // Arriving within 4 units ends the search at once; the timer started below still runs and
-        // later writes the same values.
+        // Arriving within 4 units ends the search at once and stops the timer started below.
         if (distance < 4f)
         {
             _tankAIController._tankStateController.isSearching = false;
             _attackController.isPlayerLost = false;
             _tankAIController._tankStateController.myAIState = TankStateController.AIStates._Idle;
+            StopCoroutine("ReturnToIdle");
+            waitingToFoundTarget = false;
         }
-        if (waitingToFoundTarget == false)
+        else if (waitingToFoundTarget == false)
         {
             waitingToFoundTarget = true;
             // The coroutine is started by name, so this string must match the method name exactly.

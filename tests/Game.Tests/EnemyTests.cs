@@ -192,6 +192,12 @@ public class EnemyTests : EnemyTest
         float away = Vector3.Distance(body.transform.position, spotted);
         EngineHost.Run(0.5f);
         Assert.True(Vector3.Distance(body.transform.position, spotted) < away - 1f);
+        // There the search ends; the player shows up beyond the tank, and it fires for as long as it sees the player.
+        Assert.True(EngineHost.RunUntil(() => state.myAIState != AI._Searching, 9f));
+        Vector3 beyond = body.transform.position + (spotted - body.transform.position).normalized * 15f;
+        PlayerAt(beyond.x, beyond.z);
+        EngineHost.Step();
+        Assert.Equal(new[] { AI._Firing }, Watch(() => state.myAIState, 10f));
 
         // The player's shots (Weapon.ApplyDamage) take damageDealt times their points each.
         for (int i = 0; i < 5; i++) body.GetComponent<TankDamaged>().ApplyDamage(10);
