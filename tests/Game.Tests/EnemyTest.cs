@@ -98,7 +98,7 @@ public abstract class EnemyTest : EngineTest
     }
 
     /// <summary>Runs frames (for seconds, or until until holds) playing the engine's contacts: a moving body whose collider,
-    /// swept over the frame, meets one of the targets' colliders is sent OnTriggerEnter (a trigger) or OnCollisionEnter,
+    /// swept over the frame, meets one of the targets' colliders is sent OnTriggerEnter (either is a trigger) or OnCollisionEnter,
     /// once. Returns the number of contacts.</summary>
     protected static int Collide(float seconds, Func<bool> until, params Component[] targets)
     {
@@ -119,7 +119,7 @@ public abstract class EnemyTest : EngineTest
                     Bounds b = other.bounds;
                     if (swept.min.x > b.max.x || swept.max.x < b.min.x || swept.min.y > b.max.y || swept.max.y < b.min.y
                         || swept.min.z > b.max.z || swept.max.z < b.min.z || !met.Add((own, other))) continue;
-                    if (own.isTrigger) own.SendMessage("OnTriggerEnter", other);
+                    if (own.isTrigger || other.isTrigger) own.SendMessage("OnTriggerEnter", other);
                     else own.SendMessage("OnCollisionEnter", new Collision(other));
                 }
             }

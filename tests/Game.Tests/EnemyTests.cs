@@ -319,6 +319,25 @@ public class EnemyTests : EnemyTest
         EngineHost.Step();
         EngineHost.Step();
         Assert.Equal(Enemy.State.Dead, soldier.state);
+
+        // A pooled bullet kills a soldier whose hit box (a trigger) it strikes; back from the pool, it strikes again.
+        EnemyStateMachine second = Soldier(new Vector3(60f, 0f, 0f));
+        second.GetComponent<BoxCollider>().isTrigger = true;
+        Spawn(second.gameObject);
+        EngineHost.Step();
+        GameObject round = heli.GetComponent<BulletPooling>().GetBullet();
+        void Fire(float height, Quaternion towards)
+        {
+            round.transform.position = new Vector3(60f, height, -5f);
+            round.transform.rotation = towards;
+            round.SetActive(true);
+        }
+        Fire(1f, Quaternion.identity);
+        Assert.Equal(1, Collide(1f, () => second.enemy.Dead, second));
+        Assert.True(EngineHost.RunUntil(() => !round.activeSelf, 4f));
+        Fire(3f, Quaternion.Euler(90f, 0f, 0f));
+        Collide(1f, () => !round.activeSelf, floor);
+        Assert.False(round.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 
