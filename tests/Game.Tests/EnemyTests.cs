@@ -343,7 +343,7 @@ public class EnemyTests : EnemyTest
 
     /// <summary>A drone: its route, its search points (its children, and their parent for a search), and the drone (named
     /// as the helicopter, whose bullets it shares) with its parts.</summary>
-    FlyingObjectStatesController Drone(Vector3 at)
+    FlyingObjectStatesController Drone(Vector3 at, bool skinned = false)
     {
         GameObject route = Node("DroneRoute");
         var waypoints = Enumerable.Range(0, 3).Select(i => Node("Waypoint" + i, route.transform, at + new Vector3(40f * (i - 1), 15f, 40f * (i % 2)))).ToList();
@@ -364,8 +364,10 @@ public class EnemyTests : EnemyTest
             ("bulletRateForEight", 0.1f), ("turretAngles", 30f));
         Add<FlyingObjectAnimations>(drone, ("helicopterTransform", Node("Body", drone.transform).transform), ("frontTiltDegrees", 10f),
             ("backTiltDegrees", 10f), ("sidesTiltDegrees", 10f));
-        Add<FlyingObjectDamaged>(drone, ("health", 100f), ("damageValue", 2), ("vehicleSkinRenderers", new List<SkinnedMeshRenderer>()),
-            ("vehicleRenderers", new List<MeshRenderer> { Add<MeshRenderer>(Node("Mesh", drone.transform), ("sharedMaterial", Skin())) }));
+        GameObject mesh = Node("Mesh", drone.transform);
+        Add<FlyingObjectDamaged>(drone, ("health", 100f), ("damageValue", 2),
+            ("vehicleSkinRenderers", skinned ? new List<SkinnedMeshRenderer> { Add<SkinnedMeshRenderer>(mesh, ("sharedMaterial", Skin())) } : new List<SkinnedMeshRenderer>()),
+            ("vehicleRenderers", skinned ? new List<MeshRenderer>() : new List<MeshRenderer> { Add<MeshRenderer>(mesh, ("sharedMaterial", Skin())) }));
         Add<FlyingObjectStatesController>(drone, ("cubeManager", cubes), ("numberOfCubes", 1), ("secondsToWaitForChase", 2f),
             ("secondsToWaitForSearching", 2f), ("secondsToStopSearching", 5f), ("secondsToChangeAttack", 8f));
         Parts(drone);
@@ -388,6 +390,24 @@ public class EnemyTests : EnemyTest
         Assert.Equal(new[] { "CHASE", "ATTACK" }, Watch(() => Field(drone, "controllerStates"), 10f, () => Field(drone, "controllerStates") == "ATTACK").Skip(3));
         Assert.True(Collide(3f, () => Health < 100f, player) > 0);
 
+        // With the player off to the side, the turret turned toward the player keeps that heading while it is pitched
+        // down over the horizontal distance, and while it is tilted to turretAngles for the figure eight's shots.
+        var attack = drone.GetComponent<FlyingObjectAttack>();
+        Transform turret = drone.transform.Find("Turret");
+        Vector3 stood = player.transform.position;
+        PlayerAt(drone.transform.position.x + 12f, drone.transform.position.z);
+        attack.IsInSight(player.transform.position);
+        float heading = turret.localEulerAngles.y;
+        Assert.True(attack.AimToPlayer(player.transform.position));
+        float pitch = (float)(System.Math.Atan2(drone.transform.position.y - 1f, 12f) * 180 / System.Math.PI) - drone.GetComponent<FlyingObjectAnimations>().GetFrontTiltDegrees();
+        float Off(float angle, float from) { return (angle - from + 540f) % 360f - 180f; }
+        Assert.Equal(0f, Off(turret.localEulerAngles.x, pitch), 1);
+        Assert.Equal(0f, Off(turret.localEulerAngles.y, heading), 1);
+        attack.Shoot2();
+        Assert.Equal(0f, Off(turret.localEulerAngles.x, 30f), 1);
+        Assert.Equal(0f, Off(turret.localEulerAngles.y, heading), 1);
+        PlayerAt(stood.x, stood.z);
+
         var bullets = Get<List<GameObject>>(drone.GetComponent<BulletPooling>(), "bulletList");
         Watch(() => Get<int>(drone, "attackType"), 10f, () => Get<int>(drone, "attackType") == 1);
         var flying = new HashSet<GameObject>(bullets.Where(b => b.activeSelf));
@@ -402,6 +422,18 @@ public class EnemyTests : EnemyTest
 
         Hut();
         Assert.Equal("SEARCH", Enumerable.Last(Watch(() => Field(drone, "controllerStates"), 5f, () => Field(drone, "controllerStates") == "SEARCH")));
+        // Searching, it flies at its speed to a search point and stops there to turn to the next.
+        var movement = drone.GetComponent<FlyingMovementController>();
+        Vector3 was = drone.transform.position;
+        float fastest = 0f;
+        Assert.Equal(new[] { 0, 1 }, Watch(() =>
+        {
+            fastest = Mathf.Max(fastest, Vector3.Distance(was, was = drone.transform.position));
+            return Get<int>(movement, "searchingWaypointCounter");
+        }, 8f, () => Get<int>(movement, "searchingWaypointCounter") == 1));
+        Assert.True(fastest < 10.1f * EngineHost.FrameTime, "step " + fastest);
+        EngineHost.Step();
+        Assert.Equal(was, drone.transform.position);
 
         drone.GetComponent<FlyingObjectDamaged>().ApplyDamage(30);
         Assert.Equal(0, ActiveCubes);
@@ -409,6 +441,17 @@ public class EnemyTests : EnemyTest
         Assert.Equal(10, ActiveCubes);
         EngineHost.Step();
         Assert.True(drone == null);
+
+        // A skinned drone with one material flies its route over two walls on its way, the second one met while it comes
+        // down from the first, and bursts into cubes when shot down.
+        Vector3 far = player.transform.position + new Vector3(150f, -1f, 0f);
+        foreach (var (x, top) in new[] { (14f, 25f), (35f, 30f) })
+            Box(Activate(Node("Wall", null, far + new Vector3(-x, top / 2f, 0f), null, 15)), new Vector3(1f, top, 30f));
+        drone = Drone(far, true);
+        Assert.True(EngineHost.RunUntil(() => drone.transform.position.y > 30f, 15f));
+        int cubesBefore = ActiveCubes;
+        drone.GetComponent<FlyingObjectDamaged>().ApplyDamage(50);
+        Assert.Equal(cubesBefore + 10, ActiveCubes);
         Assert.Empty(EngineHost.Exceptions);
     }
 
