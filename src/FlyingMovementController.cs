@@ -388,11 +388,11 @@ public class FlyingMovementController : MonoBehaviour {
         //func to move to next point when we have found the next point to move
         if (angle < 0.5f)
         {
-            //still looking for the target
+            //still looking for the target (a chase flies on by itself, with no waypoint flight)
             if (!searching)
             {
                 startRotatingToPoint = false;
-                startMoving = true;
+                startMoving = !chasing;
             }
 
             //if we are searching, the moving is desactivated for the issue with the trasnform parenting

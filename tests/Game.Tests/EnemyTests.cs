@@ -452,6 +452,40 @@ public class EnemyTests : EnemyTest
         int cubesBefore = ActiveCubes;
         drone.GetComponent<FlyingObjectDamaged>().ApplyDamage(50);
         Assert.Equal(cubesBefore + 10, ActiveCubes);
+        EngineHost.Step();
+
+        // A drone chasing the player climbs over a crane's boom with no waypoint flight on top of the chase; the player
+        // then hides in a hut close by, and the searching drone turns to its search point before it flies on.
+        Vector3 site = far + new Vector3(0f, 0f, 150f);
+        drone = Drone(site);
+        var moves = drone.GetComponent<FlyingMovementController>();
+        Assert.True(EngineHost.RunUntil(() => Get<bool>(moves, "startMoving"), 10f));
+        Vector3 ahead = Vector3.Scale(drone.transform.forward, new Vector3(1f, 0f, 1f)).normalized;
+        Box(Activate(Node("Boom", null, drone.transform.position + ahead * 10f + Vector3.up, null, 15)), new Vector3(2f, 4f, 20f));
+        Vector3 target = drone.transform.position + ahead * 45f;
+        PlayerAt(target.x, target.z);
+        was = drone.transform.position;
+        fastest = 0f;
+        float highest = 0f;
+        var chase = Watch(() =>
+        {
+            highest = Mathf.Max(highest, drone.transform.position.y);
+            Vector3 step = drone.transform.position - was;
+            was = drone.transform.position;
+            if (Field(drone, "controllerStates") == "CHASE") fastest = Mathf.Max(fastest, new Vector3(step.x, 0f, step.z).magnitude);
+            return Field(drone, "controllerStates");
+        }, 5f, () => Vector3.Distance(drone.transform.position, player.transform.position) < 35f);
+        Assert.Equal("CHASE", chase[chase.Count - 1]);
+        Assert.True(highest > 18f);
+        Assert.True(fastest < 10.1f * EngineHost.FrameTime, "chase step " + fastest);
+        Vector3 hide = drone.transform.position + ahead * 20f;
+        PlayerAt(hide.x, hide.z);
+        Hut();
+        Assert.Equal(new[] { "CHASE", "SEARCH" }, Watch(() => Field(drone, "controllerStates"), 3f, () => Field(drone, "controllerStates") == "SEARCH"));
+        EngineHost.Step();
+        Vector3 turning = drone.transform.position;
+        EngineHost.Step();
+        Assert.Equal(turning, drone.transform.position);
         Assert.Empty(EngineHost.Exceptions);
     }
 
