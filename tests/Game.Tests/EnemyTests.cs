@@ -454,14 +454,14 @@ public class EnemyTests : EnemyTest
         Assert.Equal(cubesBefore + 10, ActiveCubes);
         EngineHost.Step();
 
-        // A drone chasing the player climbs over a crane's boom with no waypoint flight on top of the chase; the player
+        // A drone chasing the player climbs over a crane's boom, which leaves the player in sight, with no waypoint flight on top of the chase; the player
         // then hides in a hut close by, and the searching drone turns to its search point before it flies on.
         Vector3 site = far + new Vector3(0f, 0f, 150f);
         drone = Drone(site);
         var moves = drone.GetComponent<FlyingMovementController>();
         Assert.True(EngineHost.RunUntil(() => Get<bool>(moves, "startMoving"), 10f));
         Vector3 ahead = Vector3.Scale(drone.transform.forward, new Vector3(1f, 0f, 1f)).normalized;
-        Box(Activate(Node("Boom", null, drone.transform.position + ahead * 10f + Vector3.up, null, 15)), new Vector3(2f, 4f, 20f));
+        BoxCollider boom = Box(Activate(Node("Boom", null, drone.transform.position + ahead * 10f + Vector3.up * 0.1f, null, 15)), new Vector3(2f, 0.4f, 20f));
         Vector3 target = drone.transform.position + ahead * 45f;
         PlayerAt(target.x, target.z);
         was = drone.transform.position;
@@ -476,7 +476,7 @@ public class EnemyTests : EnemyTest
             return Field(drone, "controllerStates");
         }, 5f, () => Vector3.Distance(drone.transform.position, player.transform.position) < 35f);
         Assert.Equal("CHASE", chase[chase.Count - 1]);
-        Assert.True(highest > 18f);
+        Assert.True(highest > boom.bounds.max.y);
         Assert.True(fastest < 10.1f * EngineHost.FrameTime, "chase step " + fastest);
         Vector3 hide = drone.transform.position + ahead * 20f;
         PlayerAt(hide.x, hide.z);
