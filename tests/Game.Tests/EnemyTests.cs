@@ -408,6 +408,14 @@ public class EnemyTests : EnemyTest
         Assert.Equal(0f, Off(turret.localEulerAngles.y, heading), 1);
         PlayerAt(stood.x, stood.z);
 
+        // A beam in front of the attacking drone: it climbs over it and holds its place, with no waypoint flight.
+        Vector3 hover = drone.transform.position;
+        BoxCollider beam = Box(Activate(Node("Beam", null, hover + new Vector3(0f, 0.1f, -6f), null, 15)), new Vector3(20f, 0.4f, 2f));
+        Assert.Equal(new[] { "ATTACK" }, Watch(() => Field(drone, "controllerStates"), 1.5f));
+        Assert.True(Vector3.Distance(hover, new Vector3(drone.transform.position.x, hover.y, drone.transform.position.z)) < 0.1f);
+        Assert.True(drone.transform.position.y > beam.bounds.max.y);
+        Object.Destroy(beam.gameObject);
+
         var bullets = Get<List<GameObject>>(drone.GetComponent<BulletPooling>(), "bulletList");
         Watch(() => Get<int>(drone, "attackType"), 10f, () => Get<int>(drone, "attackType") == 1);
         var flying = new HashSet<GameObject>(bullets.Where(b => b.activeSelf));
