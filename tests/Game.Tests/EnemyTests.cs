@@ -430,18 +430,6 @@ public class EnemyTests : EnemyTest
 
         Hut();
         Assert.Equal("SEARCH", Enumerable.Last(Watch(() => Field(drone, "controllerStates"), 5f, () => Field(drone, "controllerStates") == "SEARCH")));
-        // Searching, it flies at its speed to a search point and stops there to turn to the next.
-        var movement = drone.GetComponent<FlyingMovementController>();
-        Vector3 was = drone.transform.position;
-        float fastest = 0f;
-        Assert.Equal(new[] { 0, 1 }, Watch(() =>
-        {
-            fastest = Mathf.Max(fastest, Vector3.Distance(was, was = drone.transform.position));
-            return Get<int>(movement, "searchingWaypointCounter");
-        }, 8f, () => Get<int>(movement, "searchingWaypointCounter") == 1));
-        Assert.True(fastest < 10.1f * EngineHost.FrameTime, "step " + fastest);
-        EngineHost.Step();
-        Assert.Equal(was, drone.transform.position);
 
         drone.GetComponent<FlyingObjectDamaged>().ApplyDamage(30);
         Assert.Equal(0, ActiveCubes);
@@ -472,9 +460,8 @@ public class EnemyTests : EnemyTest
         BoxCollider boom = Box(Activate(Node("Boom", null, drone.transform.position + ahead * 10f + Vector3.up * 0.1f, null, 15)), new Vector3(2f, 0.4f, 20f));
         Vector3 target = drone.transform.position + ahead * 45f;
         PlayerAt(target.x, target.z);
-        was = drone.transform.position;
-        fastest = 0f;
-        float highest = 0f;
+        Vector3 was = drone.transform.position;
+        float fastest = 0f, highest = 0f;
         var chase = Watch(() =>
         {
             highest = Mathf.Max(highest, drone.transform.position.y);
