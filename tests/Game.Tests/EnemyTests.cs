@@ -376,7 +376,7 @@ public class EnemyTests : EnemyTest
 
     // J41: a flying drone takes off and flies its route, chases the player it sees, attacks in range (facing the player,
     // then flying a figure eight around the player, firing on each swing out), searches for a player who hides, and
-    // bursts into cubes when shot down.
+    // bursts into cubes when shot down. Drones climb over what is in their way in any state, and aim their turret.
     [Fact]
     public void DroneFliesChasesAttacksInTwoWaysSearchesAndIsShotDown()
     {
