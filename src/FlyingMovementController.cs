@@ -249,6 +249,7 @@ public class FlyingMovementController : MonoBehaviour {
     {
         startMoving = false;
         startRotatingToPoint = false;
+        startChasingPlayer = false;
         startRotatingToSearchPoint = true;
         startAttacking = false;
     }
@@ -387,11 +388,11 @@ public class FlyingMovementController : MonoBehaviour {
         //func to move to next point when we have found the next point to move
         if (angle < 0.5f)
         {
-            //still looking for the target
+            //still looking for the target (a chase flies on by itself, with no waypoint flight)
             if (!searching)
             {
                 startRotatingToPoint = false;
-                startMoving = true;
+                startMoving = !chasing;
             }
 
             //if we are searching, the moving is desactivated for the issue with the trasnform parenting
@@ -424,6 +425,7 @@ public class FlyingMovementController : MonoBehaviour {
 
                     //fly up until the helicopter is over the object
                     avoidingState = AvoidingState.foundObstacle;
+                    StopCoroutine("FlyDown");
                     StartCoroutine("FlyUp");
                 }
                 break;
@@ -435,9 +437,9 @@ public class FlyingMovementController : MonoBehaviour {
                 {
                     StopCoroutine("FlyUp");
 
-                    //when we found an obstacle, we go forward this way the helicopter doesn't get stuck in the object
+                    //when we found an obstacle in flight, we go forward this way the helicopter doesn't get stuck in the object
                     avoidingState = AvoidingState.passingObstacle;
-                    startMoving = true;
+                    startMoving = !startChasingPlayer && !startAttacking && !startSearching && !startRotatingToSearchPoint;
                 }
                 break;
 
@@ -510,7 +512,7 @@ public class FlyingMovementController : MonoBehaviour {
 
                 flyingObjectAnimations.StopTilts();
 
-                startMoving = false;
+                startSearching = false;
                 startRotatingToSearchPoint = true;
             }
         }

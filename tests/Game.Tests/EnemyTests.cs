@@ -39,12 +39,15 @@ public class EnemyTests : EnemyTest
         Spawn(machine.gameObject);
         Assert.Equal(new[] { Enemy.State.Init, Enemy.State.Idle, Enemy.State.Roam, Enemy.State.Idle }, Watch(() => machine.state, 12f).Take(4));
 
+        // The player leans to the right: shots hit either the body or the lean collider, each hurting the player once.
+        player.transform.Find("LeanCollider").localPosition = new Vector3(0.5f, 0f, 0.6f);
         PlayerAt(0f, 18f);
         var shots = new List<float>();
+        var hurt = new List<float>();
         float last = Health;
         var states = Watch(() =>
         {
-            if (Health < last) shots.Add(Time.time);
+            if (Health < last) { shots.Add(Time.time); hurt.Add(last - Health); }
             last = Health;
             return machine.state;
         }, 30f, () => shots.Count == 9);
@@ -54,6 +57,7 @@ public class EnemyTests : EnemyTest
         Assert.Equal(new[] { 0, 0, 1, 0, 0, 1, 0, 0 }, gaps.Select(g => g > 1f ? 1 : 0));
         Assert.All(gaps, g => Assert.True(g >= 0.15f && (g < 0.2f || Mathf.Abs(g + 0.33f - 1.5f) < 0.05f), "gap " + g));
         Assert.InRange(Health, 10f, 55f);
+        Assert.All(hurt, h => Assert.InRange(h, 5f, 9f));
         Assert.False(machine.GetComponentInChildren<EnemyWeapon>().muzzleFlash.enabled);
 
         PlayerAt(0f, -60f);
@@ -158,7 +162,8 @@ public class EnemyTests : EnemyTest
         Level();
         GameObject body = Tank();
         var state = body.GetComponent<TankStateController>();
-        Assert.Same(player.transform, state.player.transform.parent);
+        Assert.Same(player.gameObject, state.player);
+        Assert.Same(player.GetComponent<Rigidbody>(), body.GetComponentInParent<GetVelocity>().player);
         Assert.Same(cubes, body.GetComponent<TankAIController>().CubeManager);
 
         PlayerAt(0f, -30f);
@@ -187,6 +192,12 @@ public class EnemyTests : EnemyTest
         float away = Vector3.Distance(body.transform.position, spotted);
         EngineHost.Run(0.5f);
         Assert.True(Vector3.Distance(body.transform.position, spotted) < away - 1f);
+        // There the search ends; the player shows up beyond the tank, and it fires for as long as it sees the player.
+        Assert.True(EngineHost.RunUntil(() => state.myAIState != AI._Searching, 9f));
+        Vector3 beyond = body.transform.position + (spotted - body.transform.position).normalized * 15f;
+        PlayerAt(beyond.x, beyond.z);
+        EngineHost.Step();
+        Assert.Equal(new[] { AI._Firing }, Watch(() => state.myAIState, 10f));
 
         // The player's shots (Weapon.ApplyDamage) take damageDealt times their points each.
         for (int i = 0; i < 5; i++) body.GetComponent<TankDamaged>().ApplyDamage(10);
@@ -204,7 +215,7 @@ public class EnemyTests : EnemyTest
     {
         GameObject bullet = Has(Node("HelicopterBullet", null, default(Vector3), null, Bullets), typeof(Rigidbody));
         Box(bullet, new Vector3(0.2f, 0.2f, 0.5f));
-        Add<HelicopterBullet>(bullet, ("damage", 4), ("speed", 3000f), ("secondsForDestroy", 3f), ("isBomb", bomb), ("radiusForAreaDamage", bomb ? 25f : 1f), ("areaDamage", 10f));
+        Add<HelicopterBullet>(bullet, ("damage", 4), ("speed", 50f), ("secondsForDestroy", 3f), ("isBomb", bomb), ("radiusForAreaDamage", bomb ? 25f : 1f), ("areaDamage", 10f));
         return EngineHost.Prefab(bullet);
     }
 
@@ -308,12 +319,31 @@ public class EnemyTests : EnemyTest
         EngineHost.Step();
         EngineHost.Step();
         Assert.Equal(Enemy.State.Dead, soldier.state);
+
+        // A pooled bullet kills a soldier whose hit box (a trigger) it strikes; back from the pool, it strikes again.
+        EnemyStateMachine second = Soldier(new Vector3(60f, 0f, 0f));
+        second.GetComponent<BoxCollider>().isTrigger = true;
+        Spawn(second.gameObject);
+        EngineHost.Step();
+        GameObject round = heli.GetComponent<BulletPooling>().GetBullet();
+        void Fire(float height, Quaternion towards)
+        {
+            round.transform.position = new Vector3(60f, height, -5f);
+            round.transform.rotation = towards;
+            round.SetActive(true);
+        }
+        Fire(1f, Quaternion.identity);
+        Assert.Equal(1, Collide(1f, () => second.enemy.Dead, second));
+        Assert.True(EngineHost.RunUntil(() => !round.activeSelf, 4f));
+        Fire(3f, Quaternion.Euler(90f, 0f, 0f));
+        Collide(1f, () => !round.activeSelf, floor);
+        Assert.False(round.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 
     /// <summary>A drone: its route, its search points (its children, and their parent for a search), and the drone (named
     /// as the helicopter, whose bullets it shares) with its parts.</summary>
-    FlyingObjectStatesController Drone(Vector3 at)
+    FlyingObjectStatesController Drone(Vector3 at, bool skinned = false)
     {
         GameObject route = Node("DroneRoute");
         var waypoints = Enumerable.Range(0, 3).Select(i => Node("Waypoint" + i, route.transform, at + new Vector3(40f * (i - 1), 15f, 40f * (i % 2)))).ToList();
@@ -334,8 +364,10 @@ public class EnemyTests : EnemyTest
             ("bulletRateForEight", 0.1f), ("turretAngles", 30f));
         Add<FlyingObjectAnimations>(drone, ("helicopterTransform", Node("Body", drone.transform).transform), ("frontTiltDegrees", 10f),
             ("backTiltDegrees", 10f), ("sidesTiltDegrees", 10f));
-        Add<FlyingObjectDamaged>(drone, ("health", 100f), ("damageValue", 2), ("vehicleSkinRenderers", new List<SkinnedMeshRenderer>()),
-            ("vehicleRenderers", new List<MeshRenderer> { Add<MeshRenderer>(Node("Mesh", drone.transform), ("sharedMaterial", Skin())) }));
+        GameObject mesh = Node("Mesh", drone.transform);
+        Add<FlyingObjectDamaged>(drone, ("health", 100f), ("damageValue", 2),
+            ("vehicleSkinRenderers", skinned ? new List<SkinnedMeshRenderer> { Add<SkinnedMeshRenderer>(mesh, ("sharedMaterial", Skin())) } : new List<SkinnedMeshRenderer>()),
+            ("vehicleRenderers", skinned ? new List<MeshRenderer>() : new List<MeshRenderer> { Add<MeshRenderer>(mesh, ("sharedMaterial", Skin())) }));
         Add<FlyingObjectStatesController>(drone, ("cubeManager", cubes), ("numberOfCubes", 1), ("secondsToWaitForChase", 2f),
             ("secondsToWaitForSearching", 2f), ("secondsToStopSearching", 5f), ("secondsToChangeAttack", 8f));
         Parts(drone);
@@ -344,7 +376,7 @@ public class EnemyTests : EnemyTest
 
     // J41: a flying drone takes off and flies its route, chases the player it sees, attacks in range (facing the player,
     // then flying a figure eight around the player, firing on each swing out), searches for a player who hides, and
-    // bursts into cubes when shot down.
+    // bursts into cubes when shot down. Drones climb over what is in their way in any state, and aim their turret.
     [Fact]
     public void DroneFliesChasesAttacksInTwoWaysSearchesAndIsShotDown()
     {
@@ -357,6 +389,32 @@ public class EnemyTests : EnemyTest
         PlayerAt(drone.transform.position.x, drone.transform.position.z - 40f);
         Assert.Equal(new[] { "CHASE", "ATTACK" }, Watch(() => Field(drone, "controllerStates"), 10f, () => Field(drone, "controllerStates") == "ATTACK").Skip(3));
         Assert.True(Collide(3f, () => Health < 100f, player) > 0);
+
+        // With the player off to the side, the turret turned toward the player keeps that heading while it is pitched
+        // down over the horizontal distance, and while it is tilted to turretAngles for the figure eight's shots.
+        var attack = drone.GetComponent<FlyingObjectAttack>();
+        Transform turret = drone.transform.Find("Turret");
+        Vector3 stood = player.transform.position;
+        PlayerAt(drone.transform.position.x + 12f, drone.transform.position.z);
+        attack.IsInSight(player.transform.position);
+        float heading = turret.localEulerAngles.y;
+        Assert.True(attack.AimToPlayer(player.transform.position));
+        float pitch = (float)(System.Math.Atan2(drone.transform.position.y - 1f, 12f) * 180 / System.Math.PI) - drone.GetComponent<FlyingObjectAnimations>().GetFrontTiltDegrees();
+        float Off(float angle, float from) { return (angle - from + 540f) % 360f - 180f; }
+        Assert.Equal(0f, Off(turret.localEulerAngles.x, pitch), 1);
+        Assert.Equal(0f, Off(turret.localEulerAngles.y, heading), 1);
+        attack.Shoot2();
+        Assert.Equal(0f, Off(turret.localEulerAngles.x, 30f), 1);
+        Assert.Equal(0f, Off(turret.localEulerAngles.y, heading), 1);
+        PlayerAt(stood.x, stood.z);
+
+        // A beam in front of the attacking drone: it climbs over it and holds its place, with no waypoint flight.
+        Vector3 hover = drone.transform.position;
+        BoxCollider beam = Box(Activate(Node("Beam", null, hover + new Vector3(0f, 0.1f, -6f), null, 15)), new Vector3(20f, 0.4f, 2f));
+        Assert.Equal(new[] { "ATTACK" }, Watch(() => Field(drone, "controllerStates"), 1.5f));
+        Assert.True(Vector3.Distance(hover, new Vector3(drone.transform.position.x, hover.y, drone.transform.position.z)) < 0.1f);
+        Assert.True(drone.transform.position.y > beam.bounds.max.y);
+        Object.Destroy(beam.gameObject);
 
         var bullets = Get<List<GameObject>>(drone.GetComponent<BulletPooling>(), "bulletList");
         Watch(() => Get<int>(drone, "attackType"), 10f, () => Get<int>(drone, "attackType") == 1);
@@ -379,6 +437,50 @@ public class EnemyTests : EnemyTest
         Assert.Equal(10, ActiveCubes);
         EngineHost.Step();
         Assert.True(drone == null);
+
+        // A skinned drone with one material flies its route over two walls on its way, the second one met while it comes
+        // down from the first, and bursts into cubes when shot down.
+        Vector3 far = player.transform.position + new Vector3(150f, -1f, 0f);
+        foreach (var (x, top) in new[] { (14f, 25f), (35f, 30f) })
+            Box(Activate(Node("Wall", null, far + new Vector3(-x, top / 2f, 0f), null, 15)), new Vector3(1f, top, 30f));
+        drone = Drone(far, true);
+        Assert.True(EngineHost.RunUntil(() => drone.transform.position.y > 30f, 15f));
+        int cubesBefore = ActiveCubes;
+        drone.GetComponent<FlyingObjectDamaged>().ApplyDamage(50);
+        Assert.Equal(cubesBefore + 10, ActiveCubes);
+        EngineHost.Step();
+
+        // A drone chasing the player climbs over a crane's boom, which leaves the player in sight, with no waypoint flight on top of the chase; the player
+        // then hides in a hut close by, and the searching drone turns to its search point before it flies on.
+        Vector3 site = far + new Vector3(0f, 0f, 150f);
+        drone = Drone(site);
+        var moves = drone.GetComponent<FlyingMovementController>();
+        Assert.True(EngineHost.RunUntil(() => Get<bool>(moves, "startMoving"), 10f));
+        Vector3 ahead = Vector3.Scale(drone.transform.forward, new Vector3(1f, 0f, 1f)).normalized;
+        BoxCollider boom = Box(Activate(Node("Boom", null, drone.transform.position + ahead * 10f + Vector3.up * 0.1f, null, 15)), new Vector3(2f, 0.4f, 20f));
+        Vector3 target = drone.transform.position + ahead * 45f;
+        PlayerAt(target.x, target.z);
+        Vector3 was = drone.transform.position;
+        float fastest = 0f, highest = 0f;
+        var chase = Watch(() =>
+        {
+            highest = Mathf.Max(highest, drone.transform.position.y);
+            Vector3 step = drone.transform.position - was;
+            was = drone.transform.position;
+            if (Field(drone, "controllerStates") == "CHASE") fastest = Mathf.Max(fastest, new Vector3(step.x, 0f, step.z).magnitude);
+            return Field(drone, "controllerStates");
+        }, 5f, () => Vector3.Distance(drone.transform.position, player.transform.position) < 35f);
+        Assert.Equal("CHASE", chase[chase.Count - 1]);
+        Assert.True(highest > boom.bounds.max.y);
+        Assert.True(fastest < 10.1f * EngineHost.FrameTime, "chase step " + fastest);
+        Vector3 hide = drone.transform.position + ahead * 20f;
+        PlayerAt(hide.x, hide.z);
+        Hut();
+        Assert.Equal(new[] { "CHASE", "SEARCH" }, Watch(() => Field(drone, "controllerStates"), 3f, () => Field(drone, "controllerStates") == "SEARCH"));
+        EngineHost.Step();
+        Vector3 turning = drone.transform.position;
+        EngineHost.Step();
+        Assert.Equal(turning, drone.transform.position);
         Assert.Empty(EngineHost.Exceptions);
     }
 
