@@ -232,7 +232,7 @@ public class LeaderboardManager : MonoBehaviour
             }
         }
         UIPoitSystemController uiPointSystemController = Locator.Get<UIPoitSystemController>();
-        leaderboardRanks[3].text = playerScore.rank.ToString()+ "°";
+        leaderboardRanks[3].text = playerScore != null ? playerScore.rank.ToString() + "°" : string.Empty;
         leaderboardNames[3].text = PlayGamesPlatform.Instance.GetUserDisplayName();
         leaderboardScores[3].text = uiPointSystemController != null ? uiPointSystemController.Scores[4].ToString() : "No data";
     }

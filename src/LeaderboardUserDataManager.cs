@@ -79,6 +79,7 @@ public class LeaderboardUserDataManager : MonoBehaviour
             TimeSpan, (data) =>
             {
                 playerScore = data.PlayerScore;
+                if (playerScore == null) return;
                 ranks[index] = playerScore.rank.ToString();
                 scores[index] = playerScore.formattedValue.ToString();
             });

@@ -46,7 +46,8 @@ namespace GooglePlayGames
         }
 
         // Each player's best score reported in the time span, ranked by value (highest first), the
-        // first rowCount of them. PlayerScore is the signed-in player's entry (rank 0 when he has none).
+        // first rowCount of them. PlayerScore is the signed-in player's entry (null when he has none, as the service
+        // then sends no player info).
         // Without a signed-in player the data is empty.
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
@@ -77,8 +78,7 @@ namespace GooglePlayGames
                 .Select((s, i) => new Score(s.leaderboardID, s.value, s.userID, s.date, i + 1))
                 .ToArray();
 
-            IScore player = ranked.FirstOrDefault(s => s.userID == m_LocalUser.id)
-                ?? new Score(leaderboardId, 0, m_LocalUser.id, DateTime.Now, 0);
+            IScore player = ranked.FirstOrDefault(s => s.userID == m_LocalUser.id);
             callback(new LeaderboardScoreData(player, ranked.Take(rowCount).ToArray()));
         }
     }

@@ -48,6 +48,8 @@ public class LeaderboardTests : EngineTest
         LaunchController launch = SignIn();
         Assert.True(Social.localUser.authenticated);
         LeaderboardManager board = ResultLeaderboard("LEADERBOARD_ID_LEVEL_2");
+        board.ShowAllTimeResults();   // no score yet: the player's row has his name and no rank
+        Assert.Equal(new[] { "", Social.localUser.userName }, new[] { board.leaderboardRanks[3].text, board.leaderboardNames[3].text });
 
         board.AddScore(900, "LEADERBOARD_ID_LEVEL_2");
         board.AddScore(1500, "LEADERBOARD_ID_LEVEL_2");
@@ -109,8 +111,8 @@ public class LeaderboardTests : EngineTest
         EngineHost.Run(0.1f);
 
         Assert.True(Social.localUser.authenticated);
-        Assert.All(uiRanks, t => Assert.Equal("0", t.text));
-        Assert.All(uiScores, t => Assert.Equal("0", t.text));
+        Assert.All(uiRanks, t => Assert.Equal("", t.text));   // no score posted on any level yet
+        Assert.All(uiScores, t => Assert.Equal("", t.text));
         Assert.Empty(EngineHost.Exceptions);
 
         LeaderboardManager board = ResultLeaderboard("LEADERBOARD_ID_LEVEL_1");
@@ -119,7 +121,7 @@ public class LeaderboardTests : EngineTest
         LoadScene("Menu");
         ui.Tap("menu/main_button_panel/play_button");
         EngineHost.Run(5.1f);
-        Assert.Equal(new[] { "1", "1500", "1", "400", "0" }, new[] { uiRanks[0].text, uiScores[0].text, uiRanks[1].text, uiScores[1].text, uiRanks[2].text });
+        Assert.Equal(new[] { "1", "1500", "1", "400", "" }, new[] { uiRanks[0].text, uiScores[0].text, uiRanks[1].text, uiScores[1].text, uiRanks[2].text });
         Assert.True(trophies[0].gameObject.activeSelf && !medals[0].activeSelf);
         Assert.False(trophies[2].gameObject.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
