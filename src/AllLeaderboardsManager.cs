@@ -447,10 +447,11 @@ public class AllLeaderboardsManager : MonoBehaviour, IPopup, AdStatusCallback
     {
         messageLog.text += "There was " + profiles.Length + " profiles loaded \n";
         nameList.Clear();
-        foreach (var p in profiles)
+        foreach (var id in nameIDList)
         {
-            nameList.Add(p.userName);
-            messageLog.text += "PROFILE NAME = " + p.userName + " \n";
+            IUserProfile p = System.Array.Find(profiles, u => u.id == id);
+            nameList.Add(p != null ? p.userName : string.Empty);
+            messageLog.text += "PROFILE NAME = " + nameList[nameList.Count - 1] + " \n";
         }
         for (int i = 0; i < rankList.Count; i++)
         {
@@ -463,7 +464,7 @@ public class AllLeaderboardsManager : MonoBehaviour, IPopup, AdStatusCallback
     void OnLeaderboardLocalUserRankMatch()
     {
         messageLog.text += "Local User ID: " + Social.localUser.id;
-        for (int i = 1; i < 100; i++)
+        for (int i = 0; i < 100; i++)
         {
             messageLog.text += "clearing to standard record UI, index: " + i;
             grid.GetChild(i).GetChild(3).gameObject.SetActive(false);
@@ -471,7 +472,7 @@ public class AllLeaderboardsManager : MonoBehaviour, IPopup, AdStatusCallback
         for (int i = 0; i < nameIDList.Count; i++)
         {
             messageLog.text += "\nUser ID: " + nameIDList[i];
-            if (PlayGamesPlatform.Instance.GetUserDisplayName() == nameList[i])
+            if (Social.localUser.id == nameIDList[i])
             {
                 messageLog.text += "\nLocal User Rank Found" + i;
                 if (i < 100)

@@ -204,10 +204,10 @@ public class LeaderboardManager : MonoBehaviour
     void UsersLoaded(IUserProfile[] profiles)
     {
         nameList.Clear();
-        foreach (var p in profiles)
+        foreach (var id in nameIDList)
         {
-            nameList.Add(p.userName);
-
+            IUserProfile p = System.Array.Find(profiles, u => u.id == id);
+            nameList.Add(p != null ? p.userName : string.Empty);
         }
         int i = Mathf.Min(leaderboardNames.Length - 1, nameList.Count);
 
@@ -223,7 +223,7 @@ public class LeaderboardManager : MonoBehaviour
     {
         for (int i = 0; i < nameList.Count; i++)
         {
-            if (PlayGamesPlatform.Instance.GetUserDisplayName() == nameList[i])
+            if (Social.localUser.id == nameIDList[i])
             {
                 leaderboardRanks[3].text = rankList[i].ToString() + "°";
                 leaderboardNames[3].text = nameList[i];

@@ -13,8 +13,15 @@ public class LeaderboardTests : EngineTest
         return items;
     }
 
+    /// <summary>Play Games with other players on its boards; only the signed-in player's profile loads.</summary>
+    class Rivals : PlayGamesPlatform
+    {
+        public void Post(string board, long value, string player) { m_Scores.Add(new UnityEngine.SocialPlatforms.Impl.Score(board, value, player, DateTime.Now, 0)); }
+    }
+
     static LaunchController SignIn()
     {
+        typeof(PlayGamesPlatform).GetField("s_Instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, new Rivals());
         new GameObject("Locator").AddComponent<Locator>();
         Create<InternetPing>("InternetPing", c => c.m_PingAddress = SettingsServer.Down);
         LaunchController launch = Create<LaunchController>("LaunchController");
@@ -73,6 +80,11 @@ public class LeaderboardTests : EngineTest
         launch.GooglePlayLogIn();
         board.ShowAllTimeResults();
         Assert.Equal("1500", board.leaderboardScores[0].text);
+
+        ((Rivals)PlayGamesPlatform.Instance).Post("LEADERBOARD_ID_LEVEL_2", 2000, "rival");   // a player whose profile does not load
+        board.ShowAllTimeResults();
+        Assert.Equal(new[] { "2000", "", "1500", Social.localUser.userName, "2°" },
+            new[] { board.leaderboardScores[0].text, board.leaderboardNames[0].text, board.leaderboardScores[1].text, board.leaderboardNames[1].text, board.leaderboardRanks[3].text });
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -191,6 +203,12 @@ public class LeaderboardTests : EngineTest
         Assert.Equal("450", Cell(0, 2).text);
         Assert.Equal("Level 3", Get<Text>(popup, "info").text);
         Assert.True(Get<GameObject[]>(popup, "buttonSelected")[2].GetComponent<Toggle>().isOn);
+
+        ((Rivals)PlayGamesPlatform.Instance).Post("YOUR_LEADERBOARD_ID_LEVEL_3", 600, "rival");   // a player whose profile does not load
+        popup.OnClick(new GameObject("LdrBrdWeekBtn"));
+        EngineHost.Run(1.1f);
+        Assert.Equal(new[] { "600", "", "450", Social.localUser.userName, "2°" }, new[] { Cell(0, 2).text, Cell(0, 1).text, Cell(1, 2).text, Cell(1, 1).text, Cell(1, 3, 0, 0).text });
+        Assert.True(grid.GetChild(1).GetChild(3).gameObject.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
