@@ -3,7 +3,8 @@
  * initialization either waits for the connectivity checker's event or runs at once. It then starts
  * the SDK with the ID from HeyzapSettings and prefetches both ad types. The Play methods show an
  * ad only if one is already available and return whether it was shown. Some of them fetch the next
- * ad right after showing, and the rewarded path grants the reward as soon as the ad is shown.
+ * ad right after showing, and the rewarded path grants the reward when the SDK reports that the
+ * video was watched to its end.
  */
 using Heyzap;
 using UnityEngine;
@@ -48,6 +49,10 @@ public class HeyzapAdNetwork : MonoBehaviour
 
         HZInterstitialAd.Fetch();
         HZIncentivizedAd.Fetch();
+        HZIncentivizedAd.SetDisplayListener((state, tag) =>
+        {
+            if (state == "incentivized_result_complete") LoadCascadeSettings.instance.ReceiveReward();
+        });
     }
     #endregion
 
@@ -138,8 +143,6 @@ public class HeyzapAdNetwork : MonoBehaviour
             HZIncentivizedAd.Show();
             Debug.LogFormat("<color=green>Heyzap Ad played</color>");
             HZIncentivizedAd.Fetch();
-            // The reward is granted as soon as the ad is shown, not on completion.
-            LoadCascadeSettings.instance.ReceiveReward();
             return true;
         }
 

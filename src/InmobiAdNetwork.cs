@@ -105,8 +105,8 @@ public class InmobiAdNetwork : MonoBehaviour
 
     /// <summary>
     /// incentivized picks the rewarded ad, otherwise the interstitial; returns true only when the
-    /// chosen ad was ready and Show was called, and false when it has not loaded yet or its load
-    /// failed.
+    /// chosen ad was ready and Show was called, and false when it has not loaded yet, its load
+    /// failed or the SDK has not been initialized.
     /// </summary>
     public static bool PlayAd(string placementName, bool incentivized)
     {
@@ -117,7 +117,7 @@ public class InmobiAdNetwork : MonoBehaviour
         if (incentivized)
         {
             Debug.Log("Rewarded");
-            if (rewardedVideo.isReady())
+            if (rewardedVideo != null && rewardedVideo.isReady())
             {
                 rewardedVideo.Show();
                 Debug.LogFormat("<color=green>Inmobi ad played</color>");
@@ -127,7 +127,7 @@ public class InmobiAdNetwork : MonoBehaviour
             return false;
         }
 
-        if (interstitialAd.isReady())
+        if (interstitialAd != null && interstitialAd.isReady())
         {
             interstitialAd.Show();
             Debug.LogFormat("<color=green>Inmobi played</color>");

@@ -2,7 +2,8 @@
  * Hooks Tapjoy connection and video events and, once the SDK reports a successful connection,
  * creates a single placement and requests its content. Initialization waits for the connection
  * checker's start event when a checker exists. PlayAd shows that placement's content when it is
- * ready, whatever placement name or incentive flag is passed, and grants the reward immediately.
+ * ready, whatever placement name is passed, and requests the next; the reward is granted when the
+ * video of an incentivized play completes.
  */
 using TapjoyUnity;
 using UnityEngine;
@@ -10,6 +11,7 @@ using UnityEngine;
 public class TapjoyAdNetwork : MonoBehaviour
 {
     static TJPlacement p;
+    static bool incentivized;
 
     void Awake()
     {
@@ -37,13 +39,14 @@ public class TapjoyAdNetwork : MonoBehaviour
 
     static void Tapjoy_OnVideoComplete()
     {
+        if (incentivized) LoadCascadeSettings.instance.ReceiveReward();
     }
 
     static void HandleConnectSuccess()
     {
         Debug.Log("TAPJOY CONNECT SUCCESS");
-        // The placement is created only here, so PlayAd depends on a successful connection having
-        // happened first.
+        // The placement is created only here, so PlayAd returns false until a successful connection
+        // has happened.
         p = TJPlacement.CreatePlacement("ad5Death");
         p.RequestContent();
         TJPlacement.OnRequestSuccess += HandlePlacementRequestSuccess;
@@ -68,10 +71,11 @@ public class TapjoyAdNetwork : MonoBehaviour
 
     public static bool PlayAd(string placementName, bool isIncentivized)
     {
-        if (p.IsContentReady())
+        if (p != null && p.IsContentReady())
         {
+            incentivized = isIncentivized;
             p.ShowContent();
-            LoadCascadeSettings.instance.ReceiveReward();
+            p.RequestContent();
             return true;
         }
         else return false;

@@ -1,9 +1,9 @@
 /*
  * Initializes Unity Ads with the app id from its settings asset when the platform supports it, and
  * shows placements on request. Initialization waits for the connection checker's start event when
- * a checker exists; otherwise it runs in Awake. Every show passes the same ShowOptions, so all
- * results, rewarded or not, arrive at one callback. That callback grants the reward only for a
- * finished view.
+ * a checker exists; otherwise it runs in Awake. Every incentivized show passes the same
+ * ShowOptions, so their results arrive at one callback. That callback grants the reward only for a
+ * finished view; other shows pass no options and pay nothing.
  */
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -40,7 +40,7 @@ public class UnityAdNetwork : MonoBehaviour
             Advertisement.Initialize(settings.AppID, false);
             Debug.LogFormat("<color=blue>UnityAds.isInitialize: {0}</color>", Advertisement.isInitialized);
             // The options are built only here, inside the supported branch, and are reused for
-            // every show.
+            // every incentivized show.
             options = new ShowOptions { resultCallback = HandleShowResult };
         }
 
@@ -49,8 +49,7 @@ public class UnityAdNetwork : MonoBehaviour
     {
         switch (result)
         {
-            // A finished view of any placement, interstitials included, pays the reward; skipped
-            // and failed views pay nothing.
+            // A finished incentivized view pays the reward; skipped and failed views pay nothing.
             case ShowResult.Finished:
                 Debug.LogFormat("--- UnityAds: The ad was successfully shown. ---");
                 LoadCascadeSettings.instance.ReceiveReward();
@@ -72,10 +71,10 @@ public class UnityAdNetwork : MonoBehaviour
             return false;
         }
 
-        return PlayNormalAd(placementName);
+        return PlayNormalAd(placementName, isIncentivized);
     }
 
-    public static bool PlayNormalAd(string zoneID)
+    public static bool PlayNormalAd(string zoneID, bool isIncentivized)
     {
         Debug.Log("UNITY ADS is initialized? " + Advertisement.isInitialized);
         if (!Advertisement.isSupported || !Advertisement.isInitialized) return false;
@@ -98,7 +97,7 @@ public class UnityAdNetwork : MonoBehaviour
         if (Advertisement.IsReady(zoneID))
         {
             Debug.Log("Showing Ad");
-            Advertisement.Show(zoneID, options);
+            Advertisement.Show(zoneID, isIncentivized ? options : null);
             Debug.LogFormat("<color=green>Unity Ad played</color>");
             return true;
         }

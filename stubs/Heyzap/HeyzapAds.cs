@@ -36,9 +36,18 @@ namespace Heyzap
         }
     }
 
+    // A shown video plays to its end; the display listener hears "show", "incentivized_result_complete" and "hide".
     public static class HZIncentivizedAd
     {
+        public delegate void AdDisplayListener(string state, string tag);
+
         private static bool s_Available;
+        private static AdDisplayListener s_Listener;
+
+        public static void SetDisplayListener(AdDisplayListener listener)
+        {
+            s_Listener = listener;
+        }
 
         public static void Fetch()
         {
@@ -53,6 +62,13 @@ namespace Heyzap
         public static void Show()
         {
             Debug.Log("Heyzap: incentivized ad " + (s_Available ? "watched" : "not available"));
+            if (s_Available && s_Listener != null)
+            {
+                foreach (string state in new[] { "show", "incentivized_result_complete", "hide" })
+                {
+                    s_Listener(state, "default");
+                }
+            }
             s_Available = false;
         }
     }

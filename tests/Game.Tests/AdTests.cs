@@ -84,6 +84,8 @@ public class AdTests : EngineTest
         device.HasVideo = true;
         plusCubes.up();
         Assert.Equal(before + 100, BlockCurrency.Balance);
+        device.HasVideo = false;
+        LoadCascadeSettings.instance.ShowAd(true);   // no screen waiting for the answer
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -113,6 +115,9 @@ public class AdTests : EngineTest
             loading.SetActive(false);
             EngineHost.Step();
             Assert.DoesNotContain("Ironsource", Log);
+            Assert.False(TapjoyAdNetwork.PlayAd("death", true));   // not started yet: no ad, nothing thrown
+            Assert.False(InmobiAdNetwork.PlayAd("death", true));
+            Assert.False(InmobiAdNetwork.PlayAd("menu", false));
             Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
             EngineHost.Step();
         }
@@ -137,6 +142,8 @@ public class AdTests : EngineTest
 
         Assert.True(HeyzapAdNetwork.PlayAd("menu", false));
         Assert.True(InmobiAdNetwork.PlayAd("menu", false));
+        Assert.True(UnityAdNetwork.PlayAd("video", false));   // watched to the end, but not an incentivized ad
+        Assert.True(TapjoyAdNetwork.PlayAd("menu", false));   // content was requested again after the first show
         manager.ShowInterstitial();
         Assert.Contains("IronSource: interstitial DefaultInterstitial watched", Log);
         Assert.Equal(6, rewards);
