@@ -100,6 +100,10 @@ public class LeaderboardUserDataManager : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(timeToRefresh);
+            for (int i = 0; i < ranks.Length; i++)
+            {
+                LoadScores(leaderboardIds[i], i, LeaderboardTimeSpan.AllTime);
+            }
             NewLevelSelectManager.instance.GetLeaderboardData();
         }
     }

@@ -105,6 +105,7 @@ public class LoadCascadeSettings : MonoBehaviour
 
     void GetRetrievedData(string jsonData)
     {
+        if (MiniJSON2.Json.Deserialize(jsonData) == null) { GetSavedData(); return; }
         SaveData(jsonData);
 
         Debug.Log(jsonData);
