@@ -204,10 +204,10 @@ public class LeaderboardManager : MonoBehaviour
     void UsersLoaded(IUserProfile[] profiles)
     {
         nameList.Clear();
-        foreach (var p in profiles)
+        foreach (var id in nameIDList)
         {
-            nameList.Add(p.userName);
-
+            IUserProfile p = System.Array.Find(profiles, u => u.id == id);
+            nameList.Add(p != null ? p.userName : string.Empty);
         }
         int i = Mathf.Min(leaderboardNames.Length - 1, nameList.Count);
 
@@ -223,7 +223,7 @@ public class LeaderboardManager : MonoBehaviour
     {
         for (int i = 0; i < nameList.Count; i++)
         {
-            if (PlayGamesPlatform.Instance.GetUserDisplayName() == nameList[i])
+            if (Social.localUser.id == nameIDList[i])
             {
                 leaderboardRanks[3].text = rankList[i].ToString() + "°";
                 leaderboardNames[3].text = nameList[i];
@@ -232,7 +232,7 @@ public class LeaderboardManager : MonoBehaviour
             }
         }
         UIPoitSystemController uiPointSystemController = Locator.Get<UIPoitSystemController>();
-        leaderboardRanks[3].text = playerScore.rank.ToString()+ "°";
+        leaderboardRanks[3].text = playerScore != null ? playerScore.rank.ToString() + "°" : string.Empty;
         leaderboardNames[3].text = PlayGamesPlatform.Instance.GetUserDisplayName();
         leaderboardScores[3].text = uiPointSystemController != null ? uiPointSystemController.Scores[4].ToString() : "No data";
     }

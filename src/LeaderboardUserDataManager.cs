@@ -79,6 +79,7 @@ public class LeaderboardUserDataManager : MonoBehaviour
             TimeSpan, (data) =>
             {
                 playerScore = data.PlayerScore;
+                if (playerScore == null) return;
                 ranks[index] = playerScore.rank.ToString();
                 scores[index] = playerScore.formattedValue.ToString();
             });
@@ -99,6 +100,10 @@ public class LeaderboardUserDataManager : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(timeToRefresh);
+            for (int i = 0; i < ranks.Length; i++)
+            {
+                LoadScores(leaderboardIds[i], i, LeaderboardTimeSpan.AllTime);
+            }
             NewLevelSelectManager.instance.GetLeaderboardData();
         }
     }
