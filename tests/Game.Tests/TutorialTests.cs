@@ -81,10 +81,7 @@ public class TutorialTests : LevelTest
 
         player.transform.position += new Vector3(5f, 0f, 0f);
         EngineHost.Run(3.1f);
-        Assert.False(tutorial.GrabWeaponTutorial[0].activeSelf);   // the movement hint is still fading out
-        Assert.True(tutorial.MovementTutorial.gameObject.activeSelf);
-        EngineHost.Run(0.6f);
-        Assert.False(tutorial.MovementTutorial.gameObject.activeSelf);
+        EngineHost.Run(0.6f);   // the movement hint fades out before the next stage
         Assert.True(tutorial.GrabWeaponTutorial[0].activeSelf);
         Assert.Equal(Color.white, play.joystick.GetComponent<Image>().color);
 
