@@ -75,8 +75,6 @@ public class EarnAmmoScript : MonoBehaviour, AdStatusCallback
         }
         if (!launchController.NoAds && !launchController.IAPAmmo)
         {
-            // Once only: a video closed without its reward leaves the handlers on.
-            NoInternetPanel();
             LoadCascadeSettings.instance.RewardDelegateEvent += GiveReward;
             LoadCascadeSettings.instance.NoInternetEvent += NoInternetPanel;
             LoadCascadeSettings.instance.ShowAd(true);

@@ -81,8 +81,6 @@ public class UIWeaponUpgradePopup : MonoBehaviour, AdStatusCallback
     	return;
     }
 
-    // Once only: a video closed without its reward leaves the handlers on.
-    NoInternetPanel();
     LoadCascadeSettings.instance.RewardDelegateEvent += GiveReward;
     LoadCascadeSettings.instance.NoInternetEvent += NoInternetPanel;
 

@@ -459,8 +459,6 @@ public class UIWeaponUpgradeScreen : MonoBehaviour, AdStatusCallback
         }
 
 
-        // Once only: a video closed without its reward leaves the handlers on.
-        NoInternetPanel();
         LoadCascadeSettings.instance.RewardDelegateEvent += GiveReward;
         LoadCascadeSettings.instance.NoInternetEvent += NoInternetPanel;
 
