@@ -59,11 +59,8 @@ public class FlyingObjectDamaged : MonoBehaviour
         //Multiply the given damage for each shoot multiplied by the value set on damage value (this value is set while instantiating the damage component)
         int calculateDmg = damage * damageValue;
 
-        //As long as health is higher than 0 apply damage
-        if(health > 0) 
-        { 
-            health -= calculateDmg;
-        }
+        //Health is higher than 0 here, apply damage
+        health -= calculateDmg;
 
         //If the flash coroutine is running stop it to avoid overflow
         if (flashCorountine != null)

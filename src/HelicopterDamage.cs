@@ -71,10 +71,7 @@ public class HelicopterDamage : MonoBehaviour
             return;
         }
 
-        if (health > 0.0f)
-        {
-            health -= damage;
-        }
+        health -= damage;
 
         if (flashCorountine != null)
         {
