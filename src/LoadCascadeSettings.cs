@@ -105,12 +105,12 @@ public class LoadCascadeSettings : MonoBehaviour
 
     void GetRetrievedData(string jsonData)
     {
-        if (MiniJSON2.Json.Deserialize(jsonData) == null) { GetSavedData(); return; }
+        Dictionary<string, object> itemJSON = MiniJSON2.Json.Deserialize(jsonData) as Dictionary<string, object>;
+        if (itemJSON == null) { GetSavedData(); return; }
         SaveData(jsonData);
 
         Debug.Log(jsonData);
 
-        Dictionary<string, object> itemJSON = MiniJSON2.Json.Deserialize(jsonData) as Dictionary<string, object>;
         object location = itemJSON["location"];
 
         object method = itemJSON["method"];
