@@ -1,7 +1,8 @@
 /*
  * Heals the player by heal every delay seconds while they stay in the trigger. With hasALimit, the
- * hit points at first contact are recorded. Healing stops once they reach that value plus limit,
- * or the player is at maximum. The hit points are then clamped, and the zone may destroy itself.
+ * hit points at entry, less what the zone gave on earlier visits, are recorded. Healing stops once
+ * they reach that value plus limit, or the player is at maximum. The hit points are then clamped,
+ * and the zone may destroy itself.
  */
 using UnityEngine;
 
@@ -38,9 +39,9 @@ public class HealZone : MonoBehaviour {
 	void OnTriggerStay( Collider col) {
 		//If the thing touching me is the player
 		if(col.gameObject.tag == "Player"){
-			// hasEntered is never reset, so the starting value is taken only on the first contact.
+			// hasEntered is reset when the player leaves, so health changed away from me moves the starting value.
 			if (hasALimit && !hasEntered) {
-				hitPointsAtStart = player.hitPoints; //Current hp at start
+				hitPointsAtStart += player.hitPoints; //Current hp at start, less what I gave before
 				hasEntered = true;
 			}
 			if (hasALimit) {
@@ -68,6 +69,14 @@ public class HealZone : MonoBehaviour {
 				player.HealPlayer (heal); //HEAL
 				healTime = Time.time + delay; //Wait a certain amount of time until healing again (more accurately sets healtime to time + delay)
 			}
+		}
+	}
+
+	//Keep only what I have given while the player is away
+	void OnTriggerExit( Collider col) {
+		if(col.gameObject.tag == "Player" && hasEntered){
+			hitPointsAtStart -= player.hitPoints;
+			hasEntered = false;
 		}
 	}
 }

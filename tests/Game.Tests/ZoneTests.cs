@@ -147,6 +147,15 @@ public class ZoneTests : EngineTest
         player.HealPlayer(50f);
         for (int i = 0; i < 5; i++, EngineHost.Step()) Touch(pool, body, "OnTriggerStay");
         Assert.Equal(100f, player.hitPoints);
+        // Left before its limit, it does not take back the health gained elsewhere.
+        HealZone well = Create<HealZone>("Well", z => { z.heal = 5f; z.limit = 30f; z.removeAfterUse = false; });
+        EngineHost.Step();
+        player.hitPoints = 40f;
+        Touch(well, body, "OnTriggerStay");
+        Touch(well, body, "OnTriggerExit");
+        player.HealPlayer(50f);
+        for (int i = 0; i < 20; i++, EngineHost.Step()) Touch(well, body, "OnTriggerStay");
+        Assert.Equal(100f, player.hitPoints);
 
         Vector3 start = body.transform.position;
         body.transform.position = new Vector3(0, -40, 0);
