@@ -62,7 +62,9 @@ public class UIRemoveAdsGameplay : MonoBehaviour, IPopup
 
     void Start()
     {
-        touchController = FindObjectOfType<TouchController>();
+        // Open may have found and hidden the controls already; FindObjectOfType skips hidden ones.
+        if (touchController == null)
+            touchController = FindObjectOfType<TouchController>();
     }
 
     void Update()

@@ -24,7 +24,9 @@ public class UISaveMe : MonoBehaviour, IPopup
     {
         saveLife = GetComponent<SaveLifeScript>();
         UI = Locator.Get<UIManager>();
-        touchController = FindObjectOfType<TouchController>();
+        // Open may have found and hidden the controls already; FindObjectOfType skips hidden ones.
+        if (touchController == null)
+            touchController = FindObjectOfType<TouchController>();
     }
 
     void OnEnable()
