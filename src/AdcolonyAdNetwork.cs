@@ -39,8 +39,7 @@ public class AdcolonyAdNetwork : MonoBehaviour
     {
         if (InternetConnectionChecker.instance != null)
         {
-            InternetConnectionChecker network = InternetConnectionChecker.instance;
-            network.StartAdNetworksEvent += Initialize;
+            InternetConnectionChecker.instance.StartAdNetworksEvent += Initialize;
         }
         else
         {

@@ -27,8 +27,7 @@ public class HeyzapAdNetwork : MonoBehaviour
     {
         if (InternetConnectionChecker.instance != null)
         {
-            InternetConnectionChecker network = InternetConnectionChecker.instance;
-            network.StartAdNetworksEvent += Initialize;
+            InternetConnectionChecker.instance.StartAdNetworksEvent += Initialize;
         }
         else
         {
