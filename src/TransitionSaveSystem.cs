@@ -6,7 +6,7 @@ public class TransitionSaveSystem : MonoBehaviour
 {
     public static TransitionSaveSystem instance;
 
-    AndroidJavaObject preferencesExample;
+    AndroidJavaObject transitionProvider;
     AndroidJavaObject activityContext = null;
     private bool gameSaved;
     public bool level6Finished;
@@ -24,7 +24,7 @@ public class TransitionSaveSystem : MonoBehaviour
             Destroy(gameObject);
         }
 
-        if (preferencesExample == null)
+        if (transitionProvider == null)
         {
             using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
@@ -39,15 +39,15 @@ public class TransitionSaveSystem : MonoBehaviour
         string[] parametro = { Application.identifier };
         gameSaved = false;
         Debug.Log("INSERTING GAME?");
-        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (classPlayer != null)
+            if (providerClass != null)
             {
                 Debug.Log("SAVING");
-                preferencesExample =
-           classPlayer.CallStatic<AndroidJavaObject>("instance");
-                preferencesExample.Call("setContext", activityContext);
-                gameSaved = preferencesExample.Call<bool>("InsertGame", parametro);
+                transitionProvider =
+           providerClass.CallStatic<AndroidJavaObject>("instance");
+                transitionProvider.Call("setContext", activityContext);
+                gameSaved = transitionProvider.Call<bool>("InsertGame", parametro);
             }
         }
 
@@ -62,14 +62,14 @@ public class TransitionSaveSystem : MonoBehaviour
     {
         string[] parametro = { Application.identifier };
         bool level6Finished = false;
-        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (classPlayer != null)
+            if (providerClass != null)
             {
-                preferencesExample =
-           classPlayer.CallStatic<AndroidJavaObject>("instance");
-                preferencesExample.Call("setContext", activityContext);
-                level6Finished = preferencesExample.Call<bool>("Level6Finished", parametro);
+                transitionProvider =
+           providerClass.CallStatic<AndroidJavaObject>("instance");
+                transitionProvider.Call("setContext", activityContext);
+                level6Finished = transitionProvider.Call<bool>("Level6Finished", parametro);
 
             }
         }
@@ -83,14 +83,14 @@ public class TransitionSaveSystem : MonoBehaviour
     {
         string[] parametro = { Application.identifier };
         string gameSaved = string.Empty;
-        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (classPlayer != null)
+            if (providerClass != null)
             {
-                preferencesExample =
-           classPlayer.CallStatic<AndroidJavaObject>("instance");
-                preferencesExample.Call("setContext", activityContext);
-                gameSaved = preferencesExample.Call<string>("GetGame", parametro);
+                transitionProvider =
+           providerClass.CallStatic<AndroidJavaObject>("instance");
+                transitionProvider.Call("setContext", activityContext);
+                gameSaved = transitionProvider.Call<string>("GetGame", parametro);
 
             }
         }
@@ -102,14 +102,14 @@ public class TransitionSaveSystem : MonoBehaviour
     {
         string[] parametro = { Application.identifier, earnedCoins.ToString(), earnedMedals.ToString(), earnedChest };
         bool gameSaved = false;
-        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if(classPlayer != null)
+            if(providerClass != null)
             {
-                preferencesExample =
-           classPlayer.CallStatic<AndroidJavaObject>("instance");
-                preferencesExample.Call("setContext", activityContext);
-                gameSaved = preferencesExample.Call<bool>("SaveFinishedGame", parametro);
+                transitionProvider =
+           providerClass.CallStatic<AndroidJavaObject>("instance");
+                transitionProvider.Call("setContext", activityContext);
+                gameSaved = transitionProvider.Call<bool>("SaveFinishedGame", parametro);
 
             }
         }
@@ -131,54 +131,54 @@ public class TransitionSaveSystem : MonoBehaviour
     public void SaveData()
     {
         string[] parametro = { Application.identifier};
-        bool level6_finished = false;
-        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        bool gameInserted = false;
+        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (classPlayer != null)
+            if (providerClass != null)
             {
-                preferencesExample =
-           classPlayer.CallStatic<AndroidJavaObject>("instance");
-                preferencesExample.Call("setContext", activityContext);
-                level6_finished = preferencesExample.Call<bool>("InsertGame", parametro);
+                transitionProvider =
+           providerClass.CallStatic<AndroidJavaObject>("instance");
+                transitionProvider.Call("setContext", activityContext);
+                gameInserted = transitionProvider.Call<bool>("InsertGame", parametro);
                 
             }
         }
-        Debug.Log("SAVED GAME " + level6_finished);
+        Debug.Log("SAVED GAME " + gameInserted);
     }
 
     public void PrintData()
     {
         string[] parametro = { Application.identifier};
-        string level6_finished = string.Empty;
-        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        string gameInfo = string.Empty;
+        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (classPlayer != null)
+            if (providerClass != null)
             {
-                preferencesExample =
-           classPlayer.CallStatic<AndroidJavaObject>("instance");
-                preferencesExample.Call("setContext", activityContext);
-                level6_finished = preferencesExample.Call<string>("GetGame", parametro);
+                transitionProvider =
+           providerClass.CallStatic<AndroidJavaObject>("instance");
+                transitionProvider.Call("setContext", activityContext);
+                gameInfo = transitionProvider.Call<string>("GetGame", parametro);
                
             }
         }
-        Debug.Log("INFO " + level6_finished);
+        Debug.Log("INFO " + gameInfo);
     }
 
     public void UpdateData()
     {
         string[] parametro = { Application.identifier, "5000" };
-        bool level6_finished = false;
-        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        bool gameFinished = false;
+        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (classPlayer != null)
+            if (providerClass != null)
             {
-                preferencesExample =
-           classPlayer.CallStatic<AndroidJavaObject>("instance");
-                preferencesExample.Call("setContext", activityContext);
-                level6_finished = preferencesExample.Call<bool>("FinishGame", parametro);
+                transitionProvider =
+           providerClass.CallStatic<AndroidJavaObject>("instance");
+                transitionProvider.Call("setContext", activityContext);
+                gameFinished = transitionProvider.Call<bool>("FinishGame", parametro);
             }
         }
-        Debug.Log("UPDATED GAME " + level6_finished);
+        Debug.Log("UPDATED GAME " + gameFinished);
     }
 
 }
