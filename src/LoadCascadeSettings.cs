@@ -33,7 +33,7 @@ public class LoadCascadeSettings : MonoBehaviour
 
     #endregion
 
-    static AndroidJavaObject jo;
+    static AndroidJavaObject currentActivity;
     static AssetBundle abGift;
     public static GameObject gift;
     static Proxy proxy;
@@ -47,10 +47,10 @@ public class LoadCascadeSettings : MonoBehaviour
             abGift = AssetBundle.LoadFromFile(Application.streamingAssetsPath + "/gift");
             gift = abGift.LoadAsset<GameObject>("Gift");
 
-            jo = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+            currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
             proxy = new Proxy(this);
             
-            jo.Call("SetReardListener", proxy);           
+            currentActivity.Call("SetReardListener", proxy);           
         }
         else
         {
@@ -88,7 +88,7 @@ public class LoadCascadeSettings : MonoBehaviour
 
     public void ShowAd(bool rewarded)
     {
-        jo.Call("ShowVideo");
+        currentActivity.Call("ShowVideo");
     }
 
     public void ReceiveReward()
@@ -113,15 +113,14 @@ public class LoadCascadeSettings : MonoBehaviour
 
         object location = itemJSON["location"];
 
-        object method = itemJSON["method"];
-        methodType = int.Parse(method.ToString());
+        methodType = int.Parse(itemJSON["method"].ToString());
 
-        List<object> obj_list = itemJSON["cascade"] as List<object>;
+        List<object> cascade = itemJSON["cascade"] as List<object>;
 
-        for (int i = 0; i < obj_list.Count; i++)
+        for (int i = 0; i < cascade.Count; i++)
         {
-            Dictionary<string, object> itemJSON2 = obj_list[i] as Dictionary<string, object>;
-            adnetworks.Add(itemJSON2["_id"].ToString().ToUpper());
+            Dictionary<string, object> networkJSON = cascade[i] as Dictionary<string, object>;
+            adnetworks.Add(networkJSON["_id"].ToString().ToUpper());
         }
 
         
@@ -145,15 +144,14 @@ public class LoadCascadeSettings : MonoBehaviour
         Dictionary<string, object> itemJSON = MiniJSON2.Json.Deserialize(jsonText) as Dictionary<string, object>;
         object location = itemJSON["location"];
 
-        object method = itemJSON["method"];
-        methodType = int.Parse(method.ToString());
+        methodType = int.Parse(itemJSON["method"].ToString());
 
-        List<object> obj_list = itemJSON["cascade"] as List<object>;
+        List<object> cascade = itemJSON["cascade"] as List<object>;
 
-        for (int i = 0; i < obj_list.Count; i++)
+        for (int i = 0; i < cascade.Count; i++)
         {
-            Dictionary<string, object> itemJSON2 = obj_list[i] as Dictionary<string, object>;
-            adnetworks.Add(itemJSON2["_id"].ToString().ToUpper());
+            Dictionary<string, object> networkJSON = cascade[i] as Dictionary<string, object>;
+            adnetworks.Add(networkJSON["_id"].ToString().ToUpper());
         }
 
         
@@ -206,7 +204,7 @@ public class LoadCascadeSettings : MonoBehaviour
 
     public static GameObject ShowGift(Transform transform, System.Action success, System.Action failed)
     {
-        if (!jo.Call<bool>("ShowLoginGift")) return null;
+        if (!currentActivity.Call<bool>("ShowLoginGift")) return null;
         if(isShow) return null;
         RewardDelegate succ = null;
         NoInternet fail = null;
@@ -222,10 +220,10 @@ public class LoadCascadeSettings : MonoBehaviour
             if (failed != null) failed();
         };
 
-        var isBlack = jo.Call<bool>("isBlack");
+        var isBlack = currentActivity.Call<bool>("isBlack");
         
-        GameObject go1 = GameObject.Instantiate(gift, transform);
-        GameObject go = go1.transform.Find("Con").gameObject;
+        GameObject giftPopup = GameObject.Instantiate(gift, transform);
+        GameObject go = giftPopup.transform.Find("Con").gameObject;
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             RectTransform rt = go.GetComponent<RectTransform>();
@@ -245,7 +243,7 @@ public class LoadCascadeSettings : MonoBehaviour
         btnClose.GetComponent<Button>().onClick.AddListener(() =>
         {
             isShow = false;
-            Destroy(go1);
+            Destroy(giftPopup);
         });
 
         var check = go.transform.Find("Check").GetComponent<Toggle>();
@@ -262,7 +260,7 @@ public class LoadCascadeSettings : MonoBehaviour
                 instance.NoInternetEvent += fail;
                 instance.ShowAd(true);
                 isShow = false;
-                Destroy(go1);
+                Destroy(giftPopup);
             }
         });
 
@@ -271,7 +269,7 @@ public class LoadCascadeSettings : MonoBehaviour
             instance.NoInternetEvent += fail;
             instance.ShowAd(true);
             isShow = false;
-            Destroy(go1);
+            Destroy(giftPopup);
         });
         isShow = true;
         return go;
@@ -279,6 +277,6 @@ public class LoadCascadeSettings : MonoBehaviour
    static bool isShow;
     public static bool isBlack()
     {
-        return jo.Call<bool>("isBlack");
+        return currentActivity.Call<bool>("isBlack");
     }
 }
