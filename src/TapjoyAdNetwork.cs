@@ -10,7 +10,7 @@ using UnityEngine;
 
 public class TapjoyAdNetwork : MonoBehaviour
 {
-    static TJPlacement p;
+    static TJPlacement adPlacement;
     static bool incentivized;
 
     void Awake()
@@ -47,8 +47,8 @@ public class TapjoyAdNetwork : MonoBehaviour
         Debug.Log("TAPJOY CONNECT SUCCESS");
         // The placement is created only here, so PlayAd returns false until a successful connection
         // has happened.
-        p = TJPlacement.CreatePlacement("ad5Death");
-        p.RequestContent();
+        adPlacement = TJPlacement.CreatePlacement("ad5Death");
+        adPlacement.RequestContent();
         TJPlacement.OnRequestSuccess += HandlePlacementRequestSuccess;
         TJPlacement.OnRequestFailure += HandlePlacementRequestFailure;
     }
@@ -61,7 +61,7 @@ public class TapjoyAdNetwork : MonoBehaviour
     static void HandlePlacementRequestSuccess(TJPlacement placement)
     {
         Debug.Log("PLACEMENT SUCCESS " + placement.GetName());
-        Debug.Log(p.IsContentReady());
+        Debug.Log(adPlacement.IsContentReady());
     }
 
     static void HandlePlacementRequestFailure(TJPlacement placement, string error)
@@ -71,11 +71,11 @@ public class TapjoyAdNetwork : MonoBehaviour
 
     public static bool PlayAd(string placementName, bool isIncentivized)
     {
-        if (p != null && p.IsContentReady())
+        if (adPlacement != null && adPlacement.IsContentReady())
         {
             incentivized = isIncentivized;
-            p.ShowContent();
-            p.RequestContent();
+            adPlacement.ShowContent();
+            adPlacement.RequestContent();
             return true;
         }
         else return false;
