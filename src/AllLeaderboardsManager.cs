@@ -10,7 +10,7 @@ public class AllLeaderboardsManager : MonoBehaviour, IPopup, AdStatusCallback
 {
     [SerializeField]
     private int rewaredCubes;
-    public static AllLeaderboardsManager _ALM;//Get a reference to this script
+    public static AllLeaderboardsManager instance;//Get a reference to this script
     [SerializeField]
     private Text cubesLabel;
 
@@ -60,7 +60,7 @@ public class AllLeaderboardsManager : MonoBehaviour, IPopup, AdStatusCallback
         adManager = FindObjectOfType<IronSourceAdManager>();
         selectedLevels = new bool[6];
         selectedLevels[0] = true;
-        _ALM = this;
+        instance = this;
         SetUITextReferences();
         InicializeLeaderboardFields();
         UpdateCubes();
@@ -114,11 +114,11 @@ public class AllLeaderboardsManager : MonoBehaviour, IPopup, AdStatusCallback
     private void SetUITextReferences()
     {
         int counter = 0;
-        foreach (Transform x in grid)
+        foreach (Transform row in grid)
         {
-            leaderboardRanks[counter] = x.GetChild(0).GetChild(0).GetComponent<Text>();
-            leaderboardNames[counter] = x.GetChild(1).GetComponent<Text>();
-            leaderboardScores[counter] = x.GetChild(2).GetComponent<Text>();
+            leaderboardRanks[counter] = row.GetChild(0).GetChild(0).GetComponent<Text>();
+            leaderboardNames[counter] = row.GetChild(1).GetComponent<Text>();
+            leaderboardScores[counter] = row.GetChild(2).GetComponent<Text>();
             counter++;
         }
     }

@@ -209,9 +209,9 @@ public class LeaderboardManager : MonoBehaviour
             IUserProfile p = System.Array.Find(profiles, u => u.id == id);
             nameList.Add(p != null ? p.userName : string.Empty);
         }
-        int i = Mathf.Min(leaderboardNames.Length - 1, nameList.Count);
+        int listMinCount = Mathf.Min(leaderboardNames.Length - 1, nameList.Count);
 
-        for (int j = 0; j < i; j++)
+        for (int j = 0; j < listMinCount; j++)
         {
             leaderboardNames[j].text = nameList[j];
 
