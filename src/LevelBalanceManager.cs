@@ -99,7 +99,7 @@ public class LevelBalanceManager : MonoBehaviour
     {
         //Get script references for AmmoPickups
         ammoPickupsParent = GameObject.Find("Ammo Pickups");
-        ammoPickupsC17 = ammoPickupsParent.GetComponentsInChildren<AmmoPickupC17>(); ;
+        ammoPickupsC17 = ammoPickupsParent.GetComponentsInChildren<AmmoPickupC17>();
 
         //Get script references for Enemies
         enemiesParent = GameObject.Find("Enemies");
