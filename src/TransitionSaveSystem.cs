@@ -39,13 +39,13 @@ public class TransitionSaveSystem : MonoBehaviour
         string[] parametro = { Application.identifier };
         gameSaved = false;
         Debug.Log("INSERTING GAME?");
-        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (providerClass != null)
+            if (classPlayer != null)
             {
                 Debug.Log("SAVING");
                 transitionProvider =
-           providerClass.CallStatic<AndroidJavaObject>("instance");
+           classPlayer.CallStatic<AndroidJavaObject>("instance");
                 transitionProvider.Call("setContext", activityContext);
                 gameSaved = transitionProvider.Call<bool>("InsertGame", parametro);
             }
@@ -62,12 +62,12 @@ public class TransitionSaveSystem : MonoBehaviour
     {
         string[] parametro = { Application.identifier };
         bool level6Finished = false;
-        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (providerClass != null)
+            if (classPlayer != null)
             {
                 transitionProvider =
-           providerClass.CallStatic<AndroidJavaObject>("instance");
+           classPlayer.CallStatic<AndroidJavaObject>("instance");
                 transitionProvider.Call("setContext", activityContext);
                 level6Finished = transitionProvider.Call<bool>("Level6Finished", parametro);
 
@@ -83,12 +83,12 @@ public class TransitionSaveSystem : MonoBehaviour
     {
         string[] parametro = { Application.identifier };
         string gameSaved = string.Empty;
-        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (providerClass != null)
+            if (classPlayer != null)
             {
                 transitionProvider =
-           providerClass.CallStatic<AndroidJavaObject>("instance");
+           classPlayer.CallStatic<AndroidJavaObject>("instance");
                 transitionProvider.Call("setContext", activityContext);
                 gameSaved = transitionProvider.Call<string>("GetGame", parametro);
 
@@ -102,12 +102,12 @@ public class TransitionSaveSystem : MonoBehaviour
     {
         string[] parametro = { Application.identifier, earnedCoins.ToString(), earnedMedals.ToString(), earnedChest };
         bool gameSaved = false;
-        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if(providerClass != null)
+            if(classPlayer != null)
             {
                 transitionProvider =
-           providerClass.CallStatic<AndroidJavaObject>("instance");
+           classPlayer.CallStatic<AndroidJavaObject>("instance");
                 transitionProvider.Call("setContext", activityContext);
                 gameSaved = transitionProvider.Call<bool>("SaveFinishedGame", parametro);
 
@@ -132,12 +132,12 @@ public class TransitionSaveSystem : MonoBehaviour
     {
         string[] parametro = { Application.identifier};
         bool gameInserted = false;
-        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (providerClass != null)
+            if (classPlayer != null)
             {
                 transitionProvider =
-           providerClass.CallStatic<AndroidJavaObject>("instance");
+           classPlayer.CallStatic<AndroidJavaObject>("instance");
                 transitionProvider.Call("setContext", activityContext);
                 gameInserted = transitionProvider.Call<bool>("InsertGame", parametro);
                 
@@ -150,12 +150,12 @@ public class TransitionSaveSystem : MonoBehaviour
     {
         string[] parametro = { Application.identifier};
         string gameInfo = string.Empty;
-        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (providerClass != null)
+            if (classPlayer != null)
             {
                 transitionProvider =
-           providerClass.CallStatic<AndroidJavaObject>("instance");
+           classPlayer.CallStatic<AndroidJavaObject>("instance");
                 transitionProvider.Call("setContext", activityContext);
                 gameInfo = transitionProvider.Call<string>("GetGame", parametro);
                
@@ -168,12 +168,12 @@ public class TransitionSaveSystem : MonoBehaviour
     {
         string[] parametro = { Application.identifier, "5000" };
         bool gameFinished = false;
-        using (AndroidJavaClass providerClass = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
+        using (AndroidJavaClass classPlayer = new AndroidJavaClass("com.renvonix.transition.TransitionProvider"))
         {
-            if (providerClass != null)
+            if (classPlayer != null)
             {
                 transitionProvider =
-           providerClass.CallStatic<AndroidJavaObject>("instance");
+           classPlayer.CallStatic<AndroidJavaObject>("instance");
                 transitionProvider.Call("setContext", activityContext);
                 gameFinished = transitionProvider.Call<bool>("FinishGame", parametro);
             }
