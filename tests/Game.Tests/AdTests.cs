@@ -19,7 +19,7 @@ public class AdTests : EngineTest
         return cascade;
     }
 
-    // J44: the cascade is downloaded, cached and parsed.
+    // The cascade is downloaded, cached and parsed.
     [Fact]
     public void CascadeIsDownloadedCachedAndParsed()
     {
@@ -50,7 +50,7 @@ public class AdTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J45: a screen asks for a rewarded video; the device plays it and the reward reaches the screen once.
+    // A screen asks for a rewarded video; the device plays it and the reward reaches the screen once.
     [Fact]
     public void RewardedVideoThroughTheDeviceRewardsOnceOrReportsNoAd()
     {
@@ -89,7 +89,7 @@ public class AdTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J46: the checker starts the ad networks once online; each wrapper plays an ad and the reward fires once.
+    // The checker starts the ad networks once online; each wrapper plays an ad and the reward fires once.
     [Fact]
     public void AdNetworksStartWhenOnlineAndEachRewardsOnce()
     {

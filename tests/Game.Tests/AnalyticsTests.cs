@@ -20,7 +20,7 @@ public class AnalyticsTests : EngineTest
         AnalyticsManager.Instance.SendOffAmmoVideos();
     }
 
-    // J48: video counters per level, per session and in total, sent with each view.
+    // Video counters per level, per session and in total, sent with each view.
     [Fact]
     public void VideoCountersCountPerLevelSessionAndTotal()
     {

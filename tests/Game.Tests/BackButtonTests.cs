@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J3: the device's back key, read by LaunchController.Update each frame.
+// The device's back key, read by LaunchController.Update each frame.
 public class BackButtonTests : EngineTest
 {
     static void PressBack()

@@ -48,7 +48,7 @@ public class BalanceTests : EngineTest
         EngineHost.Step();
     }
 
-    // J43: the balance JSON is downloaded, cached and applied to a level.
+    // The balance JSON is downloaded, cached and applied to a level.
     [Fact]
     public void BalanceIsDownloadedCachedAndAppliedToTheLevel()
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J22: the intro comic (scene Cinematic): each page, then its panels, one every m_TimeBetweenSlides seconds; then Level1.
+// The intro comic (scene Cinematic): each page, then its panels, one every m_TimeBetweenSlides seconds; then Level1.
 public class ComicTests : LevelTest
 {
     [Fact]

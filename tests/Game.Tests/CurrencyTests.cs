@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J28 the world gun stand and gold; J29 the cubes a destroyed enemy drops.
+// The world gun stand and gold; the cubes a destroyed enemy drops.
 public class CurrencyTests : EngineTest
 {
     static readonly AudioClip Coin = AudioClip.Create("coin", 22050, 1, 44100, false);
@@ -90,7 +90,7 @@ public class CurrencyTests : EngineTest
     {
         BlockCurrency.Balance = 9985;
         new GameObject("Locator").AddComponent<Locator>();
-        // The player's rig is J30's: only where the player stands counts here.
+        // The player's rig is not built here: only where the player stands counts.
         Create<FPSPlayer>("Player", p => { p.enabled = false; p.transform.position = new Vector3(0, 2, 0); });
         CubePickupManager cubes = Create<CubePickupManager>("CubePickupManager", m =>
         {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J17: dynamic difficulty. A win raises it; each death opens the save-me popup, which counts it; enough deaths
+// Dynamic difficulty. A win raises it; each death opens the save-me popup, which counts it; enough deaths
 // lower it and the live enemies rescale their health, never reading past the end of the difficulty table.
 public class DifficultyTests : LevelTest
 {

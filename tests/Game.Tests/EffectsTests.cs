@@ -18,7 +18,7 @@ public class EffectsTests : EngineTest
         return go;
     }
 
-    // J51: the effect scripts run over frames.
+    // The effect scripts run over frames.
     [Fact]
     public void EffectsAnimateScaleSpinFadeAndClearThemselves()
     {

@@ -148,7 +148,7 @@ public abstract class EnemyTest : EngineTest
         Has(Node("LeanCollider", body.transform, default(Vector3), "Player", 20), typeof(CapsuleCollider), typeof(LeanColliderDamage));
         Add<Rigidbody>(body.transform.Find("LeanCollider").gameObject, ("isKinematic", true));
         Add<Camera>(Node("Main Camera", body.transform, new Vector3(0f, 0.6f, 0f), "MainCamera"));
-        // The weapons are J31's: they stay holstered here.
+        // The weapons are left out here: they stay holstered.
         GameObject weapons = Node("Weapons", body.transform);
         weapons.SetActive(false);
         Add<PlayerWeapons>(weapons, ("activeWeapon", Add<Weapon>(Node("Unarmed", weapons.transform))));

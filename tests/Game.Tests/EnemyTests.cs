@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using Xunit;
 using AI = TankStateController.AIStates;
 
-// J38-J42: the enemies in a level, against the player's rig.
+// The enemies in a level, against the player's rig.
 public class EnemyTests : EnemyTest
 {
     /// <summary>A soldier: collider on the enemy layer, agent, health, state machine, and its gun on a child.</summary>
@@ -29,7 +29,7 @@ public class EnemyTests : EnemyTest
         return EngineHost.Prefab(arrow);
     }
 
-    // J38: a soldier idles and roams, follows the player who comes near, fires bursts, loses a player who runs off,
+    // A soldier idles and roams, follows the player who comes near, fires bursts, loses a player who runs off,
     // and dies of the player's crossbow bolts into cubes, leaving the enemy count.
     [Fact]
     public void SoldierRoamsFollowsFiresInBurstsAndDiesOfBolts()
@@ -85,7 +85,7 @@ public class EnemyTests : EnemyTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J38's branches: a wall in the sight line takes a soldier's shots; an archer's arrows hurt the player they reach,
+    // A soldier's other branches: a wall in the sight line takes a soldier's shots; an archer's arrows hurt the player they reach,
     // and stick in anything else, then go.
     [Fact]
     public void WallsStopShotsAndArrowsHurtThePlayerOrStick()
@@ -154,7 +154,7 @@ public class EnemyTests : EnemyTest
         return Activate(vehicles).transform.Find("Tank/TankBody").gameObject;
     }
 
-    // J39: a tank set up by the level's vehicles patrols its waypoints, comes for the player in range, fires shells at
+    // A tank set up by the level's vehicles patrols its waypoints, comes for the player in range, fires shells at
     // the player in firing range, leaves a pause alone, searches where it lost the player, and dies of shots into cubes.
     [Fact]
     public void TankPatrolsAttacksFiresShellsSearchesAndDies()
@@ -262,7 +262,7 @@ public class EnemyTests : EnemyTest
         return heli.GetComponent<HelicopterStatesController>();
     }
 
-    // J40: a helicopter set up by the level's vehicles takes off and flies its route, chases the player in range, comes
+    // A helicopter set up by the level's vehicles takes off and flies its route, chases the player in range, comes
     // down and fires at the player, searches after losing sight of the player, and bursts into cubes when shot down.
     [Fact]
     public void HelicopterTakesOffChasesAttacksSearchesAndIsShotDown()
@@ -295,7 +295,7 @@ public class EnemyTests : EnemyTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J40's second attack: after secondsToChangeAttackType the helicopter circles the player in a figure eight dropping
+    // The helicopter's second attack: after secondsToChangeAttackType the helicopter circles the player in a figure eight dropping
     // bombs, which hurt the player within their radius where they land; bullets and shells that strike a soldier kill it.
     [Fact]
     public void HelicopterBombsAroundThePlayerAndVehicleFireKillsSoldiers()
@@ -374,7 +374,7 @@ public class EnemyTests : EnemyTest
         return Activate(drone).GetComponent<FlyingObjectStatesController>();
     }
 
-    // J41: a flying drone takes off and flies its route, chases the player it sees, attacks in range (facing the player,
+    // A flying drone takes off and flies its route, chases the player it sees, attacks in range (facing the player,
     // then flying a figure eight around the player, firing on each swing out), searches for a player who hides, and
     // bursts into cubes when shot down. Drones climb over what is in their way in any state, and aim their turret.
     [Fact]
@@ -497,7 +497,7 @@ public class EnemyTests : EnemyTest
         return Add<SpiderbotController>(spider, ("listenRange", 12f));
     }
 
-    // J42: a spider bot idles, chases the player who comes near and blows up by the player, hurting the player; one shot
+    // A spider bot idles, chases the player who comes near and blows up by the player, hurting the player; one shot
     // dead blows up where it is; each leaves the enemy count and bursts into cubes. Once the level has ended none blows up.
     [Fact]
     public void SpiderbotChasesAndBlowsUpByThePlayerOrWhenShot()

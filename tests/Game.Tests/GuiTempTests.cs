@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J20: the legacy on-screen menu. Each screen is drawn by OnGUI, which the engine calls; a tap is a GUI click.
+// The legacy on-screen menu. Each screen is drawn by OnGUI, which the engine calls; a tap is a GUI click.
 public class GuiTempTests : LevelTest
 {
     static GuiTemp Screen(GuiTemp.Level level)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// J6: the small helpers the screens rest on.
+// The small helpers the screens rest on.
 public class HelperTests : EngineTest
 {
     [Fact]

@@ -48,7 +48,7 @@ public class LeaderboardTests : EngineTest
         });
     }
 
-    // J49: sign in, report a score, load it back ranked in each view, show the player's rank.
+    // Sign in, report a score, load it back ranked in each view, show the player's rank.
     [Fact]
     public void ReportedScoreIsLoadedBackRankedWithThePlayersRow()
     {
@@ -88,7 +88,7 @@ public class LeaderboardTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J49: the level map, opened from the menu, signs in through LeaderboardUserDataManager and shows the player's rank per level.
+    // The level map, opened from the menu, signs in through LeaderboardUserDataManager and shows the player's rank per level.
     [Fact]
     public void LevelMapShowsThePlayersRanks()
     {

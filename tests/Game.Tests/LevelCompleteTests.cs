@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J18 level complete and J19 results and score.
+// Level complete, then the results and score.
 public class LevelCompleteTests : LevelTest
 {
     RootUi ui;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J14 the level map, J15 the difficulty choice, J16 starting a level.
+// The level map, the difficulty choice and starting a level.
 public class LevelSelectTests : LevelTest
 {
     RootUi ui;

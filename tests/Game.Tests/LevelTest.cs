@@ -129,7 +129,7 @@ public abstract class LevelTest : EngineTest
         });
     }
 
-    /// <summary>From now on each level loads with its enemies, the player (whose rig is another job's: it only
+    /// <summary>From now on each level loads with its enemies, the player (whose rig is not built here: it only
     /// registers and keeps the clock), its weapons, the enemy counter and the loader of the "UIPointSystem" scene,
     /// which brings the point system and the result screen.</summary>
     protected static void LevelContent(int enemies)

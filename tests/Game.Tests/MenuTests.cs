@@ -5,12 +5,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J7-J9: the main menu, the root UI and the loading screen, played from the start program's load of "Menu".
+// The main menu, the root UI and the loading screen, played from the start program's load of "Menu".
 public class MenuTests : EngineTest
 {
     static readonly FieldInfo waitedForPlay = typeof(PowerUp).GetField("m_WaitedForPlay", BindingFlags.Static | BindingFlags.NonPublic);
 
-    // J7: Play.
+    // Play.
     [Fact]
     public void PlayOpensLevelSelectWithThePowerUpScreen()
     {
@@ -67,7 +67,7 @@ public class MenuTests : EngineTest
         Assert.Equal("Credits", ActiveScene);
     }
 
-    // J7: more-games and trailer each show an interstitial, again after coming back to the menu.
+    // More-games and trailer each show an interstitial, again after coming back to the menu.
     [Fact]
     public void AdButtonsShowAnInterstitialEachTime()
     {
@@ -85,7 +85,7 @@ public class MenuTests : EngineTest
         Assert.Equal("Menu", ActiveScene);
     }
 
-    // J8: the root UI's Awake.
+    // The root UI's Awake.
     [Fact]
     public void RootUiLocalisesItsTextsHidesOffersAndWritesFirstRunPrefs()
     {
@@ -197,7 +197,7 @@ public class MenuTests : EngineTest
         Assert.Equal(1f, m.GetMovementSensitivity(), 4);
     }
 
-    // J9: the loading screen.
+    // The loading screen.
     [Fact]
     public void LoaderShowsProgressAndATipThenCallsBack()
     {

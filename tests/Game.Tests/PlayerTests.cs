@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J30-J35: the player in a level.
+// The player in a level.
 public class PlayerTests : EngineTest
 {
     const string Panel = "gameplay/save_me_popup/save_me_panel/", Offer = "powerup/powerup_panel/power_up_earn_panel/";
@@ -18,7 +18,7 @@ public class PlayerTests : EngineTest
         return go;
     }
 
-    // J31: the weapons carried from the start, switched by the arrows or number keys (skipping ones not carried), fired,
+    // The weapons carried from the start, switched by the arrows or number keys (skipping ones not carried), fired,
     // reloaded and dropped; weapons, ammo and health picked up by looking at them and pressing use; a finger looks round.
     [Fact]
     public void WeaponsStartSwitchFireAndArePickedUp()
@@ -121,7 +121,7 @@ public class PlayerTests : EngineTest
         }
     }
 
-    // J30: hits lowered by the armour's share, heals up to the maximum, bar, text, blood, shield, the level's clock and
+    // Hits lowered by the armour's share, heals up to the maximum, bar, text, blood, shield, the level's clock and
     // the starved player's prompt.
     [Fact]
     public void HealthTakesArmouredHitsHealsToItsMaximumWithShieldAndClock()
@@ -175,7 +175,7 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J30: the double-HP pack, bought at the prompt (a paid store, test code only), doubles health and revives;
+    // The double-HP pack, bought at the prompt (a paid store, test code only), doubles health and revives;
     // owned from the start, it doubles health and revives once for free.
     [Fact]
     public void DoubleHpPackPaidOrOwnedDoublesHealthAndRevives()
@@ -202,7 +202,7 @@ public class PlayerTests : EngineTest
         Assert.True(level.SaveMe.gameObject.activeSelf);
     }
 
-    // J30, J32: a lethal hit stops time, opens save-me, which counts down, and offers the double-HP pack (billing
+    // A lethal hit stops time, opens save-me, which counts down, and offers the double-HP pack (billing
     // leaves it unbought); the video revives with full health and the shield.
     [Fact]
     public void LethalHitOpensSaveMeAndTheVideoRevives()
@@ -227,7 +227,7 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J32: declined or timed out, the level is lost: to the level select, or, with power-ups (then lost), a retry.
+    // Declined or timed out, the level is lost: to the level select, or, with power-ups (then lost), a retry.
     [Theory]
     [InlineData(false, "LevelSelect")]
     [InlineData(true, "Level2")]
@@ -249,7 +249,7 @@ public class PlayerTests : EngineTest
         Assert.Equal(1f, Time.timeScale);
     }
 
-    // J32: offline, the no-internet text replaces the save button; the offers hide owned packs; an owned life pack
+    // Offline, the no-internet text replaces the save button; the offers hide owned packs; an owned life pack
     // revives for free.
     [Fact]
     public void SaveMeOffersFollowInternetAndOwnedPacks()
@@ -272,7 +272,7 @@ public class PlayerTests : EngineTest
         Assert.False(level.RemoveAds.gameObject.activeSelf || level.SaveMe.gameObject.activeSelf);
     }
 
-    // J33: free ammo offers the unlimited-ammo pack (left unbought), then the video refills the selected weapon by
+    // Free ammo offers the unlimited-ammo pack (left unbought), then the video refills the selected weapon by
     // the balance's clip share; owned, the pack refills at once.
     [Fact]
     public void FreeAmmoOffersThePackThenTheVideoRefills()
@@ -294,7 +294,7 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J34: the level select offers the day's power-up, the video grants it; in the level speed quickens the walk and
+    // The level select offers the day's power-up, the video grants it; in the level speed quickens the walk and
     // the bullet ones raise the damage dealt; held ones show in colour.
     [Fact]
     public void PowerUpVideoGrantsTheOfferAndItsEffectsApply()
@@ -333,7 +333,7 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J34: declined, the offer comes back once as the last chance, then not again that day.
+    // Declined, the offer comes back once as the last chance, then not again that day.
     [Fact]
     public void PowerUpOfferDeclinedTwiceEndsTheDaysOffers()
     {
@@ -349,7 +349,7 @@ public class PlayerTests : EngineTest
         Assert.Equal(0, PlayerPrefs.GetInt("bulletBonus") + PlayerPrefs.GetInt("bulletRIPBonus") + PlayerPrefs.GetInt("armorBonus") + PlayerPrefs.GetInt("speedBonus"));
     }
 
-    // J35: pause stops game time and shows the clock, the level's goal and the weapons carried; resuming restores
+    // Pause stops game time and shows the clock, the level's goal and the weapons carried; resuming restores
     // time and equips the weapon picked with the arrows.
     [Fact]
     public void PauseStopsGameTimeAndResumeRestoresItWithTheWeaponPicked()
@@ -383,7 +383,7 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J35: restart reloads the level through the loader, menu loads the menu, the other game's link opens.
+    // Restart reloads the level through the loader, menu loads the menu, the other game's link opens.
     [Fact]
     public void PauseRestartsTheLevelOrGoesToTheMenu()
     {

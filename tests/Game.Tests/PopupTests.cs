@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J10-J13: the settings, rate-us, privacy policy and daily gift popups of the root UI.
+// The settings, rate-us, privacy policy and daily gift popups of the root UI.
 public class PopupTests : EngineTest
 {
     const string Fps = "settings/settings_panel/settings_line (2)/settings_toggle_fps_button";
@@ -18,7 +18,7 @@ public class PopupTests : EngineTest
         EngineHost.Step();
     }
 
-    // J10: settings from the menu.
+    // Settings from the menu.
     [Fact]
     public void SettingsOpenShowSensitivityToggleFpsAndClose()
     {
@@ -68,7 +68,7 @@ public class PopupTests : EngineTest
         Assert.Equal("Level2", ActiveScene);
     }
 
-    // J11: rate us.
+    // Rate us.
     [Fact]
     public void FourStarsOpenTheStorePage()
     {
@@ -135,7 +135,7 @@ public class PopupTests : EngineTest
         Assert.Equal("grey_star", ui.Get<Image>("rate_us/panel_a/stars/star (1)").sprite.name);
     }
 
-    // J12: privacy policy.
+    // Privacy policy.
     [Fact]
     public void PrivacyPolicyNamesTheStudioAndItsEmail()
     {
@@ -151,7 +151,7 @@ public class PopupTests : EngineTest
         Assert.False(ui.Policy.gameObject.activeSelf);
     }
 
-    // J13: the daily login gift that the root UI shows at start.
+    // The daily login gift that the root UI shows at start.
     static Transform Gift(RootUi ui) { return ui.Root.transform.Find("Gift(Clone)/Con"); }
 
     [Fact]

@@ -2,7 +2,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// J5: the masked numbers keep their value hidden in memory and behave as plain numbers.
+// The masked numbers keep their value hidden in memory and behave as plain numbers.
 public class ProtectedTests : EngineTest
 {
     [Fact]

@@ -30,7 +30,7 @@ public class PurchaseTests : EngineTest
     /// <summary>What a store that answers paid delivers (only a test may play one).</summary>
     static Product Paid(string id) { return new Product(new ProductDefinition(id, ProductType.NonConsumable)); }
 
-    // J47: a paid product applies its flags, hides the ads and unlocks weapons; all survive a restart.
+    // A paid product applies its flags, hides the ads and unlocks weapons; all survive a restart.
     [Fact]
     public void PaidProductsApplyAndSurviveARestart()
     {

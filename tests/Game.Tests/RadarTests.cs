@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J37: the radar on the HUD.
+// The radar on the HUD.
 public class RadarTests : EngineTest
 {
     static Transform Unit(string name, Transform parent, Vector3 at)

@@ -60,7 +60,7 @@ public sealed class RootUi
     public static RootUi Build(Action<RootUi> before = null)
     {
         if (!Locator.Exists) new GameObject("Locator").AddComponent<Locator>();
-        // The ad cascade's download is another issue's; the component stays disabled so that no request goes out.
+        // The ad cascade's download is tested in AdTests; the component stays disabled so that no request goes out.
         if (!LoadCascadeSettings.instance) Program.Create<LoadCascadeSettings>("LoadCascadeSettings", c => c.enabled = false);
 
         var ui = new RootUi { Root = new GameObject("UIManager", typeof(RectTransform)) };

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// J4: the scene helpers over the build list the start program sets.
+// The scene helpers over the build list the start program sets.
 public class SceneManagementTests : EngineTest
 {
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// J23-J27: the weapon shop scene, reached from the started game.
+// The weapon shop scene, reached from the started game.
 public class ShopTests : EngineTest
 {
     ShopScene shop;
@@ -16,7 +16,7 @@ public class ShopTests : EngineTest
     {
         Program.Start();
         EngineHost.RunUntil(() => ActiveScene == "Menu", 3f);
-        // The service's settings download (J44) is left out: only its video (Awake, ShowAd) is used here.
+        // The service's settings download is left out: only its video (Awake, ShowAd) is used here.
         if (LoadCascadeSettings.instance == null) Create<LoadCascadeSettings>("LoadCascadeSettings", c => c.enabled = false);
         ShopScene.Register();
         LoadScene("WeaponUpgrade");

@@ -5,7 +5,7 @@ public class StartTests : EngineTest
 {
     class Service : MonoBehaviour { }
 
-    // J1: the start program's path from the logo scene to the menu.
+    // The start program's path from the logo scene to the menu.
     [Fact]
     public void StartShowsTheLogoWritesPrefsAndReachesTheMenu()
     {
@@ -38,7 +38,7 @@ public class StartTests : EngineTest
         Assert.Same(first, Locator.Get<LaunchController>());
     }
 
-    // J2: the service locator as the managers use it.
+    // The service locator as the managers use it.
     [Fact]
     public void LocatorFindsServicesByTypeAndDropsDestroyedOnes()
     {

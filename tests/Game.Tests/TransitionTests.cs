@@ -25,7 +25,7 @@ public class TransitionTests : EngineTest
         return popup;
     }
 
-    // J50: the game registers with the provider; once level 6 is finished the menu offers the transition.
+    // The game registers with the provider; once level 6 is finished the menu offers the transition.
     [Fact]
     public void FinishedGameOpensTheTransitionPopupUntilItsRewardsAreSaved()
     {
@@ -59,7 +59,7 @@ public class TransitionTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // J50: the transition's reward scene: the ether block floats, bursts by itself or on a tap, then the rewards open.
+    // The transition's reward scene: the ether block floats, bursts by itself or on a tap, then the rewards open.
     [Fact]
     public void EtherBlockFloatsBurstsAndOpensTheRewards()
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J21: the tutorial, from the menu's tutorial button to the end screen's OK (or a skip).
+// The tutorial, from the menu's tutorial button to the end screen's OK (or a skip).
 public class TutorialTests : LevelTest
 {
     RootUi ui;
@@ -20,7 +20,7 @@ public class TutorialTests : LevelTest
         return fader;
     }
 
-    /// <summary>The Tutorial scene: the player (its rig is another job's), the gun to pick up, one enemy, the arrow and the tutorial's canvas.</summary>
+    /// <summary>The Tutorial scene: the player (its rig is not built here), the gun to pick up, one enemy, the arrow and the tutorial's canvas.</summary>
     void OpenTutorial()
     {
         Game();

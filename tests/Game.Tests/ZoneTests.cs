@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
 
-// J36: zones and hazards of a level, sent the engine's trigger messages.
+// Zones and hazards of a level, sent the engine's trigger messages.
 public class ZoneTests : EngineTest
 {
     static GameObject Body(string name, string tag = "Untagged", int layer = 0)
