@@ -333,7 +333,7 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // Declined, the offer comes back once as the last chance, then not again that day.
+    // Declined, the power-up offer comes back once as the last chance, then not again that day.
     [Fact]
     public void PowerUpOfferDeclinedTwiceEndsTheDaysOffers()
     {
