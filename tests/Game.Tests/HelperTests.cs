@@ -27,8 +27,7 @@ public class HelperTests : EngineTest
         Random.InitState(7);
         for (int i = 0; i < 50; i++)
         {
-            float f = new FloatRange(2f, 3f).Get();
-            Assert.InRange(f, 2f, 3f);
+            Assert.InRange(new FloatRange(2f, 3f).Get(), 2f, 3f);
             Assert.InRange(new IntRange(1, 4).Get(), 1, 4);
             Assert.Contains(new FloatGroupRange(0.5f, 8f).Get(), new[] { 0.5f, 8f });
         }
