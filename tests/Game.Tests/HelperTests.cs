@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// J6: the small helpers the screens rest on.
+// The small helpers the screens rest on.
 public class HelperTests : EngineTest
 {
     [Fact]
@@ -27,8 +27,7 @@ public class HelperTests : EngineTest
         Random.InitState(7);
         for (int i = 0; i < 50; i++)
         {
-            float f = new FloatRange(2f, 3f).Get();
-            Assert.InRange(f, 2f, 3f);
+            Assert.InRange(new FloatRange(2f, 3f).Get(), 2f, 3f);
             Assert.InRange(new IntRange(1, 4).Get(), 1, 4);
             Assert.Contains(new FloatGroupRange(0.5f, 8f).Get(), new[] { 0.5f, 8f });
         }
