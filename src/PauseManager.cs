@@ -83,11 +83,11 @@ public class PauseManager : MonoBehaviour, IPopup
 
 	private void OnEnable()
 	{
-		((Component)((Component)this).transform.Find("pause_panel/pause_buttons/pause_resume_button/pause_resume_button_text")).GetComponent<Text>().text = "继续";
+		transform.Find("pause_panel/pause_buttons/pause_resume_button/pause_resume_button_text").GetComponent<Text>().text = "继续";
 		// Registering makes the back button call RemovePopup, which closes the screen the same way
 		// the resume button does.
 		BackButton.AddPopup(this);
-		((AndroidJavaClass)new AndroidJavaClass("com.unity3d.player.UnityPlayer")).GetStatic<AndroidJavaObject>("currentActivity").Call("OnGamePause");
+		new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call("OnGamePause");
 		m_WeaponName.text = string.Empty;
 		bClosing = false;
 		m_TimeText.text = UIInformationManager.Instance.m_TimerText.text;
@@ -101,7 +101,7 @@ public class PauseManager : MonoBehaviour, IPopup
 		// PlayerWeapons is looked up once and reused on later opens.
 		if (!playerWeapons)
 		{
-			playerWeapons = Object.FindObjectOfType<PlayerWeapons>();
+			playerWeapons = FindObjectOfType<PlayerWeapons>();
 		}
 		// Resets all three slots and indices to -1, so any slot the new weapon list can't fill
 		// stays hidden.
@@ -138,10 +138,10 @@ public class PauseManager : MonoBehaviour, IPopup
 		}
 		// The middle slot holds what the player picked with the arrows, and it is equipped only if
 		// it differs from the current weapon.
-		WeaponID iD = weapons[indexCenter].id;
-		if (playerWeapons.currentWeaponID != iD)
+		WeaponID pickedId = weapons[indexCenter].id;
+		if (playerWeapons.currentWeaponID != pickedId)
 		{
-			playerWeapons.SelectWeapon(iD);
+			playerWeapons.SelectWeapon(pickedId);
 		}
 		opened = false;
 	}
@@ -157,8 +157,8 @@ public class PauseManager : MonoBehaviour, IPopup
 		for (int i = 0; i < playerWeapons.Count; i++)
 		{
 			Weapon weapon = playerWeapons[i];
-			// Skips null entries, id 0 and locked weapons.
-			if ((bool)weapon && weapon.id != 0 && weapon.unlocked)
+			// Skips null entries, bare hands and locked weapons.
+			if (weapon && weapon.id != WeaponID.Unarmed && weapon.unlocked)
 			{
 				weapons.Add(weapon);
 			}
@@ -208,7 +208,7 @@ public class PauseManager : MonoBehaviour, IPopup
 		// over ammo, such as 12/30.
 		MidWeapon.WeaponImg.sprite = active.mySprite;
 		MidWeapon.WeaponAmmo.text = string.Format("{0}/{1}", active.bulletsLeft, active.ammo);
-		((Behaviour)MidWeapon.WeaponImg).enabled = (bool)MidWeapon.WeaponImg.sprite;
+		MidWeapon.WeaponImg.enabled = MidWeapon.WeaponImg.sprite;
 	}
 
 	private void FindRightWeapon()
@@ -217,7 +217,7 @@ public class PauseManager : MonoBehaviour, IPopup
 		Weapon weapon = weapons[indexRight];
 		RightWeapon.WeaponImg.sprite = weapon.mySprite;
 		RightWeapon.WeaponAmmo.text = string.Format("{0}/{1}", weapon.bulletsLeft, weapon.ammo);
-		((Behaviour)RightWeapon.WeaponImg).enabled = (bool)RightWeapon.WeaponImg.sprite;
+		RightWeapon.WeaponImg.enabled = RightWeapon.WeaponImg.sprite;
 	}
 
 	private void FindLeftWeapon()
@@ -226,16 +226,16 @@ public class PauseManager : MonoBehaviour, IPopup
 		Weapon weapon = weapons[indexLeft];
 		LeftWeapon.WeaponImg.sprite = weapon.mySprite;
 		LeftWeapon.WeaponAmmo.text = string.Format("{0}/{1}", weapon.bulletsLeft, weapon.ammo);
-		((Behaviour)LeftWeapon.WeaponImg).enabled = (bool)LeftWeapon.WeaponImg.sprite;
+		LeftWeapon.WeaponImg.enabled = LeftWeapon.WeaponImg.sprite;
 	}
 
 	private void WeaponClean()
 	{
-		MidWeapon.WeaponAmmo.text = (RightWeapon.WeaponAmmo.text = (LeftWeapon.WeaponAmmo.text = string.Empty));
-		((Behaviour)LeftWeapon.WeaponImg).enabled = false;
-		((Behaviour)MidWeapon.WeaponImg).enabled = false;
-		((Behaviour)RightWeapon.WeaponImg).enabled = false;
-		indexRight = (indexLeft = (indexCenter = -1));
+		MidWeapon.WeaponAmmo.text = RightWeapon.WeaponAmmo.text = LeftWeapon.WeaponAmmo.text = string.Empty;
+		LeftWeapon.WeaponImg.enabled = false;
+		MidWeapon.WeaponImg.enabled = false;
+		RightWeapon.WeaponImg.enabled = false;
+		indexRight = indexLeft = indexCenter = -1;
 	}
 
 	public void LeftWeaponButton()
@@ -278,11 +278,11 @@ public class PauseManager : MonoBehaviour, IPopup
 		MidWeapon.WeaponAmmo.text = weapons[indexCenter].bulletsLeft + "/" + weapons[indexCenter].ammo;
 		if (MidWeapon.WeaponImg.sprite == null)
 		{
-			((Behaviour)MidWeapon.WeaponImg).enabled = false;
+			MidWeapon.WeaponImg.enabled = false;
 		}
 		else
 		{
-			((Behaviour)MidWeapon.WeaponImg).enabled = true;
+			MidWeapon.WeaponImg.enabled = true;
 		}
 		FindLeftWeapon();
 		FindRightWeapon();
@@ -291,14 +291,14 @@ public class PauseManager : MonoBehaviour, IPopup
 
 	public void RestartLevel()
 	{
-		((Component)this).gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		UIManager.LoadScene(SceneManagement.Name);
 	}
 
 	public void ClosePauseCanvas()
 	{
 		bClosing = true;
-		((Component)this).gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void ReturnToMenu()
@@ -307,7 +307,7 @@ public class PauseManager : MonoBehaviour, IPopup
 		// applies the weapon.
 		SceneManagement.Load("Menu");
 		bClosing = true;
-		((Component)this).gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void OpenOtherGameLink()
@@ -321,9 +321,8 @@ public class PauseManager : MonoBehaviour, IPopup
 		// Uses one less than SceneManagement.LevelIndex: LevelIndex 3 reads entry 2 for both the
 		// time goal and the reward sprite.
 		int levelIndex = SceneManagement.LevelIndex - 1;
-		string arg = TimeManager.FormatTimeRequire(levelIndex);
-		string text = $" {arg} 内完成关卡赢得 ";
-		m_MissionText.text = text;
+		string timeGoal = TimeManager.FormatTimeRequire(levelIndex);
+		m_MissionText.text = $" {timeGoal} 内完成关卡赢得 ";
 		m_MissionRewardImage.sprite = weaponReward.GetSprite(levelIndex);
 	}
 
