@@ -5,7 +5,7 @@ public class CurrencyScaleAnimation : MonoBehaviour
     private void Awake()
     {
         Animation animation = GetComponent<Animation>();
-        if ((bool)animation)
+        if (animation)
         {
             animation.Play("CubesAmount");
         }

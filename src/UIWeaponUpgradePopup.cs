@@ -32,7 +32,7 @@ public class UIWeaponUpgradePopup : MonoBehaviour, AdStatusCallback
 
   void Start()
   {
-    adManager = UnityEngine.Object.FindObjectOfType<IronSourceAdManager>();
+    adManager = FindObjectOfType<IronSourceAdManager>();
     screen = Finder.Get<UIWeaponUpgradeScreen>();
 
     transform.Find("CantBuyPanel/BGImage/Titlebar/TitleText").GetComponent<Text>().text = "立方体不足";
