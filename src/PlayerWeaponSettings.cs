@@ -45,19 +45,19 @@ public class PlayerWeaponSettings : ScriptableObject
     [ContextMenu("Sort")]
     public void Sort()
     {
-        Weapon[] temp = new Weapon[weapons.Length];
+        Weapon[] sorted = new Weapon[weapons.Length];
 
-        for(WeaponID i = WeaponID.Unarmed; (int)i < temp.Length; i++)
+        for(WeaponID i = WeaponID.Unarmed; (int)i < sorted.Length; i++)
         {
             for(int j = 0; j < weapons.Length; j++)
             {
                 if(weapons[j].id == i)
                 {
-                    temp[(int)i] = weapons[j];
+                    sorted[(int)i] = weapons[j];
                     break;
                 }
             }
         }
-        weapons = temp;
+        weapons = sorted;
     }
 }

@@ -12,8 +12,8 @@ public class RadarScalingScript : MonoBehaviour
 
     void InitaliseRadarScale()
     {
-        float _calculateScale = Screen.width / 414f;
-        m_RadarDistance.Distance *= (int)(_calculateScale * 10);
+        float screenScale = Screen.width / 414f;
+        m_RadarDistance.Distance *= (int)(screenScale * 10);
         m_RadarDistance.Distance /= 10;
     }
 }

@@ -69,8 +69,8 @@ public class SaveLifeScript : MonoBehaviour, AdStatusCallback {
         {
             if (!LaunchController.ADS_ENABLED)
             {
-                AndroidJavaObject currentActivity2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-                currentActivity2.Call("ShowToast", "暂无广告,直接发放奖励");
+                AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+                currentActivity.Call("ShowToast", "暂无广告,直接发放奖励");
                 GiveReward();
                 GamePauseTool.ResumeTheGame();
                 return;
@@ -215,8 +215,8 @@ public class SaveLifeScript : MonoBehaviour, AdStatusCallback {
         yield return new WaitForRealSeconds(0.1f);
         if (m_SafeGuard)
         {
-            AndroidJavaObject currentActivity2 = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-            currentActivity2.Call("ShowToast", "自动复活");
+            AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+            currentActivity.Call("ShowToast", "自动复活");
             GiveReward();
             GamePauseTool.ResumeTheGame();
         }
