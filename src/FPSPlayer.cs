@@ -539,7 +539,7 @@ public class FPSPlayer : MonoBehaviour
 											}
 											else
 											{
-												UISetTapElement(true, true, gamePlayUI.sawpSprite);
+												UISetTapElement(true, true, gamePlayUI.swapSprite);
 											}
 										}
 										else
@@ -547,7 +547,7 @@ public class FPSPlayer : MonoBehaviour
 											//Logic if can not swap anymore
 											if (!pickupLib.removeOnUse)
 											{
-												UISetTapElement(true, false, gamePlayUI.sawpSprite);
+												UISetTapElement(true, false, gamePlayUI.swapSprite);
 											}
 											else
 											{

@@ -72,7 +72,7 @@ public class UIGamePlay : MonoBehaviour
         }
     }
     
-    public Sprite sawpSprite
+    public Sprite swapSprite
     {
         get
         {
