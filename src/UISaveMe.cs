@@ -87,20 +87,20 @@ public class UISaveMe : MonoBehaviour, IPopup
     public IEnumerator Close()
     {
         closeSeconds = -1;
-        int sMessage = 0;
+        int waitSeconds = 0;
         LaunchController launchController = Locator.Get<LaunchController>();
         if (launchController)
         {
-            sMessage = launchController.autoWatchTime;
+            waitSeconds = launchController.autoWatchTime;
         }
         else
         {
-            sMessage = 15;
+            waitSeconds = 15;
         }
-        while (closeSeconds < sMessage)
+        while (closeSeconds < waitSeconds)
         {
             closeSeconds += 1;
-            selfDestructLabel.text = "这段消息将在 " + (sMessage - closeSeconds) + " 秒内消失";
+            selfDestructLabel.text = "这段消息将在 " + (waitSeconds - closeSeconds) + " 秒内消失";
             yield return new WaitForRealSeconds(1f);
         }
 

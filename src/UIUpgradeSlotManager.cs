@@ -18,7 +18,7 @@ public class UIUpgradeSlotManager : MonoBehaviour
   [SerializeField]
   private UIButton buyUpgradeButton;
 
-  private UIWeaponUpgradeScreen wuScreen;
+  private UIWeaponUpgradeScreen upgradeScreen;
 
   public void CheckUnlockedSlots(UIWeapon weapon, WeaponStats stats)
   {
@@ -46,9 +46,9 @@ public class UIUpgradeSlotManager : MonoBehaviour
 
   private void SetBuyUpgradeButton(UIUpgradeSlot slot, WeaponStats stats)
   {
-    if(!wuScreen)
+    if(!upgradeScreen)
     {
-      wuScreen = Finder.Get<UIWeaponUpgradeScreen>();
+      upgradeScreen = Finder.Get<UIWeaponUpgradeScreen>();
     }
 
     buyUpgradeButton.gameObject.SetActive(true);
@@ -58,7 +58,7 @@ public class UIUpgradeSlotManager : MonoBehaviour
     buyUpgradeButton.ClearOnUp();
     buyUpgradeButton.AddOnUp(()=>
     {
-      wuScreen.ToggleUpgrade(slot.id, true);
+      upgradeScreen.ToggleUpgrade(slot.id, true);
     });
   }
 }
