@@ -189,8 +189,7 @@ public class UIUpgradeSlot : MonoBehaviour, IPointerUpHandler
     }
     else
     {
-      string text = on ? "装备中" : "未装备"; 
-      infoLabel.text = text;
+      infoLabel.text = on ? "装备中" : "未装备";
     }
   }
 
