@@ -183,12 +183,12 @@ public class WeaponWorldSpacePage:MonoBehaviour
     {
         scrolling = true;
 
-        var left = selectedWeaponIndex; //Indicies
+        var centerIndex = selectedWeaponIndex; //Indicies
         
-        var farLeft = IndexUtility.Left(weapon, left, 1) ? weapon[left - 1]: null; //Cache the weapons on the left and right for easier use
+        var farLeft = IndexUtility.Left(weapon, centerIndex, 1) ? weapon[centerIndex - 1]: null; //Cache the weapons on the left and right for easier use
         var center = Selected;
-        var right = weapon[left + 1];
-        var farRight = IndexUtility.Right(weapon, left, 2) ? weapon[left + 2]:null;
+        var right = weapon[centerIndex + 1];
+        var farRight = IndexUtility.Right(weapon, centerIndex, 2) ? weapon[centerIndex + 2]:null;
 
         if (farRight)
         {
@@ -219,7 +219,7 @@ public class WeaponWorldSpacePage:MonoBehaviour
         SetTransparent(center);
         if(farLeft) { farLeft.SetActive(false); } //Deactivate weapon on the left
 
-        selectedWeaponIndex = Mathf.Min(left + 1, weapon.Length);
+        selectedWeaponIndex = Mathf.Min(centerIndex + 1, weapon.Length);
 
         scrolling = false;
 
@@ -230,11 +230,11 @@ public class WeaponWorldSpacePage:MonoBehaviour
     IEnumerator IE_ScrollRight()
     {
         scrolling = true;
-        var right = selectedWeaponIndex;
-        var farRight = IndexUtility.Right(weapon, right, 1) ? weapon[right + 1] : null;
+        var centerIndex = selectedWeaponIndex;
+        var farRight = IndexUtility.Right(weapon, centerIndex, 1) ? weapon[centerIndex + 1] : null;
         var center = Selected;
-        var left = weapon[right - 1];
-        var farLeft = IndexUtility.Left(weapon, right, 2) ? weapon[right - 2] : null;
+        var left = weapon[centerIndex - 1];
+        var farLeft = IndexUtility.Left(weapon, centerIndex, 2) ? weapon[centerIndex - 2] : null;
 
         if (farLeft)
         {
@@ -265,7 +265,7 @@ public class WeaponWorldSpacePage:MonoBehaviour
         SetTransparent(center);
         if (farRight) { farRight.SetActive(false); } //Deactivate weapon on the right
 
-        selectedWeaponIndex = Mathf.Min(right - 1, weapon.Length);
+        selectedWeaponIndex = Mathf.Min(centerIndex - 1, weapon.Length);
 
         scrolling = false;
 
