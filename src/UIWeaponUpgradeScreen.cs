@@ -44,7 +44,7 @@ public class UIWeaponUpgradeScreen : MonoBehaviour, AdStatusCallback
     [SerializeField]
     private Animator currencyAnimator;
 
-    private GameObject currcyIcon;
+    private GameObject currencyIcon;
 
     private LaunchController launchController;
     private IronSourceAdManager adManager;
@@ -71,7 +71,7 @@ public class UIWeaponUpgradeScreen : MonoBehaviour, AdStatusCallback
 
         init_iap_shop();
 
-        currcyIcon = transform.Find("BgPanel/BuyArea/UnlockButton/CurrencyIcon").gameObject;
+        currencyIcon = transform.Find("BgPanel/BuyArea/UnlockButton/CurrencyIcon").gameObject;
         positionCube = UIWeaponCost.transform.position;
         positionRmb = new Vector3(positionCube.x-3, positionCube.y, positionCube.z);
         updateSlots = transform.Find("BgPanel/UpgradeSlots").gameObject;
@@ -90,18 +90,16 @@ public class UIWeaponUpgradeScreen : MonoBehaviour, AdStatusCallback
         transform.Find("BgPanel/BuyArea/UnlockButton/UnlockText").GetComponent<Text>().text = "购买武器";
         transform.Find("BgPanel/BuyArea/WatchAdButton/FreeCubesText").GetComponent<Text>().text = "特殊功能大礼包";
         transform.Find("BgPanel/BuyArea/WatchAdButton/WatchVideoText").GetComponent<Text>().text = "观看广告";
-        var textField = transform.Find("BgPanel/BuyArea/WatchAdButton/FreeCubesText").GetComponent<RectTransform>();
-        var offsetMax = textField.offsetMax;
         transform.Find("BgPanel/BuyArea/WatchAdButton/FreeCubesText").GetComponent<RectTransform>().offsetMax = new Vector2(0,0);
         transform.Find("BgPanel/BuyArea/WatchAdButton/FreeCubesText").GetComponent<RectTransform>().offsetMin = new Vector2(0,0);
         transform.Find("BgPanel/BuyArea/WatchAdButton/IconImage").gameObject.SetActive(false);
         transform.Find("BgPanel/BuyArea/WatchAdButton/CurrencyIcon").gameObject.SetActive(false);
         transform.Find("BgPanel/BuyArea/WatchAdButton/WatchVideoText").gameObject.SetActive(false);
 
-        var wa = transform.Find("BgPanel/BuyArea/WatchAdButton").GetComponent<Button>();
+        var watchAdButton = transform.Find("BgPanel/BuyArea/WatchAdButton").GetComponent<Button>();
         Destroy(transform.Find("BgPanel/BuyArea/WatchAdButton").gameObject.GetComponent<UIButton>());
-        wa.onClick.RemoveAllListeners();
-        wa.onClick.AddListener(() =>
+        watchAdButton.onClick.RemoveAllListeners();
+        watchAdButton.onClick.AddListener(() =>
         {
             iap_shop.active = true;
             iap_shop.GetComponent<Animator>().Play("RemoveAds");
@@ -286,13 +284,13 @@ public class UIWeaponUpgradeScreen : MonoBehaviour, AdStatusCallback
 
         if(selectedStats.id == WeaponID.Glock || selectedStats.id == WeaponID.Crossbow)
         {
-            currcyIcon.active = true;
+            currencyIcon.active = true;
             UIWeaponCost.text = selectedStats.WeaponCost.ToString();
             UIWeaponCost.transform.position = positionCube;
         }
         else
         {
-            currcyIcon.active = false;
+            currencyIcon.active = false;
             UIWeaponCost.text = "¥ " + array_price[(int)selected.id - 21];
             UIWeaponCost.transform.position = positionRmb;
         }
