@@ -10,13 +10,13 @@ public class UIGamePlay : MonoBehaviour
     private UIButton nextButton;
 
     [SerializeField]
-    private UIGamePlay.Normal _normal;
+    private Normal _normal;
     [SerializeField]
-    private UIGamePlay.Controls _controls;
+    private Controls _controls;
     [SerializeField]
     private GameObject[] popup;
 
-    public UIGamePlay.Normal normal
+    public Normal normal
     {
         get
         {
@@ -24,7 +24,7 @@ public class UIGamePlay : MonoBehaviour
         }
     }
 
-    public UIGamePlay.Controls controls
+    public Controls controls
     {
         get
         {
