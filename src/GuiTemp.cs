@@ -75,7 +75,7 @@ public class GuiTemp : MonoBehaviour
 
 	private bool isLoading;
 
-	private GameObject LevelLoader;
+	private GameObject loadingObject;
 
 	/// <summary>
 	/// Until PowerUp.OfferStartPowerUp returns true, OnGUI draws only the top banner and returns
@@ -125,8 +125,7 @@ public class GuiTemp : MonoBehaviour
 			PlayerPrefs.Save();
 		}
 		this.sensitivitySlider = PlayerPrefs.GetFloat("Sensitivity");
-		int value = Convert.ToInt32(this.UnityPro);
-		PlayerPrefs.SetInt("Pro", value);
+		PlayerPrefs.SetInt("Pro", Convert.ToInt32(this.UnityPro));
 		// A zero read means the key is absent or holds zero; the default of 3 is stored for other
 		// readers, but this session's slider stays 0.
 		if (this.sensitivitySlider == 0f)
@@ -134,7 +133,7 @@ public class GuiTemp : MonoBehaviour
 			PlayerPrefs.SetFloat("Sensitivity", 3f);
 		}
 		this.isLoading = false;
-		this.LevelLoader = GameObject.Find("LoadingObject");
+		this.loadingObject = GameObject.Find("LoadingObject");
 		this.startingOffer = true;
 		// The key is WeaponWon followed by the level index, for example WeaponWon3 for index 3.
 		this.m_ClockAlreadyBeaten = PlayerPrefs.GetInt("WeaponWon" + TimeManager.Instance.m_LevelIndex) == 1;
@@ -186,13 +185,12 @@ public class GuiTemp : MonoBehaviour
 		{
 			// Every screen except Menu and LevelSelect hides the sibling Levels object on every
 			// redraw.
-			Transform parent = base.transform.parent;
-			parent.Find("Levels").gameObject.SetActive(false);
+			base.transform.parent.Find("Levels").gameObject.SetActive(false);
 			GUI.Label(new Rect(this.pos_x * 2f, this.pos_y * 2.7f, this.pos_x * 6f, this.pos_x * 1.5f), this.imgs[10]);
-			int num = PlayerPrefs.GetInt("Killed");
-			GUIStyle gUIStyle = this.GameStyle;
+			int killed = PlayerPrefs.GetInt("Killed");
+			GUIStyle savedStyle = this.GameStyle;
 			this.GameStyle.normal.textColor = Color.white;
-			GUI.Label(new Rect(this.pos_x * 2.3f, this.pos_y * 4.2f, this.pos_x * 6f, this.pos_x), "You Killed " + num.ToString() + " Enemies", this.GameStyle);
+			GUI.Label(new Rect(this.pos_x * 2.3f, this.pos_y * 4.2f, this.pos_x * 6f, this.pos_x), "You Killed " + killed.ToString() + " Enemies", this.GameStyle);
 			// The first timer win writes the level's WeaponWon key and names the unlockableWeapon
 			// entry at that index.
 			if (TimeManager.Instance.CompletedInTime())
@@ -221,43 +219,40 @@ public class GuiTemp : MonoBehaviour
 			{
 				this.isLoading = true;
 				base.GetComponent<AudioSource>().PlayOneShot(this.ButtonClicked);
-                int num2 = PlayerPrefs.GetInt("NextLevel");
+                int nextLevel = PlayerPrefs.GetInt("NextLevel");
                 if (!this.UnityPro)
                 {
-                    SceneManagement.Load((int)(num2));
+                    SceneManagement.Load(nextLevel);
                 }
                 else if (this.UnityPro)
                 {
-                    this.LevelLoader.SendMessage("LoadNextLevel", num2);
+                    this.loadingObject.SendMessage("LoadNextLevel", nextLevel);
                 }
             }
-            this.GameStyle = gUIStyle;
+            this.GameStyle = savedStyle;
 			break;
 		}
 		case GuiTemp.Level.GameOver:
 		{
-			Transform parent = base.transform.parent;
-			parent.Find("Levels").gameObject.SetActive(false);
+			base.transform.parent.Find("Levels").gameObject.SetActive(false);
 			GUI.Label(new Rect(this.pos_x * 2f, this.pos_y * 2.7f, this.pos_x * 6f, this.pos_x * 2f), this.imgs[12]);
 
 			// Retry reloads the level index stored under CurrentLevel.
 			if (GUI.Button(new Rect(marg_x + marg_x + pos_x, height_y - marg_y - (pos_x * 1.9f), pos_x * 3, pos_x), this.imgs[15]))
 			{
-				int num = PlayerPrefs.GetInt("CurrentLevel");
-                SceneManagement.Load(num);
+                SceneManagement.Load(PlayerPrefs.GetInt("CurrentLevel"));
 			}
 			break;
 		}
 		case GuiTemp.Level.Credits:
 		{
-			Transform parent = base.transform.parent;
-			parent.Find("Levels").gameObject.SetActive(false);
-			GUIStyle gUIStyle = this.GameStyle;
+			base.transform.parent.Find("Levels").gameObject.SetActive(false);
+			GUIStyle savedStyle = this.GameStyle;
 			this.GameStyle.wordWrap = false;
 			GUI.Label(new Rect(this.pos_x * 0.5f, this.pos_y * 3.25f, this.pos_x * 3.5f, this.pos_y * 1.3f), "Project Manager     -   " + this.ProjectLeader, this.GameStyle);
 			GUI.Label(new Rect(this.pos_x * 0.5f, this.pos_y * 3.75f, this.pos_x * 3.5f, this.pos_y * 1.3f), "Designer     -   " + this.Designer, this.GameStyle);
 			GUI.Label(new Rect(this.pos_x * 0.5f, this.pos_y * 4.25f, this.pos_x * 3.5f, this.pos_y * 1.3f), "Programmer    -   " + this.Programmer, this.GameStyle);
-			this.GameStyle = gUIStyle;
+			this.GameStyle = savedStyle;
 
 			if(!this.creditAdShowed)
 			{
@@ -268,8 +263,7 @@ public class GuiTemp : MonoBehaviour
 		}
 		case GuiTemp.Level.Settings:
 		{
-			Transform parent = base.transform.parent;
-			parent.Find("Levels").gameObject.SetActive(false);
+			base.transform.parent.Find("Levels").gameObject.SetActive(false);
 			if (GUI.Button(new Rect(this.pos_x*3.2f, this.pos_y*4.25f, this.pos_x*3.5f, this.pos_y*1.3f), "Back To Menu", this.GameStyle))
 			{
 				SceneManagement.Load("Menu");
@@ -281,9 +275,9 @@ public class GuiTemp : MonoBehaviour
 		{
 			// LevelSelect is the only screen that shows Levels, and it checks that the object
 			// exists first.
-			Transform transform = base.transform.parent.Find("Levels");
-			if (transform)
-				transform.gameObject.SetActive(true);
+			Transform levels = base.transform.parent.Find("Levels");
+			if (levels)
+				levels.gameObject.SetActive(true);
 			break;
 		}
 		}
