@@ -42,9 +42,9 @@ public partial class ComicController : MonoBehaviour
 
         for (int i = 0; i < m_ComicImages.Length; i++)
         {
-            foreach (Transform chil in m_ComicImages[i].transform)
+            foreach (Transform child in m_ComicImages[i].transform)
             {
-                chil.gameObject.SetActive(false);
+                child.gameObject.SetActive(false);
             }
         }
         if (managerUI)
