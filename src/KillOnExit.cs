@@ -12,9 +12,9 @@ public class KillOnExit : MonoBehaviour {
 
 	}
 
-    void OnTriggerExit(Collider o)
+    void OnTriggerExit(Collider other)
     {
-        if ((o.CompareTag("Player")) && (UI))
+        if ((other.CompareTag("Player")) && (UI))
         {
             UI.m_SaveLifeButton.FallingDown();
             UI.saveMe.gameObject.SetActive(true);
