@@ -69,9 +69,9 @@ public class LevelInfoManager : MonoBehaviour
 
     private void SetPermanentWeaponImage()
     {
-        WeaponID _weaponID = playerWeaponSettings.Unlockables[level - 1];
+        WeaponID weaponID = playerWeaponSettings.Unlockables[level - 1];
 
-        if (Data.WeaponUnlocked(_weaponID))
+        if (Data.WeaponUnlocked(weaponID))
             permanentWeaponImg.sprite = unlockedWeaponsSprites[level - 1];
         else
             permanentWeaponImg.sprite = lockedWeaponsSprites[level - 1];
