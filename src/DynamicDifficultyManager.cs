@@ -201,13 +201,13 @@ public class DynamicDifficultyManager : MonoBehaviour
 
         // It makes every enemy aware of updating its difficulty level, when it dropped
         if (m_DifficultyIndex != previousIndex)
-            SendMessage();
+            RecalculateEnemiesDifficulty();
     }
 
     //requires: -
     //modifies: -
     //effects: For each enemy, recalculate their difficulty level.
-    private void SendMessage()
+    private void RecalculateEnemiesDifficulty()
     {
         EnemyManager enemyMgr = Locator.Get<EnemyManager>();
 
