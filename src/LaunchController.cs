@@ -158,8 +158,6 @@ public class LaunchController : MonoBehaviour
     {
         PlayerPrefs.SetInt("UnityPro", UnityPro ? 1 : 0);
 
-        string MobileDevice = "MobileDevice";
-
         int value;
 
         if (desktop)
@@ -171,7 +169,7 @@ public class LaunchController : MonoBehaviour
             value = 1;
         }
 
-        PlayerPrefs.SetInt(MobileDevice, value);
+        PlayerPrefs.SetInt("MobileDevice", value);
         PlayerPrefs.Save();
 
         Invoke("InternetAvailable", 1f);
