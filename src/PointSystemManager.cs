@@ -144,7 +144,7 @@ public class PointSystemManager : MonoBehaviour
     public void SetTotalPoints()
     {
         TotalPoints = CollectingEnemyBlocks + LevelFinishBonus + TimeCompletionBonus + DifficultyBonus;
-        Gold = Mathf.RoundToInt((float)TotalPoints * 0.01f);
+        Gold = Mathf.RoundToInt(TotalPoints * 0.01f);
 
         if (TotalPoints > highScore)
         {

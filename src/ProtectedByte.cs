@@ -68,35 +68,35 @@ public struct ProtectedByte : IDisposable, IEquatable<ProtectedByte>
         if (obj is long)
         {
             long v = (long)obj;
-            return ((int)Value == v);
+            return (Value == v);
         }
 
 
         if (obj is ulong)
         {
             ulong v = (ulong)obj;
-            return ((int)Value == (long)v);
+            return (Value == (long)v);
         }
 
         if (obj is uint)
         {
             uint v = (uint)obj;
-            return ((int)Value == ((long)v));
+            return (Value == v);
         }
         if (obj is byte)
         {
             byte v = (byte)obj;
-            return ((int)Value == (int)v);
+            return (Value == v);
         }
         if (obj is short)
         {
             short v = (short)obj;
-            return ((int)Value == v);
+            return (Value == v);
         }
         if (obj is ushort)
         {
             ushort v = (ushort)obj;
-            return ((int)Value == v);
+            return (Value == v);
         }
         return base.Equals(obj);
     }

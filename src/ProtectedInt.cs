@@ -91,12 +91,12 @@ public struct ProtectedInt : IDisposable, IEquatable<ProtectedInt>, IFormattable
         if (obj is uint)
         {
             uint v = (uint)obj;
-            return (Value == ((long)v));
+            return (Value == v);
         }
         if (obj is byte)
         {
             byte v = (byte)obj;
-            return (Value == (int)v);
+            return (Value == v);
         }
         if (obj is short)
         {

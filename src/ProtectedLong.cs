@@ -86,12 +86,12 @@ public struct ProtectedLong : IDisposable, IEquatable<ProtectedLong>, IFormattab
         if (obj is uint)
         {
             uint v = (uint)obj;
-            return (Value == ((long)v));
+            return (Value == v);
         }
         if (obj is byte)
         {
             byte v = (byte)obj;
-            return (Value == (int)v);
+            return (Value == v);
         }
         if (obj is short)
         {

@@ -84,7 +84,7 @@ public class SettingsManager : MonoBehaviour, IPopup
 
         // prevent user from busting pause
         if (Time.timeScale == 0 && !m_RateUsClicked)
-            Time.timeScale = (float)1;
+            Time.timeScale = 1;
 
         m_CameraMoveTouch.SetActive(true);
     }
