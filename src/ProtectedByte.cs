@@ -145,13 +145,11 @@ public struct ProtectedByte : IDisposable, IEquatable<ProtectedByte>
 
     public static ProtectedByte operator +(ProtectedByte f1, ProtectedByte f2)
     {
-        var newByte = (byte)(f1.Value + f2.Value);
-        return newByte;
+        return (byte)(f1.Value + f2.Value);
     }
     public static ProtectedByte operator -(ProtectedByte f1, ProtectedByte f2)
     {
-        var newByte = (byte)(f1.Value - f2.Value);
-        return newByte;
+        return (byte)(f1.Value - f2.Value);
     }
 
     public static bool operator >(ProtectedByte f1, ProtectedByte f2)

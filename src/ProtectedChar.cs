@@ -145,13 +145,11 @@ public struct ProtectedChar : IDisposable, IEquatable<ProtectedChar>
 
     public static ProtectedChar operator +(ProtectedChar f1, ProtectedChar f2)
     {
-        var newByte = (char)(f1.Value + f2.Value);
-        return newByte;
+        return (char)(f1.Value + f2.Value);
     }
     public static ProtectedChar operator -(ProtectedChar f1, ProtectedChar f2)
     {
-        var newByte = (char)(f1.Value - f2.Value);
-        return newByte;
+        return (char)(f1.Value - f2.Value);
     }
 
     public static bool operator >(ProtectedChar f1, ProtectedChar f2)

@@ -35,21 +35,18 @@ public struct ProtectedFloat : IDisposable, IEquatable<ProtectedFloat>, IFormatt
     internal ProtectedFloat(float value = default(float))
     {
         _secret = DevXUnityTools.Random.Next();
-        var typeHelper = new InternalType(value);
-        _value = typeHelper.I0 ^ _secret;
+        _value = new InternalType(value).I0 ^ _secret;
     }
 
     internal float Value
     {
         get
         {
-            var typeHelper = new InternalType(_value ^ _secret);
-            return typeHelper.Value;
+            return new InternalType(_value ^ _secret).Value;
         }
         set
         {
-            var typeHelper = new InternalType(value);
-            _value = typeHelper.I0 ^ _secret;
+            _value = new InternalType(value).I0 ^ _secret;
         }
     }
 
@@ -187,14 +184,12 @@ public struct ProtectedFloat : IDisposable, IEquatable<ProtectedFloat>, IFormatt
 
     public static ProtectedFloat operator +(ProtectedFloat f1, ProtectedFloat f2)
     {
-        ProtectedFloat zero = new ProtectedFloat(f1.Value + f2.Value);
-        return zero;
+        return new ProtectedFloat(f1.Value + f2.Value);
     }
 
     public static ProtectedFloat operator -(ProtectedFloat f1, ProtectedFloat f2)
     {
-        ProtectedFloat zero = new ProtectedFloat(f1.Value - f2.Value);
-        return zero;
+        return new ProtectedFloat(f1.Value - f2.Value);
     }
 
     public static ProtectedFloat operator ++(ProtectedFloat d)

@@ -148,14 +148,12 @@ public struct ProtectedInt : IDisposable, IEquatable<ProtectedInt>, IFormattable
 
     public static ProtectedInt operator +(ProtectedInt f1, ProtectedInt f2)
     {
-        ProtectedInt zero = new ProtectedInt(f1.Value + f2.Value);
-        return zero;
+        return new ProtectedInt(f1.Value + f2.Value);
     }
 
     public static ProtectedInt operator -(ProtectedInt f1, ProtectedInt f2)
     {
-        ProtectedInt zero = new ProtectedInt(f1.Value - f2.Value);
-        return zero;
+        return new ProtectedInt(f1.Value - f2.Value);
     }
     public static bool operator >(ProtectedInt f1, ProtectedInt f2)
     {

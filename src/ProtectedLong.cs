@@ -144,14 +144,12 @@ public struct ProtectedLong : IDisposable, IEquatable<ProtectedLong>, IFormattab
 
     public static ProtectedLong operator +(ProtectedLong f1, ProtectedLong f2)
     {
-        ProtectedLong zero = new ProtectedLong(f1.Value + f2.Value);
-        return zero;
+        return new ProtectedLong(f1.Value + f2.Value);
     }
 
     public static ProtectedLong operator -(ProtectedLong f1, ProtectedLong f2)
     {
-        ProtectedLong zero = new ProtectedLong(f1.Value - f2.Value);
-        return zero;
+        return new ProtectedLong(f1.Value - f2.Value);
     }
 
     public static bool operator >(ProtectedLong f1, ProtectedLong f2)
