@@ -10,7 +10,6 @@ public class PlayAudio : MonoBehaviour
 
     public void OnEnable()
     {
-        AudioSource aSource = GetComponent<AudioSource>();
-        aSource.Play();
+        GetComponent<AudioSource>().Play();
     }
 }

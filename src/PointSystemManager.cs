@@ -104,16 +104,14 @@ public class PointSystemManager : MonoBehaviour
             int totalSec = (min * 60) + sec;            //CONVERTS TIME IN SECONDS
             int totalPoints = CollectingEnemyBlocks + LevelFinishBonus;
             float percentage = totalSec / 100f;         //PERCENTAGE OF COMPLITION TIME BONUS
-            float punctuation = totalPoints * percentage;
-            TimeCompletionBonus = Mathf.RoundToInt(punctuation);
+            TimeCompletionBonus = Mathf.RoundToInt(totalPoints * percentage);
             SetDifficultyBonus();
         }
     }
 
     public void GetCurrentLevel()
     {
-        var name = SceneManagement.Name;
-        currentLevel = int.Parse(name.Substring(5));
+        currentLevel = int.Parse(SceneManagement.Name.Substring(5));
     }
 
     public void SetDifficultyBonus()
@@ -126,12 +124,10 @@ public class PointSystemManager : MonoBehaviour
                 break;
             case 1:
                 int totalPoints = CollectingEnemyBlocks + LevelFinishBonus + TimeCompletionBonus;
-                float percentage = totalPoints * 0.25f;        //MEDIA
-                DifficultyBonus = (int)(percentage);
+                DifficultyBonus = (int)(totalPoints * 0.25f);        //MEDIA
                 break;
             case 2:         //DIFICIL
-                int points = CollectingEnemyBlocks + LevelFinishBonus + TimeCompletionBonus;
-                DifficultyBonus = points;
+                DifficultyBonus = CollectingEnemyBlocks + LevelFinishBonus + TimeCompletionBonus;
                 break;
 
         }

@@ -19,9 +19,7 @@ public class SineScaler : MonoBehaviour
 
     void Update()
     {
-        float temp = midScale * Mathf.Pow(ratio, Mathf.Sin(Time.time * rate));
-
-        scale = temp * Vector2.one;
+        scale = midScale * Mathf.Pow(ratio, Mathf.Sin(Time.time * rate)) * Vector2.one;
 
         tr.localScale = scale;
     }

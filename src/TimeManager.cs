@@ -75,8 +75,7 @@ public class TimeManager : MonoBehaviour {
 
         string formatSeconds = string.Format((seconds <= 9) ? "0{0}" : "{0}", seconds);
 
-        string result = string.Format("{0}:{1}", minutes, formatSeconds);
-        return result;
+        return string.Format("{0}:{1}", minutes, formatSeconds);
     }
 
     public static int Enemies(int level)

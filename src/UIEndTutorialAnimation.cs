@@ -4,8 +4,7 @@ public class UIEndTutorialAnimation : MonoBehaviour
 {
     public void Ended()
     {
-        var tutorialManager = Locator.Get<TutorialManager>();
-        tutorialManager.FinishedTutorial();
+        Locator.Get<TutorialManager>().FinishedTutorial();
         this.gameObject.SetActive(false);
     }
 }
