@@ -39,7 +39,7 @@ public class TutorialManager : MonoBehaviour
     bool bSavedRotation = false;
     [HideInInspector]
     public bool finished = false;
-    bool bFlag1 = false;
+    bool bPlayerMoved = false;
 
     //References
     UIManager UI;
@@ -194,7 +194,7 @@ public class TutorialManager : MonoBehaviour
         {
             gameplay.joystick.gameObject.SetActive(true);
             gameplay.joystick.SetColor(Color.red);
-            bFlag1 = false;
+            bPlayerMoved = false;
             MovementTutorial.gameObject.SetActive(true);//Fade in next tutorial picture.
             originalpos = player.transform.position;
 
@@ -213,19 +213,19 @@ public class TutorialManager : MonoBehaviour
     void State_Move()
     {
         //If the player isn't close to the origin, no need to check if they are.
-        if (!bFlag1 && ((player.transform.position - originalpos).sqrMagnitude > 10.0f))
+        if (!bPlayerMoved && ((player.transform.position - originalpos).sqrMagnitude > 10.0f))
         {
-            bFlag1 = true;
+            bPlayerMoved = true;
         }
 
 
-        if (bFlag1 && !MovementTutorial.bFadingOut)
+        if (bPlayerMoved && !MovementTutorial.bFadingOut)
         {
             MovementTutorial.FadeOut();
         }
         else if (MovementTutorial.bFadingOut && !MovementTutorial.gameObject.activeSelf)
         {
-            bFlag1 = false;
+            bPlayerMoved = false;
             gameplay.joystick.SetColor(Color.white);
 
             for (int i = 0; i < GrabWeaponTutorial.Length; ++i)
