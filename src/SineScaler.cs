@@ -9,19 +9,19 @@ public class SineScaler : MonoBehaviour
     // The amount that the midScale is scaled by Sin(x)
     public float ratio;
 
-    private RectTransform tr;
+    private RectTransform rectTransform;
     private Vector2 scale;
 
     void Start()
     {
-        tr = this.GetComponent<RectTransform>();
+        rectTransform = this.GetComponent<RectTransform>();
     }
 
     void Update()
     {
         scale = midScale * Mathf.Pow(ratio, Mathf.Sin(Time.time * rate)) * Vector2.one;
 
-        tr.localScale = scale;
+        rectTransform.localScale = scale;
     }
 
     void PingPong()
