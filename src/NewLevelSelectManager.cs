@@ -455,25 +455,25 @@ public class NewLevelSelectManager : MonoBehaviour
         earnedCubes.text = PlayerPrefs.GetInt("CubesPickup").ToString();
     }
 
-    private void SetFirstPlace(int level)
+    private void SetFirstPlace(int row)
     {
-        rankTrophyImgs[level].sprite = goldenTrophy;
-        standardMedal[level].SetActive(false);
-        rankTrophyImgs[level].gameObject.SetActive(true);
+        rankTrophyImgs[row].sprite = goldenTrophy;
+        standardMedal[row].SetActive(false);
+        rankTrophyImgs[row].gameObject.SetActive(true);
     }
 
-    private void SetSecondPlace(int level)
+    private void SetSecondPlace(int row)
     {
-        rankTrophyImgs[level].sprite = silverTrophy;
-        standardMedal[level].SetActive(false);
-        rankTrophyImgs[level].gameObject.SetActive(true);
+        rankTrophyImgs[row].sprite = silverTrophy;
+        standardMedal[row].SetActive(false);
+        rankTrophyImgs[row].gameObject.SetActive(true);
     }
 
-    private void SetThirdPlace(int level)
+    private void SetThirdPlace(int row)
     {
-        rankTrophyImgs[level].sprite = bronzeTrophy;
-        standardMedal[level].SetActive(false);
-        rankTrophyImgs[level].gameObject.SetActive(true);
+        rankTrophyImgs[row].sprite = bronzeTrophy;
+        standardMedal[row].SetActive(false);
+        rankTrophyImgs[row].gameObject.SetActive(true);
     }
 
 }
