@@ -91,12 +91,12 @@ public struct ProtectedInt : IDisposable, IEquatable<ProtectedInt>, IFormattable
         if (obj is uint)
         {
             uint v = (uint)obj;
-            return (Value == ((long)v));
+            return (Value == v);
         }
         if (obj is byte)
         {
             byte v = (byte)obj;
-            return (Value == (int)v);
+            return (Value == v);
         }
         if (obj is short)
         {
@@ -148,14 +148,12 @@ public struct ProtectedInt : IDisposable, IEquatable<ProtectedInt>, IFormattable
 
     public static ProtectedInt operator +(ProtectedInt f1, ProtectedInt f2)
     {
-        ProtectedInt zero = new ProtectedInt(f1.Value + f2.Value);
-        return zero;
+        return new ProtectedInt(f1.Value + f2.Value);
     }
 
     public static ProtectedInt operator -(ProtectedInt f1, ProtectedInt f2)
     {
-        ProtectedInt zero = new ProtectedInt(f1.Value - f2.Value);
-        return zero;
+        return new ProtectedInt(f1.Value - f2.Value);
     }
     public static bool operator >(ProtectedInt f1, ProtectedInt f2)
     {

@@ -86,12 +86,12 @@ public struct ProtectedLong : IDisposable, IEquatable<ProtectedLong>, IFormattab
         if (obj is uint)
         {
             uint v = (uint)obj;
-            return (Value == ((long)v));
+            return (Value == v);
         }
         if (obj is byte)
         {
             byte v = (byte)obj;
-            return (Value == (int)v);
+            return (Value == v);
         }
         if (obj is short)
         {
@@ -144,14 +144,12 @@ public struct ProtectedLong : IDisposable, IEquatable<ProtectedLong>, IFormattab
 
     public static ProtectedLong operator +(ProtectedLong f1, ProtectedLong f2)
     {
-        ProtectedLong zero = new ProtectedLong(f1.Value + f2.Value);
-        return zero;
+        return new ProtectedLong(f1.Value + f2.Value);
     }
 
     public static ProtectedLong operator -(ProtectedLong f1, ProtectedLong f2)
     {
-        ProtectedLong zero = new ProtectedLong(f1.Value - f2.Value);
-        return zero;
+        return new ProtectedLong(f1.Value - f2.Value);
     }
 
     public static bool operator >(ProtectedLong f1, ProtectedLong f2)
