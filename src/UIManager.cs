@@ -153,7 +153,7 @@ public class UIManager : MonoBehaviour
                 "小贴士：当心敌人的狙击手，他们可以在你找到他们之前射杀你",
                 "小贴士：规定时间内完成任务活动永久武器"
             };
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < tips.Length; i++)
                 transform.Find("loading/tip_main_panel/tip (" + i + ")").GetComponentInChildren<Text>().text = tips[i];
             Locator.Add<UIGamePlay>(gameplay);
             Locator.Add<UIManager>(this);
