@@ -26,7 +26,7 @@ public class proyectileController : MonoBehaviour {
         {
             FPSPlayer player = col.gameObject.GetComponent<FPSPlayer>();
             hitSound.Play();
-            if ((bool)player) 
+            if (player) 
             {
                 player.ApplyDamage(damage);
             }
@@ -36,15 +36,15 @@ public class proyectileController : MonoBehaviour {
         if (col.gameObject.tag == "Enemy")
         {
             Debug.Log("NPC Hit!!");
-            Stats enemy = col.gameObject.GetComponent<Stats>();
-            CharacterDamage enemy2 = col.gameObject.GetComponent<CharacterDamage>();
-            if ((bool)enemy)
+            Stats stats = col.gameObject.GetComponent<Stats>();
+            CharacterDamage characterDamage = col.gameObject.GetComponent<CharacterDamage>();
+            if (stats)
             {
-                enemy.Damage(enemy.MaxHealth, Vector3.zero, Vector3.zero);
+                stats.Damage(stats.MaxHealth, Vector3.zero, Vector3.zero);
             }
-            if ((bool)enemy2)
+            if (characterDamage)
             {
-                enemy2.ApplyDamage(enemy2.hitPoints, Vector3.zero, Vector3.zero);
+                characterDamage.ApplyDamage(characterDamage.hitPoints, Vector3.zero, Vector3.zero);
             }
 
         }
@@ -65,15 +65,15 @@ public class proyectileController : MonoBehaviour {
         if (other.gameObject.tag == "Enemy")
         {
             Debug.Log("NPC Hit!!");
-            Stats enemy = other.gameObject.GetComponent<Stats>();
-            CharacterDamage enemy2 = other.gameObject.GetComponent<CharacterDamage>();
-            if ((bool)enemy)
+            Stats stats = other.gameObject.GetComponent<Stats>();
+            CharacterDamage characterDamage = other.gameObject.GetComponent<CharacterDamage>();
+            if (stats)
             {
-                enemy.Damage(enemy.MaxHealth, Vector3.zero, Vector3.zero);
+                stats.Damage(stats.MaxHealth, Vector3.zero, Vector3.zero);
             }
-            if ((bool)enemy2)
+            if (characterDamage)
             {
-                enemy2.ApplyDamage(enemy2.hitPoints, Vector3.zero, Vector3.zero);
+                characterDamage.ApplyDamage(characterDamage.hitPoints, Vector3.zero, Vector3.zero);
             }
             HitExplosion();
             GetComponent<BoxCollider>().enabled = false;
