@@ -3,7 +3,7 @@
  * and keeps it facing along its velocity while in flight. Its first collision with anything
  * outside the NPCs layer decides its fate: hitting the player passes Damage on and destroys it at
  * once, while any other hit freezes it and destroys it after StickTime. Update also destroys it
- * once T reaches LifeSpan, whatever else has happened.
+ * once its age reaches LifeSpan, whatever else has happened.
  */
 using System.Collections;
 using UnityEngine;
@@ -18,15 +18,15 @@ public class ArrowProjectile : MonoBehaviour
     /// <summary>
     /// Seconds since spawn, counted in Update.
     /// </summary>
-    float T;
+    float age;
     bool Hit;
     int Damage = 1;
 
     // Update is called once per frame
     void Update()
     {
-        T += Time.deltaTime;
-        if (T >= LifeSpan)
+        age += Time.deltaTime;
+        if (age >= LifeSpan)
         {
             Destroy(gameObject);
         }
@@ -41,9 +41,9 @@ public class ArrowProjectile : MonoBehaviour
         }
     }
 
-    private void OnCollisionEnter(Collision o)
+    private void OnCollisionEnter(Collision collision)
     {
-        if (o.gameObject.layer == LayerMask.NameToLayer("NPCs"))
+        if (collision.gameObject.layer == LayerMask.NameToLayer("NPCs"))
         {
             return;
         }
@@ -53,11 +53,11 @@ public class ArrowProjectile : MonoBehaviour
             return;
         }
         Hit = true;
-        if (o.collider.CompareTag("Player"))
+        if (collision.collider.CompareTag("Player"))
         {
             if (!player)
             {
-                player = o.gameObject.GetComponent<FPSPlayer>();
+                player = collision.gameObject.GetComponent<FPSPlayer>();
             }
             if (player)
             {
@@ -79,23 +79,23 @@ public class ArrowProjectile : MonoBehaviour
         Destroy(gameObject);
     }
 
-    public void Fire(NPCAttack Shooter, int D, Vector3 Target)
+    public void Fire(NPCAttack Shooter, int damage, Vector3 Target)
     {
-        Damage = D;
+        Damage = damage;
         transform.position = Shooter.transform.position + Shooter.transform.up * 1f + Shooter.transform.forward * 1f;
         // The impulse grows with distance: a target 10 units away with ShotForce 1 gives magnitude
         // about 10. This version aims 1.5 units up the shooter's up axis from the target.
-        Vector3 F = (Target + Shooter.transform.up * 1.5f - transform.position) * ShotForce;
-        Body.AddForce(F, ForceMode.Impulse);
-        transform.forward = F.normalized;
+        Vector3 force = (Target + Shooter.transform.up * 1.5f - transform.position) * ShotForce;
+        Body.AddForce(force, ForceMode.Impulse);
+        transform.forward = force.normalized;
     }
 
     public void Fire(EnemyWeapon Shooter, int damage, Vector3 target)
     {
         Damage = damage;
         transform.position = Shooter.transform.position + Shooter.transform.up * 1f + Shooter.transform.forward * 1f;
-        Vector3 F = (target - transform.position) * ShotForce;
-        Body.AddForce(F, ForceMode.Impulse);
-        transform.forward = F.normalized;
+        Vector3 force = (target - transform.position) * ShotForce;
+        Body.AddForce(force, ForceMode.Impulse);
+        transform.forward = force.normalized;
     }
 }
