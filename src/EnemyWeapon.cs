@@ -168,7 +168,7 @@ public class EnemyWeapon : BaseEnemyWeapon
 
 	bool FireArrow(Vector3 to)
 	{
-		GameObject go = Instantiate(arrow) as GameObject;
+		GameObject go = Instantiate(arrow);
 		
 		if (!go)
 			return false;
@@ -183,48 +183,48 @@ public class EnemyWeapon : BaseEnemyWeapon
 		return true;
 	}
 
-	void HandleEnemyDamage(Collider o)
+	void HandleEnemyDamage(Collider hitCollider)
 	{
-		characterDamage = o.GetComponent<CharacterDamage>();
+		characterDamage = hitCollider.GetComponent<CharacterDamage>();
 		
 		if (characterDamage)
 			characterDamage.ApplyDamage(damageResult, Vector3.zero, position);
 	}
 
-	void HandleAppleDamage(Collider o)
+	void HandleAppleDamage(Collider hitCollider)
 	{
-		appleFall = o.GetComponent<AppleFall>();
+		appleFall = hitCollider.GetComponent<AppleFall>();
 		
 		if (appleFall)
 			appleFall.ApplyDamage(damageResult);
 	}
 
-	void HandleBreakableObject(Collider o)
+	void HandleBreakableObject(Collider hitCollider)
 	{		
-		breakableObject = o.GetComponent<BreakableObject>();
+		breakableObject = hitCollider.GetComponent<BreakableObject>();
 		
 		if (breakableObject)
 			breakableObject.ApplyDamage(damageResult);
 		
-		explosiveObject = o.GetComponent<ExplosiveObject>();
+		explosiveObject = hitCollider.GetComponent<ExplosiveObject>();
 		
 		if (explosiveObject)
 			explosiveObject.Damage(damageResult);
 		
-		mineExplosion = o.GetComponent<MineExplosion>();
+		mineExplosion = hitCollider.GetComponent<MineExplosion>();
 		
 		if (mineExplosion)
 			mineExplosion.ApplyDamage(damageResult);
 	}
 
-	void HandlePlayerDamage(Collider o)
+	void HandlePlayerDamage(Collider hitCollider)
 	{		
-		player = o.GetComponent<FPSPlayer>();
+		player = hitCollider.GetComponent<FPSPlayer>();
 		
 		if (player)
 			player.ApplyDamage((int)damageResult);
 		
-		leanColliderDamage = o.GetComponent<LeanColliderDamage>();
+		leanColliderDamage = hitCollider.GetComponent<LeanColliderDamage>();
 		
 		if (leanColliderDamage)
 			leanColliderDamage.ApplyDamage(damageResult);
