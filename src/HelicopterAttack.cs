@@ -88,7 +88,7 @@ public class HelicopterAttack : MonoBehaviour
   void PlayerIsInSight()
   {
     Vector3 vectorBetweenPlayerAndTurret = playerTransform.position - turretPointTransform.position;
-    Vector3 forward = Vector3.RotateTowards (turretPointTransform.forward, vectorBetweenPlayerAndTurret, (float)10 * Time.deltaTime, 0.5f);
+    Vector3 forward = Vector3.RotateTowards (turretPointTransform.forward, vectorBetweenPlayerAndTurret, 10 * Time.deltaTime, 0.5f);
 
     turretPointTransform.LookAt (playerTransform.position);
     Debug.DrawRay (turretPointTransform.transform.position, forward * attackDistance, Color.red);
@@ -123,13 +123,12 @@ public class HelicopterAttack : MonoBehaviour
 
     float angle = 180 * tangentAngle / Mathf.PI;
 
-    float counter = angle;
 
 
 
-    counter = Mathf.Clamp (counter, minimumTurretRotation, maximumTurretRotation);
+    angle = Mathf.Clamp (angle, minimumTurretRotation, maximumTurretRotation);
 
-    turretGunTransform.localEulerAngles = new Vector3 (counter, turretGunTransform.localEulerAngles.y, turretGunTransform.localEulerAngles.z);
+    turretGunTransform.localEulerAngles = new Vector3 (angle, turretGunTransform.localEulerAngles.y, turretGunTransform.localEulerAngles.z);
 
   }
 
@@ -139,8 +138,8 @@ public class HelicopterAttack : MonoBehaviour
 
     float distance = Vector3.Distance (playerTransform.position, transform.position);
 
-    float inaccuracyDistance = (inaccuracyDegree * Mathf.PI / 180);
-    float inaccuracyY = distance * Mathf.Tan (inaccuracyDistance);
+    float inaccuracyRadians = (inaccuracyDegree * Mathf.PI / 180);
+    float inaccuracyY = distance * Mathf.Tan (inaccuracyRadians);
     Vector3 newPosition = playerTransform.position;
 
 
@@ -228,7 +227,7 @@ public class HelicopterAttack : MonoBehaviour
     heightOffset = 0;
     ghostObject = GameObject.Find ("GhostObject").transform;
     inaccuracyDegree = 0;
-    rateBetweenBullets = (float)0.2;
+    rateBetweenBullets = 0.2f;
     rateBetweenShots = 5;
     numberOfBulletsPerShot = 10;
     secondsToStartSearching = 5;

@@ -38,7 +38,7 @@ public class HelicopterChase : MonoBehaviour
   void PlayerIsInSight()
   {
     Vector3 vectorBetweenPlayerAndTurret = playerTransform.position - turretPointTransform.position;
-    Vector3 forward = Vector3.RotateTowards (turretPointTransform.forward, vectorBetweenPlayerAndTurret, (float)10 * Time.deltaTime, 0.5f);
+    Vector3 forward = Vector3.RotateTowards (turretPointTransform.forward, vectorBetweenPlayerAndTurret, 10 * Time.deltaTime, 0.5f);
 
     turretPointTransform.LookAt (playerTransform.position);
     Debug.DrawRay (turretPointTransform.transform.position, forward * chaseDistance, Color.magenta);
