@@ -114,9 +114,9 @@ public class FlyingObjectAttack : MonoBehaviour
         float height = transform.position.y - (playerPosition.y + heightOffset); //The height between the player and the helicopter position
         float distance = Vector3.Distance(new Vector3(transform.position.x, 0, transform.position.z), new Vector3(playerPosition.x, 0, playerPosition.z)); //The horizontal distance between the player and the helicopter position
         float arctangAngles = Mathf.Atan(height / distance);
-        float radians = ((180 * arctangAngles) / Mathf.PI); //Conversion from radians to degrees
+        float degrees = ((180 * arctangAngles) / Mathf.PI); //Conversion from radians to degrees
         frontTiltDegrees = flyingObjectAnimations.GetFrontTiltDegrees(); //Get the front tilt degrees that applies at certain point, should be taken into account
-        float turrentTurn = radians - frontTiltDegrees;
+        float turrentTurn = degrees - frontTiltDegrees;
         turrentTurn = Mathf.Clamp(turrentTurn, minmumTurretRotation, maximumTurretRotation);
         turrenGunTransform.localEulerAngles = new Vector3(turrentTurn, turrenGunTransform.localEulerAngles.y, turrenGunTransform.localEulerAngles.z);
 
@@ -141,8 +141,8 @@ public class FlyingObjectAttack : MonoBehaviour
     public void Shoot(Vector3 playerPosition)
     {     
         float distance = Vector3.Distance(playerPosition, transform.position);
-        float inacDegrees = inaccuracyDegree * Mathf.PI / 180;
-        float ladoOp = distance * Mathf.Tan(inacDegrees);
+        float inaccuracyRadians = inaccuracyDegree * Mathf.PI / 180;
+        float ladoOp = distance * Mathf.Tan(inaccuracyRadians);
 
         Vector3 randomPosition = playerPosition;
         Vector3 sumPos = new Vector3(ladoOp * Random.Range(-1, 2), ladoOp * Random.Range(-1, 2), 0);
