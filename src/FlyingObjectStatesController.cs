@@ -271,25 +271,25 @@ public class FlyingObjectStatesController : MonoBehaviour
   }
 
   private IEnumerator StartShooting() {
-    int aux=0;
+    int bulletsShot=0;
     if (attackType == (int)StateVariables.AttackTypes.ONE)
     {
-      while (aux < flyingObjectAttack.GetNumberOfBulletsPerFire())
+      while (bulletsShot < flyingObjectAttack.GetNumberOfBulletsPerFire())
       {
         flyingObjectAttack.Shoot(player.position);
         yield return new WaitForSeconds(flyingObjectAttack.GetBulletRate());
-        aux++;
+        bulletsShot++;
       }
       yield return new WaitForSeconds(flyingObjectAttack.GetFireRate());
       canShoot = true;
     }
     else if (attackType == (int)StateVariables.AttackTypes.TWO)
     {
-      while (aux < flyingObjectAttack.GetNumberOfBulletsPerFireEight())
+      while (bulletsShot < flyingObjectAttack.GetNumberOfBulletsPerFireEight())
       {
         flyingObjectAttack.Shoot2();
         yield return new WaitForSeconds(flyingObjectAttack.GetBulletRateForEight());
-        aux++;
+        bulletsShot++;
       }
       yield return new WaitForSeconds(flyingObjectAttack.GetFireRateForEight());
       flyingMovementController.SetCanShoot(true);
