@@ -41,7 +41,7 @@ public class FlyingMovementController : MonoBehaviour {
     [Tooltip("Empty game object, child of the helicopter that is used for creating the rotation while turning left/right")]
     [SerializeField] private Transform followObject = default;
     //used for moving the follow object
-    private Vector3 _trfollowObj;
+    private Vector3 followObjectPosition;
 
     [Tooltip("When the helicopter is going to start shooting while flying in eight movement (normaly the values are between 0.25 and 0.5")]
     [SerializeField] private float minorXValueForShoot = default;
@@ -50,7 +50,7 @@ public class FlyingMovementController : MonoBehaviour {
     private float distanceToWaypoint = 10f;
     
     private Transform _transform;
-    private Vector3 _tr;
+    private Vector3 eightPosition;
     private float t;
 
     [Header("Eight movement")]
@@ -552,7 +552,7 @@ public class FlyingMovementController : MonoBehaviour {
     {
         switch (attackType)
         {
-            case 0:
+            case (int)StateVariables.AttackTypes.ONE:
                 //take the direction towards to the target
                 Vector3 dir = playerTransform.position - transform.position;
 
@@ -567,7 +567,7 @@ public class FlyingMovementController : MonoBehaviour {
 
                 break;
 
-            case 1:
+            case (int)StateVariables.AttackTypes.TWO:
 
                 //only once in this method
                 if (getFirstPositionTiEight)
@@ -605,12 +605,12 @@ public class FlyingMovementController : MonoBehaviour {
             t += eightMovementSpeed * Time.deltaTime;
 
             //put it all together to get the Vector 3 with direction
-            _trfollowObj = new Vector3(Mathf.Sin(t + offsetFollow) * Mathf.Cos(t + offsetFollow) * size + playerTransform.position.x,
+            followObjectPosition = new Vector3(Mathf.Sin(t + offsetFollow) * Mathf.Cos(t + offsetFollow) * size + playerTransform.position.x,
                 heigth, Mathf.Sin(t + offsetFollow) * size + playerTransform.position.z);
 
-            followObject.position = _trfollowObj;
+            followObject.position = followObjectPosition;
 
-            _tr = new Vector3(Mathf.Sin(t) * Mathf.Cos(t) * size + playerTransform.position.x,
+            eightPosition = new Vector3(Mathf.Sin(t) * Mathf.Cos(t) * size + playerTransform.position.x,
                 heigth, Mathf.Sin(t) * size + playerTransform.position.z);
 
             float previousXValue = xValue;
@@ -631,7 +631,7 @@ public class FlyingMovementController : MonoBehaviour {
             }
 
             //apply it to position 
-            transform.position = _tr;
+            transform.position = eightPosition;
 
             transform.LookAt(followObject);
 
