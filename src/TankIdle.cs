@@ -45,8 +45,7 @@ public class TankIdle : MonoBehaviour
         // and any index can be drawn, including the current one.
         if (Vector3.Distance(transform.position, wayPoints[lastIndex].position) < 5f)
         {
-            int randomIndex = Random.Range(0, wayPoints.Length);
-            lastIndex = randomIndex;
+            lastIndex = Random.Range(0, wayPoints.Length);
         }
         _tankAIController._tankMovement.IsMoving(wayPoints[lastIndex].gameObject);
     }
