@@ -23,11 +23,11 @@ public class GetTankReferences : MonoBehaviour
             Debug.LogFormat("name: {0}, index: {1}", player[i].name, i);
         
         GameObject fpsPlayer = GameObject.Find("FPS Player");
-        Rigidbody v = fpsPlayer.GetComponent<Rigidbody>();
+        Rigidbody playerBody = fpsPlayer.GetComponent<Rigidbody>();
 		
         if (null != _gv)
         {
-            _gv.player = v;
+            _gv.player = playerBody;
         }
 
         else Debug.Log("GetVelocity component not found");
