@@ -134,12 +134,12 @@ public class AttackController : MonoBehaviour {
 
         float theta;
         theta = Mathf.Asin((player.transform.position.y - playerHeightOffset) / distanceToPlayer);
-        float theta2;
-        theta2 = 180 * theta / Mathf.PI;
-        theta2 = Mathf.Clamp(theta2, -5, 60);
-        theta2 += Random.Range(inaccuracyZDegree * -1, inaccuracyZDegree);
+        float thetaDegrees;
+        thetaDegrees = 180 * theta / Mathf.PI;
+        thetaDegrees = Mathf.Clamp(thetaDegrees, -5, 60);
+        thetaDegrees += Random.Range(inaccuracyZDegree * -1, inaccuracyZDegree);
 
-        barrel.localEulerAngles = new Vector3(-theta2, barrel.localEulerAngles.y, barrel.localEulerAngles.z);
+        barrel.localEulerAngles = new Vector3(-thetaDegrees, barrel.localEulerAngles.y, barrel.localEulerAngles.z);
 
         Vector3 bulletOriginDestination = playerVectorGhost - spawnPoint.transform.position;
 

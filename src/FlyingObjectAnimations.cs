@@ -220,8 +220,8 @@ public class FlyingObjectAnimations : MonoBehaviour
 
     IEnumerator ReturnToOriginalRotation()
     {
-        bool x, z;
-        x = z = false;
+        bool xLevelled, zLevelled;
+        xLevelled = zLevelled = false;
 
         while(true)
         {
@@ -240,7 +240,7 @@ public class FlyingObjectAnimations : MonoBehaviour
 
             else
             {
-                x = true;
+                xLevelled = true;
                 helicopterRotation.x = 0;
             }
 
@@ -257,14 +257,14 @@ public class FlyingObjectAnimations : MonoBehaviour
 
             else 
             {
-                z = true;
+                zLevelled = true;
                 helicopterRotation.z = 0;
             }
 
             //Set the new rotation to the helicopter turning to its original angle values
             helicopterTransform.eulerAngles = helicopterRotation;
 
-            if(x && z)
+            if(xLevelled && zLevelled)
             {
                 frontTilt = false;
                 backTilt = false;
